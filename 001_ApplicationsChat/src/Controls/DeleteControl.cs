@@ -1,0 +1,23 @@
+using QUASADEX.UI.Controls.Abstract;
+using QUASADEX.UI.Models.Abstract;
+using Applications.Chat.Models;
+using Applications.Chat.Commands;
+using Applications.Chat.Controls.Abstract;
+using DORSANIA.Attributes;
+using QUASADEX.UI.Controls.Metal;
+using QUASADEX.UI.Themes.Metal.Resources.Material;
+using QUASADEX.UI.Commands;
+using Applications.Chat.Data;
+using DORSANIA;
+using DORSANIA.Notifications;
+
+namespace Applications.Chat.Controls
+{
+    /// <summary>
+    /// Adds no behaviour to ChatDialogContentControl; exists as its own type for the delete dialog.
+    /// </summary>
+    internal class DeleteControl : ChatDialogContentControl
+    {
+
+    }
+}

@@ -1,0 +1,14 @@
+namespace Applications.Chat.Data.Wallet
+{
+    // description of a voucher unit name
+
+    public class VoucherUnitDescriptor
+    {
+        /// <summary>
+        /// One entry of VoucherUnitCollection.Kinds; both fields start null.
+        /// </summary>
+        public string Unit;
+        public string HeaderRID;
+
+    }
+}

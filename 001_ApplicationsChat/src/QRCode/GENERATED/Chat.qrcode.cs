@@ -1,0 +1,10 @@
+using System.Windows;
+
+using CS2JS;
+
+#pragma warning disable 109
+#pragma warning disable 1591
+
+namespace QRCode.GENERATED
+{
+}

@@ -1,0 +1,8 @@
+namespace QUAREVO;
+
+public partial class AppShell : Shell {
+
+	public AppShell() {
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,27 @@
+using QUASADEX.Commands.Errors;
+using CS2JS.JavaScript.Web;
+
+using DORSANIA;
+using DORSANIA.Attributes;
+using DORSANIA.Controls;
+using DORSANIA.Data;
+
+namespace QUASADEX.UI.Controls
+{
+	/// <summary>
+	/// This is the frontend class for the [QUASADEX.UI.Controls.ErrorInfoControl] control.
+	/// </summary>
+	[ControlTemplate(@"
+        <div class='.'>
+            <div class='ErrorInfoContainer error'>
+                <ContentPresenter Content='{Message}' />
+            </div>
+            <div>
+                <ItemsControl ItemsSource='{Errors}' />
+            </div>
+        </div>
+    ")]
+	public class ErrorInfoControl : DORSANIA.LayoutControl
+	{
+	}
+}

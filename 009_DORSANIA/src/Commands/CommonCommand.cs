@@ -1,0 +1,20 @@
+using CS2JS;
+using CS2JS.Attributes;
+using CS2JS.DotNet;
+
+using CS2JS.JavaScript;
+using CS2JS.JavaScript.Net;
+using CS2JS.JavaScript.HTML;
+
+namespace DORSANIA.Commands
+{
+    /// <summary>
+    /// Adds a disable flag raising property-change notification for bound UI.
+    /// </summary>
+    public abstract class CommonCommand : Command, ICommand
+    {
+        [NotifyProperty]
+        public bool IsDisabled { get; set; }
+    }
+
+}

@@ -1,0 +1,19 @@
+using DORSANIA.Attributes;
+using DORSANIA.Templates;
+
+namespace DORSANIA.Controls
+{
+    /// <summary>
+    /// A single empty div with no properties or behaviour.
+    /// </summary>
+    [ControlTemplate(@"
+        <div class='.' />
+    ")]
+    public class MenuSeparator 
+        : LayoutControl 
+    {
+        public MenuSeparator()
+        {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using CS2JS.JavaScript.HTML;
+using JQ = CS2JS.JavaScript.JQuery;
+using Templates = DORSANIA.Templates;
+using Templates_Renderer = DORSANIA.Templates.Renderer;
+using CS2JS.Attributes;
+
+namespace DORSANIA.Controls
+{
+    /// <summary>
+    /// Divider bar that listens for mouse movement over its parent element.
+    /// </summary>
+    public class SplitBarControl : DecoratorControl
+    {
+        [NotifyProperty]
+        public bool IsVertical { get; set; }
+
+
+        public SplitBarControl()
+        {
+        }
+
+        protected override void RenderComplete()
+        {
+            // The base render runs first; the handlers are attached to Parent only after that.
+            base.RenderComplete();
+            this.Parent.addEventListener<MouseEvent>("mouseover", this.OnMouseOver);
+            this.Parent.addEventListener<MouseEvent>("mousemove", this.OnMouseMove);
+        }
+
+        private void OnMouseOver(MouseEvent e)
+        {
+            this.Trace("OnMouseOver");
+        }
+
+        private void OnMouseMove(MouseEvent e)
+        {
+            this.Trace("OnMouseMove");
+        }
+    }
+}

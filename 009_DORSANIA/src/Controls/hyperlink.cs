@@ -1,0 +1,20 @@
+using CS2JS.Attributes;
+using DORSANIA.Attributes;
+using DORSANIA.Templates;
+
+namespace DORSANIA.Controls
+{
+    [ControlTemplate(@"
+        <a href='{binding path=Location,element=this}' class='{binding path=Class,element=this}'>{binding Path=Content,element=this}</a>
+    ")]
+    public class Hyperlink : LayoutControl
+    {
+        //
+        // Public scalar data properties ...
+        //
+
+        [NotifyProperty] public string Location { get; set; }
+        [NotifyProperty] public object Content  { get; set; }
+        [NotifyProperty] public string Class    { get; set; }
+    }
+}

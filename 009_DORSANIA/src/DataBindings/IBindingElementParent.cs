@@ -1,0 +1,13 @@
+using CS2JS.JavaScript.HTML;
+using CS2JS.JavaScript.Symbols;
+
+namespace DORSANIA.DataBindings
+{
+	internal interface IBindingElementParent
+	{
+		/// <summary>
+		/// The index tells the parent which child value changed.
+		/// </summary>
+		void NotifyValueChanged(int index);
+	}
+}
