@@ -9,12 +9,10 @@ using DORSANIA.Commands;
 
 using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Workspace;
-using QUASADEX.Commands.Abstract;
 
 using Applications.Chat.Data;
 using Applications.Chat.Data.DIGID;
 using Applications.Chat.Controls;
-using Applications.Chat.Controls.DIGID;
 
 using Applications.Chat.Models;
 

@@ -8,19 +8,14 @@ using DORSANIA.Interfaces;
 using DORSANIA.Commands;
 
 using QUASADEX.Commands.Database;
-using QUASADEX.Utility;
 
 using QUASADEX.UI.Models;
 using QUASADEX.UI.Models.Abstract;
 
-using QUASADEX.Settings.Data;
 
-using DORLERIA.Data.Settings;
-using DORLERIA.Data.Rendering;
 
 using Applications.Chat.Data;
 using Applications.Chat.Data.DIGID;
-using Applications.Chat.Controls.DIGID;
 
 using Applications.Chat.Controls;
 using Applications.Chat.Models;
@@ -29,6 +24,8 @@ using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 
 using Common;
+using CS2JS.Attributes;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat
 {

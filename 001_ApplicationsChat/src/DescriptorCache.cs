@@ -11,8 +11,6 @@ using QUASADEX.UI;
 
 using QUASADEX.UI.Models;
 
-using DORLERIA.Data;
-using DORLERIA.Data.Rendering;
 
 using Applications.Chat.Data;
 using Applications.Chat.Controls;

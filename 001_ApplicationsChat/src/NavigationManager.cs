@@ -37,5 +37,10 @@ namespace Applications.Chat
         {
             return this.Model.NavigateToModel(model);
         }
+
+        protected override bool NavigateToAction(Control sender, Object actioncommand)
+        {
+            return ((ICommandTarget)sender).ExecuteRoutedCommand(actioncommand, null);
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace DORSANIA
         {
             e.WriteObjectProperty("_c2090", d);
         }
-        public static object GetAssociatedControl(Element e)
+        public static object GetAssociatedControl(this Element e)
         {
             return (object)e.ReadObjectProperty("_c2086") ?? (object)e.ReadObjectProperty("_c2090");
         }

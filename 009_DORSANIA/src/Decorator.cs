@@ -11,6 +11,9 @@ namespace DORSANIA
     {
         protected bool Verbose = false;
 
+        protected const string HeaderTag = "HEADER", H1Tag = "H1", H2Tag = "H2", H3Tag = "H3", H4Tag = "H4", AnchorTag = "A";
+        protected const string SectionHeaderStartClass = "SectionHeaderStart", OverlayContainerClass = "OverlayContainer", DialogPresenterFrameClass = "DialogPresenterFrame";
+
         [System.Diagnostics.Conditional("DEBUG")]
         protected void Trace(string m) { if (Verbose) RTE.console.log("[" + this + "] " + m); }
         protected void Warning(string m) { RTE.console.warn("[" + this + "] " + m); }

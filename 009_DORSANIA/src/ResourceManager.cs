@@ -89,7 +89,7 @@ namespace DORSANIA
             for(;e != null; e = e.parentElement)
             {
                 var ctrl = ControlManager.GetAssociatedControl(e);
-                var ui = ctrl as IControlWithResourceDictionary;
+                var ui = ctrl as IResourceDictionaryContainer;
                 IResourceDictionary d;
                 // A control's non-null Dictionary property takes priority. Only otherwise is the
                 // control itself used, if it is a dictionary.
@@ -264,7 +264,7 @@ namespace DORSANIA
 
                 switch (c.nodeType)
                 {
-                    case NodeType.ELEMENT_NODE:
+                    case NodeType.Element:
                         // The clone is shallow. Children are copied by the recursion below so
                         // their text also gets MUI replacement.
                         element = (Element)c.cloneNode(false);
@@ -300,7 +300,7 @@ namespace DORSANIA
                                 break;
                         }
                         break;
-                    case NodeType.TEXT_NODE:
+                    case NodeType.Text:
                         // Text uses the parent's nomui flag, not childnomui.
                         CopyResourceText(to, c.nodeValue, nomui);
                         break;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CS2JS.Attributes;
-using CS2JS.JavaScript.Diagnostics;
 using CS2JS.JavaScript.HTML;
 using DORSANIA.Diagnostics;
 using DORSANIA.Extensions;
@@ -13,7 +12,7 @@ namespace DORSANIA
   /// Base for controls whose content comes from a control template, with named parts registered
   /// while rendering.
   /// </summary>
-  public abstract class LayoutControl : ResourceControl, IControlWithResourceDictionary, IResourceDictionaryContainer,
+  public abstract class LayoutControl : ResourceControl, IResourceDictionaryContainer,
     IControlWithFocus
   {
     private readonly Dictionary<string, object> _elements;

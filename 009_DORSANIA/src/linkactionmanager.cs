@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.Ajax;
 using CS2JS.Attributes;
-using CS2JS.JavaScript.Diagnostics;
 using CS2JS.DotNet;
 using DORSANIA.Commands;
 using DORSANIA.Interfaces;

@@ -1,10 +1,8 @@
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.Ajax;
 using CS2JS.Attributes;
 using DORSANIA.Extensions;
 using DORSANIA.Interfaces;
-using DORSANIA.Triggers;
 using DORSANIA.Templates;
 using DORSANIA.Diagnostics;
 

@@ -46,7 +46,7 @@ namespace DORSANIA
 
     protected void Warning(string message) {  RTE.console.warn(message); }
 
-    public bool ExecuteCommand(Control sender, INavigationUICommand command)
+    public bool ExecuteCommand(Control sender, NavigationUICommand command)
     {
       var result = false;
       // Back navigation is not recorded again; the browser history already holds that entry.
@@ -141,7 +141,7 @@ namespace DORSANIA
       Settings.WriteString("LastNavigatedCommand", null);
     }
 
-    private void OnNavigated(INavigationUICommand command)
+    private void OnNavigated(NavigationUICommand command)
     {
       var entry = new NavigationEntry(command);
       var json = JsonCommandSerializer.Serialize(entry);
@@ -249,7 +249,7 @@ namespace DORSANIA
       public List<NameValuePair> ModelParameters;
       public string DocumentURI;
 
-      public NavigationEntry(INavigationUICommand command)
+      public NavigationEntry(NavigationUICommand command)
       {
         // Only the short type name is stored, with no namespace.
         CommandTypeName = command.GetType().Name;

@@ -1,10 +1,6 @@
 using DORSANIA;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
-using DORSANIA.Controls.Panels;
-using DORSANIA.GridView;
-using DORSANIA.Navigation;
-using DORSANIA.TreeView;
 
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
@@ -12,10 +8,7 @@ using CS2JS.JavaScript.HTML;
 using QUASADEX.UI.Controls;
 
 using Applications.Chat.Controls;
-using Applications.Chat.Controls.Emoji;
 using Applications.Chat.Data;
-using Applications.Chat.Views;
-using Applications.Chat.Views.Canvas;
 
 namespace Applications.Chat.Commands
 {
@@ -136,6 +129,11 @@ namespace Applications.Chat.Commands
     //
     // Wallet
     //
+
+    /// <summary>
+    /// Marks the wallet account commands.
+    /// </summary>
+    internal interface IChatAccountUICommand { }
 
     internal class ChatAccountListingUICommand : ChatUICommand, IChatAccountUICommand { }
 

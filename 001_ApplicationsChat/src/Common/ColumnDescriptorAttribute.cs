@@ -23,37 +23,57 @@ namespace Common
 
         public String TextAlign { get; }
 
-        public String Width { get; }
+        public String Width { get; private set; }
 
         public Type Mapping { get; }
 
         public String Label { get; }
 
-        public String GridSection { get; }
+        public String GridSection { get; private set; }
+
+        public bool IsKey { get; set; }
+
+        public bool IsRowCommand { get; set; }
+
+        public int RowCommandOrder { get; set; }
+
+        public bool Hidden { get; set; }
+
+        public bool Volatile { get; set; }
+
+        public String ColumnWidth { get => Width; set => Width = value; }
+
+        public String Group { get => GridSection; set => GridSection = value; }
+
+        public String Css { get; set; }
+
+        public String Classes { get; set; }
+
+        public String Format { get; set; }
 
         /// <summary>
         /// Every setting is optional. Defaults are hidden, not computed, not sortable, position 0,
         /// and null for the text values.
         /// </summary>
         public ColumnDescriptorAttribute(
-            [GeneratorIgnore]string celltemplate = null
-            , bool isvisiblebydefault = false
+            [GeneratorIgnore]string name = null
+            , bool show = false
             , String textalign = null
             , bool iscomputed = false
             , bool issortable = false
             , String width = null
-            , int position = 0
+            , int priority = 0
             , Type mapping = null
             , String label = null
             , String gridsection = null
             )
         {
-            this.CellTemplate = celltemplate;
-            this.IsVisibleByDefault = isvisiblebydefault;
+            this.CellTemplate = name;
+            this.IsVisibleByDefault = show;
             this.IsComputed = iscomputed;
             this.IsSortable = issortable;
             this.TextAlign = textalign;
-            this.Position = position;
+            this.Position = priority;
             this.Width = width;
             this.Mapping = mapping;
             this.Label = label;

@@ -3,13 +3,9 @@ using System;
 using DORSANIA;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
-using DORSANIA.GridView.Columns.Formatters;
 
 using QUASADEX.UI.Controls;
-using QUASADEX.UI.Packaging;
 
-using PluggedIn.Configuration;
-using PluggedIn.Controls.Tablet;
 
 using Applications.Chat;
 using Applications.Chat.Controls;

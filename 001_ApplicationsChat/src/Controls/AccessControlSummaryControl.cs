@@ -6,7 +6,6 @@ using DORSANIA.Templates;
 using DORSANIA.Controls;
 using DORSANIA;
 using QUASADEX.UI.Controls;
-using DomBinding;
 using CS2JS.JavaScript.HTML;
 using Applications.Chat.Models;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Model;
-using QUASADEX.UI.Extensions;
 using Applications.Chat.Data;
 using Applications.Chat.Commands;
 using Applications.Chat.Models;
@@ -17,49 +16,18 @@ using QUASADEX.UI.Controls;
 using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Models.Abstract;
 using QUASADEX.UI;
-using DORSANIA.DataStructures;
 using QUASADEX.UI.Models;
 using DORLERIA.Security.Data;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Data.Wallet;
 using Applications.Chat.Data.URIs;
 using DORSANIA.Commands;
-using DORSANIA.Controls.ControlBinding;
-using DORSANIA.Utility.Logging;
-using Applications.Chat.Controls.LOA;
-using Applications.Chat.Models.Prioritization;
 using Applications.Chat.Extensions;
 using DORSANIA.Extensions;
 using DORSANIA.Controls.Table;
-using DORSANIA.Reflection;
 using DORSANIA.Controls.Dialog;
-using QUASADEX.UI.Renderer;
-using DORSANIA.Binder;
-using DORSANIA.Controls.Table.Header;
-using DORSANIA.Controls.Check;
-using DORSANIA.Controls.Radio;
-using DORSANIA.Unit;
-using DORSANIA.Model.DataStructures;
-using DORSANIA.Controls.Check.History;
-using DORSANIA.Controls.Check.History.Chain;
-using DORSANIA.Controls.Check.Transaction.Utility;
-using DORSANIA.Controls.Check.Transaction;
-using DORSANIA.Controls.Check.Transaction.Section;
-using DORSANIA.Controls.Check.Transaction.ChainClasses;
-using DORSANIA.Utility.Validation;
-using DORSANIA.Controls.Check.Info;
-using DORSANIA.Utility.AngularExpressions;
-using DORSANIA.Utility.AngularExpressions.AngularInformationModule.BlockChainDataTypeProcessor;
-using DORSANIA.JSValidator;
-using Applications.Chat.Browser.Controls;
-using Applications.Chat.Controls.Store;
-using Applications.Chat.Models.Abstract.Store;
-using Applications.Chat.Controls.CliDisplay;
-using Applications.Chat.Controls.CliDisplay.Header;
-using Applications.Chat.Models.Abstract.CliDisplay;
-using Applications.Chat.Models.CliDisplay;
-using Applications.Chat.Controls.Feeds;
 using static CS2JS.JavaScript.RTE;
+using QUASADEX.Commands.Workspace;
 
 
 namespace Applications.Chat.Controls
@@ -371,7 +339,7 @@ namespace Applications.Chat.Controls
 
                 // Navigation commands are checked first, so a command that is both a navigation
                 // command and one of the types below is always routed to the NavigationManager.
-                var modelCommand = command as INavigationUICommand;
+                var modelCommand = command as NavigationUICommand;
                 if (modelCommand != null)
                 {
                     executed = Navigation.ExecuteCommand(this, modelCommand);
@@ -1001,7 +969,7 @@ namespace Applications.Chat.Controls
             this.Trace("M3978-02: context menu for [" + parameter + "] at (" + menuopen.PageX + "," + menuopen.PageY + "):");
             ContextMenu menu;
             HTMLElement e;
-            if ((e = TryGetElement("contextmenu")) != null)
+            if ((e = TryGetElement("contextmenu") as HTMLElement) != null)
             {
                 List<Object> list = parameter as List<Object>;
                 if (list != null)
@@ -1035,7 +1003,7 @@ namespace Applications.Chat.Controls
         bool ContextMenuClose()
         {
             HTMLElement e;
-            if ((e = TryGetElement("contextmenu")) != null)
+            if ((e = TryGetElement("contextmenu") as HTMLElement) != null)
             {
                 this.Trace("M4024-04: context menu closing ...");
                 e.clearNode();

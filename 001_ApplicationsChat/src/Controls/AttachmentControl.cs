@@ -1,5 +1,4 @@
 using CS2JS.Attributes;
-using CS2JS.Runtime;
 using DORSANIA;
 using Applications.Chat.Commands;
 using DORSANIA.Commands;

@@ -3,12 +3,10 @@ using System.Windows;
 using CS2JS;
 
 using DORSANIA;
-using DORSANIA.QRCode;
 
 using QUASADEX.UI.Models;
 using QUASADEX.UI.Controls;
 
-using DORLERIA.Data.Rendering;
 using DORLERIA.Publications.Data;
 
 using Applications.Chat.Controls;

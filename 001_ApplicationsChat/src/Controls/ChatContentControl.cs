@@ -1,9 +1,7 @@
 using CS2JS.JavaScript.HTML;
 using CS2JS.Attributes;
-using CS2JS.Runtime;
 using DORSANIA;
 using DORSANIA.Controls;
-using DORSANIA.Resources;
 using DORSANIA.Attributes;
 using DORSANIA.Templates;
 using DORSANIA.Model;

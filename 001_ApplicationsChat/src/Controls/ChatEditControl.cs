@@ -1,26 +1,19 @@
 using System;
 using QUASADEX.Commands;
-using QUASADEX.Extensions;
 using QUASADEX.UI.Controls.Abstract;
-using QUASADEX.UI.Extensions;
-using CS2JS.GLOBALS;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.ES06.DOM;
-using CS2JS.JavaScript.ES06.Reflection;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.XHR;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
 using DORSANIA.Extensions;
-using DORSANIA.Security;
 using DORSANIA.Templates;
-using DORSANIA.Triggers;
 using Applications.Chat.Data;
 using Applications.Chat.Models;
 using Applications.Chat.Models.Abstract;
 using IResourceDictionary = DORSANIA.IResourceDictionary;
+using static CS2JS.JavaScript.RTE;
 
 namespace Applications.Chat.Controls
 {

@@ -1,14 +1,10 @@
-using CS2JS.GLOBALS;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.ES06.DOM;
-using CS2JS.JavaScript.ES06.Reflection;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Data;
 using DORSANIA.Extensions;
 using DORSANIA.Templates;
-using DORSANIA.Triggers;
+using QUASADEX.UI.Controls.Abstract;
 
 namespace Applications.Chat.Controls
 {

@@ -1,4 +1,3 @@
-using CS2JS.GLOBALS;
 using CS2JS.JavaScript;
 using DORSANIA;
 using DORSANIA.Controls;

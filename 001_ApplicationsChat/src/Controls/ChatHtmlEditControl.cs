@@ -1,24 +1,19 @@
 using System;
 using QUASADEX.Commands;
-using QUASADEX.Extensions;
 using QUASADEX.UI.Controls.Abstract;
-using CS2JS.GLOBALS;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.ES06.Reflection;
 using CS2JS.JavaScript.HTML;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Data;
 using DORSANIA.Extensions;
-using DORSANIA.Security;
 using DORSANIA.Templates;
-using DORSANIA.Triggers;
 using IResourceDictionary = DORSANIA.IResourceDictionary;
 using Applications.Chat.Models;
 using Applications.Chat.Models.Abstract;
 using DORSANIA.Decorators;
 using DORSANIA.Interfaces;
+using static CS2JS.JavaScript.RTE;
 
 namespace Applications.Chat.Controls
 {
@@ -124,7 +119,7 @@ namespace Applications.Chat.Controls
 		public Node TranslateNode (Node node)
 		{
 			var current = node;
-			if (node.nodeType == NodeType.ELEMENT_NODE) {
+			if (node.nodeType == NodeType.Element) {
 				var element = (Element)node;
 				if (element.tagName == "A" && element.hasAttribute ("f2241-20")) {
 					var text = (Element)element.cloneNode (false);

@@ -1,6 +1,4 @@
-using CS2JS.GLOBALS;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.ES06.DOM;
 using CS2JS.JavaScript.HTML;
 using DORSANIA;
 using DORSANIA.Attributes;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CS2JS.Attributes;
-using CS2JS.HTML;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 using DORSANIA.Attributes;

@@ -1,4 +1,3 @@
-using CS2JS.HTML;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
 

@@ -1,7 +1,6 @@
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Controls.Input;
 
 using CS2JS.Attributes;
 

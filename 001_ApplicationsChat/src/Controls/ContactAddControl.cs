@@ -2,20 +2,16 @@ using DORSANIA;
 using DORSANIA.Interfaces;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Controls.Input;
 
 using CS2JS.Attributes;
 using CS2JS.JavaScript.HTML;
 
 using QUASADEX.UI.Controls.Abstract;
-using QUASADEX.UI.UICommands;
 
 using Applications.Chat.Models;
-using Applications.Chat.BCL;
 using Applications.Chat.Data;
 
 using Applications.Chat.Commands;
-using QUASADEX.UI.ClientHelpers;
 using DORSANIA.Commands;
 using Applications.Chat.Models.Abstract;
 

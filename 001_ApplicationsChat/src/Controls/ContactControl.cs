@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using CS2JS.Attributes;
 using CS2JS.JavaScript.HTML;
-using CS2JS.Controls;
 
 using DORSANIA;
 using DORSANIA.Controls;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
 using DORSANIA.Interfaces;
-using DORSANIA.Data;
 
-using QUASADEX.UI.ClientHelpers;
 using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Controls;
 using QUASADEX.UI.Models.Abstract;
 
-using Applications.Chat.DataHelpers;
 using Applications.Chat.Commands;
 using Applications.Chat.Models;
 using Applications.Chat.Models.Abstract;

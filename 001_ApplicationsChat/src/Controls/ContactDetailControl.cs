@@ -3,7 +3,6 @@ using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Models.Abstract;
 using Applications.Chat.Models;
 using Applications.Chat.Commands;
-using QUASADEX.UI.Controls.Metal;
 
 namespace Applications.Chat.Controls
 {

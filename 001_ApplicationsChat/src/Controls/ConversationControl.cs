@@ -3,13 +3,12 @@ using QUASADEX.UI.Models.Abstract;
 using QUASADEX.UI.Controls.Abstract;
 using Applications.Chat.Models;
 using Applications.Chat.Commands;
-using QUASADEX.UI.Themes.Metal.Resources;
 using System.Diagnostics.Contracts;
-using QUASADEX.UI.Commands;
 using CS2JS.JavaScript;
 using DORSANIA.Interfaces;
 using DORSANIA;
 using DORSANIA.Attributes;
+using HTML = CS2JS.JavaScript.HTML;
 
 namespace Applications.Chat.Controls
 {

@@ -4,7 +4,6 @@ using Applications.Chat.Models;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using DORSANIA.Attributes;
-using QUASADEX.UI.Controls.Metal;
 using DORSANIA.Commands;
 
 namespace Applications.Chat.Controls

@@ -4,12 +4,8 @@ using Applications.Chat.Models;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using DORSANIA.Attributes;
-using QUASADEX.UI.Controls.Metal;
-using QUASADEX.UI.Themes.Metal.Resources.Material;
-using QUASADEX.UI.Commands;
 using Applications.Chat.Data;
 using DORSANIA;
-using DORSANIA.Notifications;
 
 namespace Applications.Chat.Controls
 {

@@ -4,8 +4,6 @@ using QUASADEX.UI.Models.Abstract;
 using Applications.Chat.Models;
 using Applications.Chat.Commands;
 using DORSANIA.Attributes;
-using QUASADEX.UI.Controls.Metal;
-using QUASADEX.UI.Commands;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 using DORSANIA.Commands;
@@ -161,7 +159,7 @@ namespace Applications.Chat.Controls
             for(
                 HTMLElement parent = Parent as HTMLElement; 
                 parent != null; 
-                parent = parent.parentElement
+                parent = parent.parentElement as HTMLElement
             )
             {
                 // I understand that the following might look

@@ -1,5 +1,4 @@
 using System;
-using QUASADEX.UI.Commands;
 using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Models.Abstract;
 using CS2JS.JavaScript.HTML;

@@ -11,11 +11,9 @@ namespace Applications.Chat.Controls
     using QUASADEX.UI.Controls.Abstract;
     using static DORSANIA.BindingFactory;
 
-    using System.Runtime.WellKnown;
 
     using CS2JS.JavaScript;
     using CS2JS.JavaScript.HTML;
-    using JQ = CS2JS.JavaScript.JQuery.Instance;
 
     using Applications.Chat.Models;
     using Applications.Chat.Commands;

@@ -8,10 +8,8 @@ namespace Applications.Chat.Controls
     using QUASADEX.UI.Controls.Abstract;
     using static DORSANIA.BindingFactory;
 
-    using System.Runtime.WellKnown;
 
     using CS2JS.JavaScript;
-    using JQ = CS2JS.JavaScript.JQuery.Instance;
 
     using Applications.Chat.Models;
 

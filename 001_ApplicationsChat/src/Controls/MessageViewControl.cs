@@ -1,24 +1,19 @@
 namespace Applications.Chat.Controls
 {
-	using CS2JS.Runtime;
 	using CS2JS.JavaScript.HTML;
-	using CS2JS.JavaScript.Promises;
 	using DORSANIA;
 	using DORSANIA.Attributes;
 	using DORSANIA.Commands;
 	using DORSANIA.Controls;
-	using DORSANIA.Controls.Abstract;
 	using DORSANIA.Templates;
 
 	using QUASADEX.UI.Controls.Abstract;
-	using QUASADEX.UI.Controls.Serialization;
 	using QUASADEX.UI.Models.Abstract;
 
 	using Applications.Chat.Data;
 	using Applications.Chat.Models;
 	using Applications.Chat.Models.Abstract;
 
-	using consts = QUASADEX.UI.Constants;
 
     // Three control templates keyed "working", "failed" and "show" cover the loading, error and
     // loaded states; each repeats the header so it stays visible whichever one is applied.

@@ -1,25 +1,20 @@
 namespace Applications.Chat.Controls
 {
 	using System;
-	using CS2JS.Runtime;
 	using CS2JS.JavaScript.HTML;
-	using CS2JS.JavaScript.Promises;
 	using DORSANIA;
 	using DORSANIA.Attributes;
 	using DORSANIA.Commands;
 	using DORSANIA.Controls;
-	using DORSANIA.Controls.Abstract;
 	using DORSANIA.Templates;
 
 	using QUASADEX.UI.Controls.Abstract;
-	using QUASADEX.UI.Controls.Serialization;
 	using QUASADEX.UI.Models.Abstract;
 
 	using Applications.Chat.Commands;
 	using Applications.Chat.Models;
 	using Applications.Chat.Models.Abstract;
 
-	using consts = QUASADEX.UI.Constants;
 
     [ControlTemplate(@"
         <div class='.'>

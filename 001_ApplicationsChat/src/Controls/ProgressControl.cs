@@ -1,19 +1,14 @@
 namespace Applications.Chat.Controls
 {
-	using CS2JS.Runtime;
 	using CS2JS.JavaScript.HTML;
-	using CS2JS.JavaScript.Promises;
 	using DORSANIA;
 	using DORSANIA.Attributes;
 	using DORSANIA.Commands;
 	using DORSANIA.Controls;
-	using DORSANIA.Controls.Abstract;
 	using DORSANIA.Templates;
 
 	using QUASADEX.UI.Controls.Abstract;
-	using QUASADEX.UI.Controls.Serialization;
 	using QUASADEX.UI.Models.Abstract;
-	using consts = QUASADEX.UI.Constants;
 
     /// <summary>
     /// Shows only the fixed text "working ..." and binds no data, so it has no data context to

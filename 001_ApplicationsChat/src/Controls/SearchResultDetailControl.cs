@@ -7,10 +7,7 @@ using DORSANIA.Attributes;
 using DORSANIA.Commands;
 using DORSANIA;
 using DORSANIA.Controls;
-using DORSANIA.Models;
-using DORSANIA.Text;
 using DORSANIA.Templates;
-using DORSANIA.Utils;
 using QUASADEX.UI.Controls.Buttons;
 using Applications.Chat.Commands;
 

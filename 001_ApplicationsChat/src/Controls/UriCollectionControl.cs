@@ -1,15 +1,10 @@
 using CS2JS.Attributes;
-using CS2JS.Applications.DataBinding;
 using CS2JS.JavaScript.HTML;
 using DORSANIA;
 using DORSANIA.Controls;
 using DORSANIA.Attributes;
-using DORSANIA.Data;
-using DORSANIA.Models;
 using DORSANIA.Commands;
-using DORSANIA.Text;
 using DORSANIA.Templates;
-using DORSANIA.Utils;
 using DORSANIA.Styles;
 using QUASADEX.UI.Controls.Abstract;
 using Applications.Chat.Commands;

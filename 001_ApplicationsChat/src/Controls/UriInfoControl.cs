@@ -1,39 +1,11 @@
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Controls.Collections;
-using DORSANIA.Controls.Factories;
-using DORSANIA.Controls.Templated;
-using DORSANIA.Controls.Typed;
-using DORSANIA.Drawing;
-using DORSANIA.Extensions.Component;
-using DORSANIA.Extensions.MIME;
-using DORSANIA.HTML;
-using DORSANIA.Layout;
-using DORSANIA.Notification;
 using DORSANIA.Templates;
-using DORSANIA.Exceptions;
 using QUASADEX.UI.Controls;
-using QUASADEX.UI.Controls.Kit;
-using QUASADEX.UI.Models.Designer;
 using QUASADEX.UI.Controls.Abstract;
-using QUASADEX.UI.Extensions.Control;
-using QUASADEX.UI.Models.Control.Components;
-using QUASADEX.UI.Models.Control.Floatable;
-using QUASADEX.UI.Models.Control.Navigation;
-using QUASADEX.UI.Models.Control.State;
 using Applications.Chat.Data;
 using Applications.Chat.Models;
-using Applications.Chat.Navigation;
-using QUASADEX.UI.Timer;
-using QUASADEX.UI.Validation;
-using QUASADEX.UI.Controls.Toolbar;
-using QUASADEX.UI.Controls.Splitters;
-using DialogResult = QUASADEX.UI.Controls.DialogResult;
-using DialogCommitResult = QUASADEX.UI.Controls.DialogCommitResult;
-using LocaleR = DORSANIA.R;
-using Geometry = DORSANIA.Drawing.Geometry;
-using QUASADEX.UI.Controls.Kit.QRCode;
 
 
 

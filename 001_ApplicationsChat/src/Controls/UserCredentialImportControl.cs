@@ -5,12 +5,9 @@ namespace Applications.Chat.Controls
     using CS2JS.JavaScript.HTML;
     using DORSANIA;
     using DORSANIA.Attributes;
-    using DORSANIA.BindingInterfaces;
     using DORSANIA.Controls;
     using DORSANIA.Extensions;
-    using DORSANIA.Templating;
     using DORSANIA.Templates;
-    using DORSANIA.ViewModels;
 
     /// <summary>
     /// Provides to users the ability to import a user credential.

@@ -3,11 +3,9 @@ namespace Applications.Chat.Controls
     using CS2JS.JavaScript.HTML;
     using DORSANIA;
     using DORSANIA.Attributes;
-    using DORSANIA.BindingInterfaces;
     using DORSANIA.Controls;
     using DORSANIA.Extensions;
     using DORSANIA.Templates;
-    using DORSANIA.ViewModels;
 
     /// <summary>
     /// Displays a voucher amount with its unit such as '10 Cents'.

@@ -2,7 +2,6 @@ using System;
 using QUASADEX.UI.Models;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.Runtime;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;

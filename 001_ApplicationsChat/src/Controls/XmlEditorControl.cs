@@ -4,7 +4,6 @@ using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Models;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.Runtime;
 using DORSANIA.Attributes;
 using DORSANIA.Libraries;
 using DORSANIA.Templates;

@@ -3,7 +3,6 @@ using CHAT = Applications.Chat;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Models;
-using Applications.Chat.Services;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;

@@ -1,6 +1,5 @@
 namespace Applications.Chat.Models
 {
-    using DORSANIA.Common;
     using DORSANIA.Model;
     using QUASADEX.UI.Models.Abstract;
 

@@ -4,7 +4,6 @@ namespace Applications.Chat.Models
 
     using CS2JS.Attributes;
     using DORSANIA;
-    using DORSANIA.Common;
     using DORSANIA.Model;
     using QUASADEX.Commands.Database.Parameters;
 
@@ -17,6 +16,7 @@ namespace Applications.Chat.Models
 
     using Applications.Chat.Models.Abstract;
     using Applications.Chat.Controls;
+    using CS2JS.JavaScript;
 
     /// <summary>
     /// Dialog that opens an account: "wallet-status" on load, then "account-open"; if the account
@@ -371,7 +371,7 @@ namespace Applications.Chat.Models
             {
                 // Requires a user and a scheme and a non-empty label; AccountLabel must not be
                 // null when this is read.
-                canEffectuate = (this.UserName != null) && (this.SchemeURI != null) && (!this.AccountLabel.IsEmpty());
+                canEffectuate = (this.UserName != null) && (this.SchemeURI != null) && (!this.AccountLabel.IsEmptyString());
             }
             else if (this.State is ChatDialogContentModel.Failed)
             {

@@ -5,7 +5,6 @@ namespace Applications.Chat.Models
     using CS2JS.Attributes;
     using DORSANIA;
     using DORSANIA.Model;
-    using DORSANIA.Common;
 
     using QUASADEX.UI;
 
@@ -13,6 +12,7 @@ namespace Applications.Chat.Models
     using Applications.Chat.Data.Wallet;
 
     using Applications.Chat.Models.Abstract;
+    using CS2JS.JavaScript;
 
     /// <summary>
     /// Dialog that receives a voucher into an account: validates the transfer text or file,
@@ -118,7 +118,7 @@ namespace Applications.Chat.Models
             {
                 // Editing can proceed only once transfer text is entered; a file name alone does
                 // not enable the button.
-                canEffectuate = !TransferText.IsEmpty();
+                canEffectuate = !TransferText.IsEmptyString();
             }
             else if (this.State is ChatDialogContentModel.Confirmation)
             {
@@ -165,9 +165,9 @@ namespace Applications.Chat.Models
         {
             // Text or a file name supplied before attaching skips editing and starts validation
             // directly.
-            if (this.TransferText.IsEmpty())
+            if (this.TransferText.IsEmptyString())
             {
-                if (this.FileName.IsEmpty())
+                if (this.FileName.IsEmptyString())
                 {
                     this.SetState(new ChatDialogContentModel.Editing());
                 }

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 using System.Dynamic;
 
-using System.Html;
 
-using System.Html.Data.Files;
 
 
 using System.Runtime.CompilerServices;
@@ -21,11 +19,9 @@ using DORSANIA;
 
 using DORSANIA.Model;
 
-using DORSANIA.Resources;
 
 using Applications.Chat.Data;
 
-using Applications.Chat.Data.Chat;
 
 using Applications.Chat.Data.Wallet;
 
@@ -531,6 +527,11 @@ namespace Applications.Chat.Models
 
             SendRequest(request);
         }
+
+        /// <summary>
+        /// Reads a property by its name.
+        /// </summary>
+        object this[string name] => this.ReadObjectProperty(name);
 
         protected override void OnPropertyChanged(string name)
         {

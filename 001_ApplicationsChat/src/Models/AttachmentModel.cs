@@ -1,8 +1,6 @@
 using System.Dynamic;
 
-using System.Html;
 
-using System.Html.Data.Files;
 
 
 using System.Runtime.CompilerServices;
@@ -17,7 +15,6 @@ using DORSANIA;
 
 using DORSANIA.Model;
 
-using DORSANIA.Resources;
 
 using Applications.Chat.Data;
 

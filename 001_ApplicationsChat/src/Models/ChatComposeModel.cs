@@ -3,9 +3,7 @@ using System;
 
 using System.Dynamic;
 
-using System.Html;
 
-using System.Html.Data.Files;
 
 
 using System.Runtime.CompilerServices;
@@ -20,9 +18,9 @@ using DORSANIA;
 
 using DORSANIA.Model;
 
-using DORSANIA.Resources;
 
 using Applications.Chat.Data;
+using Applications.Chat.Models.Abstract;
 
 namespace Applications.Chat.Models
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using System.Dynamic;
 
-using System.Html;
 
 
 using QUASADEX.UI;
@@ -15,8 +14,6 @@ using DORSANIA;
 
 using DORSANIA.Model;
 
-using DORSANIA.Resources;
-using Applications.Chat.Data.Chat;
 using Applications.Chat.Data;
 
 namespace Applications.Chat.Models

@@ -2,7 +2,6 @@ using CS2JS.JavaScript;
 using QUASADEX.UI.Models.Abstract;
 using Applications.Chat.Data;
 using CS2JS.Attributes;
-using DORSANIA.BoundModel;
 
 namespace Applications.Chat.Models
 {

@@ -2,7 +2,6 @@ using System;
 using CS2JS.JavaScript;
 using CS2JS.Attributes;
 using DORSANIA.Model;
-using DORSANIA.BoundModel;
 using QUASADEX.UI.Models.Abstract;
 using Applications.Chat.Data;
 

@@ -4,7 +4,6 @@ using CS2JS.JavaScript;
 using CS2JS.Attributes;
 using System.Collections.Generic;
 using DORSANIA.Model;
-using DORSANIA.BoundModel;
 using QUASADEX.UI.Models.Abstract;
 using QUASADEX.UI;
 using Applications.Chat.Models.Abstract;

@@ -10,12 +10,8 @@ using CS2JS.Attributes;
 using CS2JS.DotNet;
 using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Workspace;
-using DORSANIA.Structures;
 using QUASADEX.Commands.Database.Parameters;
 using CS2JS.JavaScript;
-using CS2JS.JQuery;
-using CS2JS.Media.HTML;
-using DORSANIA.CodeMirror5;
 using QUASADEX.UI.Models;
 
 namespace Applications.Chat.Models

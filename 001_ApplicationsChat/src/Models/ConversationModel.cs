@@ -1,6 +1,5 @@
 using System;
 using DORSANIA;
-using CS2JS.JQuery;
 using DORSANIA.Model;
 using QUASADEX.UI.Models.Abstract;
 using Applications.Chat.Controls;
@@ -13,8 +12,6 @@ using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Workspace;
 using QUASADEX.Commands.Database.Parameters;
 using CS2JS.JavaScript;
-using CS2JS.Media.HTML;
-using DORSANIA.CodeMirror5;
 using QUASADEX.UI.Models;
 
 namespace Applications.Chat.Models
@@ -158,7 +155,7 @@ namespace Applications.Chat.Models
             request.LogicalPath = this.URI;
             var pagination = new RecordSetPaginationParameters();
             request.Pagination = pagination;
-            pagination.SortingKey = nameof(ChatItemData.ChangeTime);
+            pagination.SortingKey = nameof(ChatItemData.ChangeTimeTick);
             var pfilters = new RecordSetFilteringParameters();
             request.Filtering = pfilters;
 

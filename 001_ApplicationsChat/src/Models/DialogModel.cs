@@ -4,10 +4,7 @@ using QUASADEX.UI.Models.Abstract;
 using CS2JS.Attributes;
 using System.Collections.Generic;
 using DORSANIA.Model;
-using CS2JS.JQuery;
 using QUASADEX.Commands.Workspace;
-using QUASADEX.UI.Commands;
-using QUASADEX.UI.Views;
 
 namespace Applications.Chat.Models
 {

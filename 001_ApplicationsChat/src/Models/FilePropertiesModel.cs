@@ -4,12 +4,9 @@ using CS2JS.JavaScript;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
 using CS2JS.DotNet;
-using CS2JS.DotNet.Attributes;
 using CS2JS.Attributes;
 using QUASADEX;
 using QUASADEX.Commands;
-using QUASADEX.Data;
-using Applications.Chat.Api;
 using Applications.Chat.Data;
 using Applications.Chat.Controls;
 using Applications.Chat.Models.Abstract;
@@ -45,6 +42,14 @@ namespace Applications.Chat.Models
 				LogicalPath = URI,
 				ResultRequested = "file-properties"
 			};
+		}
+
+		/// <summary>
+		/// Saving is not offered for file properties.
+		/// </summary>
+		protected override object CreateSaveCommand(bool creating)
+		{
+			throw new NotSupportedException();
 		}
 
 		/// <summary>

@@ -7,10 +7,10 @@ using System;
 using System.Collections.Generic;
 using DORSANIA;
 using DORSANIA.Model;
-using DORLERIA.Data;
 using Applications.Chat.Data;
 using Applications.Chat.Extensions;
 using QUASADEX.Commands.Workspace;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using CS2JS.Attributes;
 using CS2JS.JavaScript;
 using CS2JS.DotNet;
-using DORSANIA.Component;
 using DORSANIA.Model;
 using QUASADEX.UI.Models.Abstract;
-using QUASADEX.UI.Views;
 using QUASADEX.Interfaces;
 using QUASADEX.Commands.Database;
 using DORLERIA.Security.Data;
@@ -15,6 +13,8 @@ using Applications.Chat.Data;
 using Applications.Chat.Controls;
 using Applications.Chat.Models.Abstract;
 using QUASADEX.Commands.Database.Parameters;
+using JavaScript = CS2JS.JavaScript;
+using DORSANIA;
 
 
 #region 'Models'

@@ -2,7 +2,6 @@
 
 
 using DORSANIA.Model;
-using DORLERIA.Data;
 using System.Collections.Generic;
 using Applications.Chat.Data;
 

@@ -7,6 +7,7 @@ using DORSANIA.Model;
 using CS2JS;
 using System;
 using QUASADEX.Interfaces;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {
@@ -64,6 +65,14 @@ namespace Applications.Chat.Models
 
 			return lc;
 		} // CreateLoadCommand
+
+		/// <summary>
+		/// Saving is not offered for publication properties.
+		/// </summary>
+		protected override Object CreateSaveCommand(bool creating)
+		{
+			throw new NotSupportedException();
+		}
 
 		/// <summary>
 		/// Only PublicationProperties results are taken as the record; anything else goes to the

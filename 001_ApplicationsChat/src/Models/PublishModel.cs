@@ -7,13 +7,12 @@ using QUASADEX.UI.Models.Abstract;
 using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Workspace;
 using DORSANIA;
-using DORLERIA.Data;
 using DORSANIA.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DORLERIA.Knowledge.Data;
 using Applications.Chat.Data;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {

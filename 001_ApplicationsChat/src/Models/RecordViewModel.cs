@@ -2,7 +2,6 @@ using DORSANIA;
 using CS2JS;
 using Applications.Chat.Data;
 using Applications.Chat.Models.Abstract;
-using DORLERIA.Knowledge.Data;
 using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Workspace;
 using QUASADEX.UI.Models.Abstract;
@@ -10,6 +9,7 @@ using DORSANIA.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {
@@ -45,6 +45,19 @@ namespace Applications.Chat.Models
 			this.ColumnFilter = new List<string>();
 			// The record is loaded at construction, so the view shows it without any request.
 			this.SetRecordReceived( record );
+		}
+
+		/// <summary>
+		/// The record is given at construction, so it is never loaded nor saved.
+		/// </summary>
+		protected override object CreateLoadCommand()
+		{
+			throw new NotSupportedException();
+		}
+
+		protected override object CreateSaveCommand(bool creating)
+		{
+			throw new NotSupportedException();
 		}
 
 		protected override void OnPropertyChanged(string name)

@@ -2,7 +2,6 @@ using System;
 
 using DORSANIA;
 using QUASADEX.UI.Models.Abstract;
-using QUASADEX.Models.Workspace;
 
 using Applications.Chat.Data;
 using Applications.Chat.Commands;

@@ -3,7 +3,6 @@ using QUASADEX.UI;
 using QUASADEX.UI.IO;
 using QUASADEX.UI.Models.Abstract;
 using CS2JS.Attributes;
-using DORSANIA.Model.CodeMirror5;
 using System;
 
 namespace Applications.Chat.Models

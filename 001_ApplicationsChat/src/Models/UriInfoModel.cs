@@ -4,6 +4,7 @@ using QUASADEX.UI.Models.Abstract;
 using CS2JS.Attributes;
 using CS2JS.JavaScript;
 using System;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {

@@ -6,6 +6,7 @@ using CS2JS.JavaScript;
 using DORSANIA.Model;
 using System;
 using System.Linq;
+using JavaScript = CS2JS.JavaScript;
 
 namespace Applications.Chat.Models
 {

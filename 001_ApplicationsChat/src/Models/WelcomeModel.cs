@@ -3,39 +3,20 @@ using CS2JS.Attributes;
 using DORSANIA;
 using DORSANIA.Model;
 using DORSANIA.Commands;
-using DORSANIA.Resources;
 using DORSANIA.Interfaces;
-using CS2JS.RTL.BitConverter;
 using CS2JS.JavaScript;
-using QUASADEX.HTML.UI;
-using QUASADEX.ASCII.UI;
-using QUASADEX.UTF8.UI;
 using QUASADEX.UI;
 using QUASADEX.UI.Models;
 using QUASADEX.UI.Models.Abstract;
-using QUASADEX.UI.Errors;
-using QUASADEX.UI.Extensions;
-using QUASADEX.UI.Services;
-using QUASADEX.UI.Persistence;
-using QUASADEX.UI.Controls.Menus;
 using QUASADEX.UI.Controls.Abstract;
 using QUASADEX.UI.Controls.Buttons;
-using QUASADEX.Translation;
-using J2N.RTL.BitConverter;
 using System;
 using System.Collections.Generic;
-using Systems;
-using Systems.IO;
-using Systems.Text;
 
-using XMLHttpRequest = CS2JS.JavaScript.HTML.XMLHttpRequest;
 using Applications.Chat.Data;
 using Applications.Chat.Controls;
-using QUASADEX.UI.Data;
-using DORSANIA.Converters;
 using DORSANIA.Extensions;
 using Applications.Chat.Models;
-using QUASADEX.UI.Controls.Text;
 
 namespace Applications.Chat.Models
 {

@@ -3,11 +3,8 @@ using QUASADEX.UI;
 using QUASADEX.UI.Models;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
-using CS4JS.JavaScript.UI;
 using CS2JS.Attributes;
 using CS2JS.DotNet;
-using CS2JS.JavaScript.xpCollections;
-using QUASADEX.UI.Collections;
 using DORSANIA;
 using DORSANIA.Controls;
 using QUASADEX.UI.Models.Abstract;
@@ -17,7 +14,6 @@ using DORSANIA.Commands;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Data;
-using CW = CS2JS.JavaScript.Collections;
 namespace Applications.Chat.Models
 {
     /// <summary>

@@ -5,11 +5,9 @@ using CS2JS;
 #pragma warning disable 109
 #pragma warning disable 1591
 
-using DORLERIA.Data.Rendering;
 using DORLERIA.Publications.Data;
 
 using DORSANIA;
-using DORSANIA.QRCode;
 
 using QUASADEX.UI.Models;
 using QUASADEX.UI.Controls;

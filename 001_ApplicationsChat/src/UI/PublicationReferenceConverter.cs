@@ -6,8 +6,6 @@ using CS2JS;
 using DORSANIA;
 using DORSANIA.Commands;
 
-using DORLERIA.Data;
-using DORLERIA.Data.Security;
 
 using DORLERIA.Publications.Data;
 

@@ -1,10 +1,8 @@
 using QUASADEX.Commands.Errors;
-using CS2JS.JavaScript.Web;
 
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Controls;
-using DORSANIA.Data;
 
 namespace QUASADEX.UI.Controls
 {

@@ -9,7 +9,7 @@ namespace CS2JS.JavaScript
     {
         private readonly List<T> _items;
 
-        public int length { get; }
+        public int length => _items.Count;
 
         public Array()
         {

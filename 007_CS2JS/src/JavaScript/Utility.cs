@@ -15,13 +15,13 @@ namespace CS2JS.JavaScript
         public static extern IEnumerable<string> SplitResourceText(string text);
 
         [JavaScript("function(o, n) { return o[n]; }")]
-        public static object ReadObjectProperty(object o, object key)
+        public static object ReadObjectProperty(this object o, object key)
         {
             throw FailUnsupported();
         }
 
         [JavaScript("function(o, n, v) { o[n] = v; }")]
-        public static void WriteObjectProperty(object o, object key, object value)
+        public static void WriteObjectProperty(this object o, object key, object value)
         {
             throw FailUnsupported();
         }
@@ -121,13 +121,13 @@ namespace CS2JS.JavaScript
             throw FailUnsupported();
         }
 
-        public static Array<string> SplitPath(string path)
+        public static Array<string> SplitPath(this string path)
         {
             throw FailUnsupported();
         }
 
         [JavaScript("Utility_SplitIdentifierList.js")]
-        public static IEnumerable<string> SplitIdentifierList(string argument)
+        public static IEnumerable<string> SplitIdentifierList(this string argument)
         {
             throw FailUnsupported();
         }
@@ -176,7 +176,7 @@ namespace CS2JS.JavaScript
             throw FailUnsupported();
         }
 
-        public static bool IsEmptyString(string content)
+        public static bool IsEmptyString(this string content)
         {
             throw FailUnsupported();
         }
@@ -216,7 +216,7 @@ namespace CS2JS.JavaScript
             throw FailUnsupported();
         }
 
-        public static string GetDOMPath(HTML.Node node)
+        public static string GetDOMPath(this HTML.Node node)
         {
             throw FailUnsupported();
         }
@@ -237,7 +237,7 @@ namespace CS2JS.JavaScript
         }
 
         [JavaScript("function(a) { return parseFloat(a); }")]
-        public static double ConvertToDouble(string a)
+        public static double ConvertToDouble(this string a)
         {
             throw FailUnsupported();
         }

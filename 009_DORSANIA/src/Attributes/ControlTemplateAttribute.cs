@@ -24,5 +24,11 @@ namespace DORSANIA.Attributes
 		public ControlTemplateAttribute(string key, string template)
 		{
 		}
+		/// <summary>
+		/// The kind names the markup language of the template, e.g. ControlTags.HTML.
+		/// </summary>
+		public ControlTemplateAttribute(string key, string kind, string template)
+		{
+		}
 	}
 }

@@ -2,13 +2,10 @@ using CS2JS;
 
 using CS2JS.JavaScript.HTML;
 
-using CS2JS.JavaScript.Net; 
 using CS2JS.DotNet;
 
 using DORSANIA.Attributes;
 using DORSANIA.Extensions;
-using DORSANIA.JavaScript;
-using DORSANIA.Navigation;
 
 using DORSANIA.Controls;   
 

@@ -3,7 +3,6 @@ using CS2JS.Attributes;
 using CS2JS.DotNet;
 
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.Net;
 using CS2JS.JavaScript.HTML;
 
 namespace DORSANIA.Commands

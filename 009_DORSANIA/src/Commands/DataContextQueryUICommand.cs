@@ -2,11 +2,9 @@ using CS2JS;
 
 using CS2JS.JavaScript.HTML;
 
-using CS2JS.JavaScript.Net; 
 using CS2JS.DotNet;
 
 using DORSANIA.Attributes;
-using DORSANIA.Navigation;
 
 using DORSANIA.Controls;   
 using DORSANIA.Model;

@@ -1,10 +1,8 @@
 using CS2JS;
 
-using CS2JS.JavaScript.Net;
 using CS2JS.DotNet;
 
 using DORSANIA.Attributes;
-using DORSANIA.Navigation;
 
 using DORSANIA.Controls;
 

@@ -2,7 +2,6 @@ using CS2JS;
 
 using CS2JS.JavaScript.HTML;
 
-using CS2JS.JavaScript.Net;
 using CS2JS.DotNet;
 
 using DORSANIA.Attributes;

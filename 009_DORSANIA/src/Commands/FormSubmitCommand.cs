@@ -1,6 +1,5 @@
 using CS2JS;
 
-using CS2JS.JavaScript.Net;
 using CS2JS.JavaScript.HTML;
 using CS2JS.DotNet;
 

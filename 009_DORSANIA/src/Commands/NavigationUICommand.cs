@@ -2,18 +2,16 @@ using System.Collections.Generic;
 using CS2JS;
 using CS2JS.DotNet;
 
-using CS2JS.JavaScript.Net;
 using CS2JS.JavaScript.HTML;
 
 using DORSANIA.Attributes;
-using DORSANIA.Navigation;
 
 namespace DORSANIA.Commands
 {
     /// <summary>
-    /// Base for navigation commands, also marking them through INavigationUICommand.
+    /// Base for navigation commands.
     /// </summary>
-    public abstract class NavigationUICommand : Command, INavigationUICommand
+    public abstract class NavigationUICommand : Command
     {
     }
 

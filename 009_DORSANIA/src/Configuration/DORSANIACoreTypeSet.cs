@@ -6,9 +6,7 @@ using CS2JS;
 using CS2JS.DotNet;
 using JSC = CS2JS.JavaScript.RTE;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.Net;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.DOM;
 
 using CS2JS.Attributes;
 
@@ -22,12 +20,7 @@ using DORSANIA.Decorators;
 using DORSANIA.Extensions;
 using DORSANIA.Interfaces;
 using DORSANIA.Model;
-using DORSANIA.Navigation;
-using DORSANIA.Resources;
 using DORSANIA.Selectors;
-using DORSANIA.Serialization.Json;
-using DORSANIA.Settings;
-using DORSANIA.StyleBindings;
 using DORSANIA.Styles;
 using DORSANIA.Templates;
 
@@ -46,7 +39,7 @@ namespace DORSANIA.Configuration
         public IEnumerable<Type> GetTypes()
         {
             yield return typeof(DORSANIA.Extensions.IResourceDictionaryExtensions);
-            yield return typeof(IControlWithResourceDictionary);
+            yield return typeof(IResourceDictionaryContainer);
             yield return typeof(DORSANIA.Interfaces.ICanBeSelected);
             yield return typeof(CS2JS.DotNet.EnumerationFactory);
             yield return typeof(CombinedStyle);

@@ -6,7 +6,6 @@ using CS2JS.JavaScript.HTML;
 
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
-using DORSANIA.Globalization;
 using DORSANIA.Model;
 
 

@@ -242,7 +242,7 @@ namespace DORSANIA.Controls
 			HTMLElement e;
 			for (Node n = _content.firstChild; n != null; n = n.nextSibling)
 			{
-				if (n.nodeType == NodeType.ELEMENT_NODE)
+				if (n.nodeType == NodeType.Element)
 				{
 					if (n.nodeName == "META")
 					{
@@ -298,7 +298,7 @@ namespace DORSANIA.Controls
 			{
 				for (; n != null; n = n.nextSibling)
 				{
-					if (n.nodeType == NodeType.ELEMENT_NODE)
+					if (n.nodeType == NodeType.Element)
 					{
 						he = (HTMLElement)n;
 						if (he.HasClassName("ComponentBindings"))

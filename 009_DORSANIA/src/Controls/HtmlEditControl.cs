@@ -5,12 +5,13 @@ using System;
 using CS2JS.Attributes;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.RTE;
+using static CS2JS.JavaScript.RTE;
 
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
 using DORSANIA.Interfaces;
 using DORSANIA.Templates;
+using Range = CS2JS.JavaScript.HTML.Range;
 
 #endregion
 

@@ -3,7 +3,6 @@
 using CS2JS.Attributes;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.RTE;
 using DORSANIA.Attributes;
 using DORSANIA.Interfaces;
 using DORSANIA.Templates;

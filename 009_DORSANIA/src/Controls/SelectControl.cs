@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using DORSANIA.Attributes;
 using CS2JS.Attributes;
-using JQ = CS2JS.JavaScript.JQuery;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 
@@ -268,7 +267,7 @@ namespace DORSANIA.Controls
                 {
                     // Only element nodes count, so text nodes between options do not shift the
                     // index.
-                    if (node.nodeType == NodeType.ELEMENT)
+                    if (node.nodeType == NodeType.Element)
                     {
                         itemValue = Utility.ReadObjectProperty(node, ITEM_PROPERTY);
                         if(itemValue != null && this.ValueMember != null)

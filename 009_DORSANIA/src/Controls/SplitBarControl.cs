@@ -1,7 +1,5 @@
 using CS2JS.JavaScript.HTML;
-using JQ = CS2JS.JavaScript.JQuery;
 using Templates = DORSANIA.Templates;
-using Templates_Renderer = DORSANIA.Templates.Renderer;
 using CS2JS.Attributes;
 
 namespace DORSANIA.Controls

@@ -3,7 +3,6 @@ using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
-using DORSANIA.Controls.Panel;
 using DORSANIA.Extensions;
 using DORSANIA.Styles;
 using DORSANIA.Templates;

@@ -163,7 +163,7 @@ namespace DORSANIA.Controls
 
                 while ((node != null) && (index < newindex))
                 {
-                    if (node.nodeType == NodeType.ELEMENT_NODE)
+                    if (node.nodeType == NodeType.Element)
                         index++;
 
                     node = node.nextSibling;
@@ -195,7 +195,7 @@ namespace DORSANIA.Controls
 
                 while ((node != null) && (0 < count))
                 {
-                    if (node.nodeType == NodeType.ELEMENT_NODE)
+                    if (node.nodeType == NodeType.Element)
                     {
                         Node dead = node;
 

@@ -1,5 +1,4 @@
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.Symbols;
 
 namespace DORSANIA.DataBindings
 {

@@ -4,6 +4,7 @@ using DORSANIA.Selectors;
 using DORSANIA.Styles;
 using System.Collections.Generic;
 using DORSANIA.Templates;
+using DORSANIA.Extensions;
 
 namespace DORSANIA.Decorators
 {

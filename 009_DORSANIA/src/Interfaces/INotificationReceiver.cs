@@ -5,6 +5,6 @@ namespace DORSANIA.Interfaces
 		/// <summary>
 		/// Receives a notification object with an optional parameter.
 		/// </summary>
-		void ReceiveNotification(object notification, object parameter);
+		void ReceiveNotification(object notification, object parameter = null);
 	}
 }

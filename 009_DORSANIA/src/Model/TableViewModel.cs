@@ -7,6 +7,7 @@ namespace DORSANIA.Model
     using CS2JS.JavaScript;
     using CS2JS.DotNet;
     using Controls;
+    using Pagination = Controls.Pagination;
 
     /// <summary>
     /// Table model driven by a state machine: initial, updating (rows are added), ready, failed,

@@ -5,7 +5,6 @@ using QUASADEX.UI.Models;
 using QUASADEX.UI.Models.Abstract;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.Runtime;
 using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Templates;

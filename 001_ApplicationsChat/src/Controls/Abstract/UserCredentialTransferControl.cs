@@ -1,16 +1,9 @@
 using DORSANIA;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
-using DORSANIA.Controls.Html;
-using DORSANIA.Controls.Panels;
-using DORSANIA.CSS;
-using DORSANIA.GridView;
-using DORSANIA.GridView.Columns;
-using DORSANIA.TreeView;
 
 using Applications.Chat.Data;
 using Applications.Chat.Extensions;
-using Applications.Chat.Views;
 
 using Applications.Chat.Commands;
 

@@ -2,17 +2,12 @@ using CS2JS.JavaScript;
 using QUASADEX.Commands.Database.Parameters;
 using QUASADEX.Commands.Database.Results;
 using QUASADEX.Commands.Errors;
-using QUASADEX.UI.Collections;
 using QUASADEX.UI.Models;
 using QUASADEX.UI.Models.Abstract;
-using QUASADEX.UI.UIErrorInfo;
 using CS2JS.Attributes;
 using CS2JS.DotNet;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.UI;
-using CS2JS.JavaScript.xpCollections;
-using CS4JS.JavaScript.UI;
 using DORSANIA;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
@@ -22,7 +17,6 @@ using Applications.Chat.Controls;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Data;
-using CW = CS2JS.JavaScript.Collections;
 
 namespace Applications.Chat.Models.Abstract
 {

@@ -2,15 +2,11 @@ using CS2JS.JavaScript;
 using QUASADEX.UI.Models;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
-using CS4JS.JavaScript.UI;
 using CS2JS.Attributes;
 using CS2JS.DotNet;
-using CS2JS.JavaScript.xpCollections;
-using QUASADEX.UI.Collections;
 using DORSANIA;
 using DORSANIA.Controls;
 using QUASADEX.UI.Models.Abstract;
-using QUASADEX.UI.UIErrorInfo;
 using QUASADEX.Commands.Workspace;
 using QUASADEX.Commands.Database.Results;
 using QUASADEX.Commands.Errors;
@@ -18,7 +14,6 @@ using DORSANIA.Commands;
 using DORSANIA.Model;
 using Applications.Chat.Controls;
 using Applications.Chat.Data;
-using CW = CS2JS.JavaScript.Collections;
 
 namespace Applications.Chat.Models.Abstract
 {

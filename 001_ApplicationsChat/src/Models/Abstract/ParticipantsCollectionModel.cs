@@ -2,11 +2,8 @@ using CS2JS.JavaScript;
 using QUASADEX.UI.Models;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
-using CS4JS.JavaScript.UI;
 using CS2JS.Attributes;
 using CS2JS.DotNet;
-using CS2JS.JavaScript.xpCollections;
-using QUASADEX.UI.Collections;
 using DORSANIA;
 using DORSANIA.Controls;
 using QUASADEX.UI.Models.Abstract;
@@ -16,7 +13,6 @@ using DORSANIA.Commands;
 using Applications.Chat.Commands;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Data;
-using CW = CS2JS.JavaScript.Collections;
 
 namespace Applications.Chat.Models.Abstract
 {

@@ -6,7 +6,6 @@ using CS2JS.Attributes;
 using CS2JS.DotNet;
 using CS2JS.JavaScript.Browser;
 using CS2JS.JavaScript.HTML;
-using CS4JS.JavaScript.UI;
 using DORSANIA;
 using DORSANIA.Controls;
 using DORSANIA.Model;
@@ -15,7 +14,6 @@ using Applications.Chat.Controls;
 using Applications.Chat.Controls.Abstract;
 using Applications.Chat.Data;
 using System;
-using CW = CS2JS.JavaScript.Collections;
 
 namespace Applications.Chat.Models.Abstract
 {

@@ -6,7 +6,7 @@ namespace QUASADEX.Language.Syntax
     /// Serialized under a fixed syntax identifier; Key and Value carry numeric member tags 1 and 2,
     /// so renaming fields keeps the wire format.
     /// </summary>
-    [SerializationSyntax(SyntaxIdentifier.KeyValue)]
+    [SerializationSyntax(SyntaxIdentifier.KeyValuePairSyntax)]
     public class KeyValuePairSyntax
     {
         [SerializationSyntax(1L)]

@@ -12,7 +12,7 @@ namespace QUASADEX.UI.Controls.Abstract
     public abstract partial class InteractiveControl2 : LayoutControl
     {
         /// <summary>
-        /// Reset on every render; nothing shown here sets it to true.
+        /// Reset on every render; set when the model asks to be rendered again.
         /// </summary>
         bool _renderingrequested;
 
@@ -57,6 +57,15 @@ namespace QUASADEX.UI.Controls.Abstract
 
             // The default decoration is applied to the parent rather than to this control.
             ResourceManager.DefaultContentDecor.ApplyTo(Parent);
+        }
+
+        protected void OnRenderingRequested(object sender, EventArgs e)
+        {
+            if (!_renderingrequested)
+            {
+                _renderingrequested = true;
+                Invalidate();
+            }
         }
 
         protected override void OnTemplateNotFound()

@@ -3,12 +3,9 @@ using System;
 using CS2JS;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.Components;
 
 using DORSANIA;
-using DORSANIA.Binding;
 using DORSANIA.Commands;
-using DORSANIA.Components;
 using DORSANIA.Interfaces;
 
 using RTE = CS2JS.JavaScript.RTE;

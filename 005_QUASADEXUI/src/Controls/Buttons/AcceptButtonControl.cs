@@ -1,4 +1,3 @@
-using QUASADEX.UI.Commands;
 using DORSANIA.Model;
 using DORSANIA.Commands;
 

@@ -6,9 +6,7 @@ using CS2JS.Attributes;
 using CS2JS.JavaScript.HTML;
 
 using QUASADEX.UI.Models.Abstract;
-using CS2JS.JavaScript.Web;
 using System;
-using CS2JS.Utilities;
 
 namespace QUASADEX.UI.Controls.Buttons
 {

@@ -5,7 +5,6 @@ using DORSANIA;
 using DORSANIA.Attributes;
 using DORSANIA.Commands;
 using DORSANIA.Controls;
-using DORSANIA.Datum;
 using DORSANIA.Model;
 using DORSANIA.Templates;
 

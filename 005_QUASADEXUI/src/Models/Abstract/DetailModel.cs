@@ -5,13 +5,8 @@ using DORSANIA;
 using DORSANIA.Controls;
 using DORSANIA.Model;
 using CS2JS.DotNet;
-using CS2JS.JavaScript.XML;
-using CS2JS.JavaScript.RTE;
-using CS2JS.JavaScript.HTML.EventDispatching;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.Net.XmlHTTP;
 using QUASADEX.Interfaces;
-using QUASADEX.Domain.Resources;
 using QUASADEX.Commands.Database;
 
 
@@ -276,12 +271,12 @@ namespace QUASADEX.UI.Models.Abstract
                     // stored but passed on as unprocessed.
                     switch (disposition.GetDisposition())
                         {
-                        case ObjectState.Inserted:
+                        case ObjectState.inserted:
                             {
                             handled = OnRecordCreated(disposition.GetKey());
                             break;
                             }
-                        case ObjectState.Updated:
+                        case ObjectState.updated:
                             {
                             handled = OnRecordUpdated(disposition.GetKey());
                             break;

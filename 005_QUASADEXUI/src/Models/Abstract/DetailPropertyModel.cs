@@ -4,9 +4,7 @@ using DORSANIA.Controls;
 using DORSANIA.Model;
 using CS2JS.DotNet;
 using CS2JS.JavaScript;
-using CS2JS.JavaScript.XML;
-using CS2JS.JavaScript.RTE;
-using CS2JS.JavaScript.HTML.EventDispatching;
+using static CS2JS.JavaScript.RTE;
 using QUASADEX.Commands.Database;
 
 

@@ -5,13 +5,6 @@ using CS2JS.Attributes;
 using CS2JS.DotNet;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.CSS;
-using CS2JS.JavaScript.XML;
-using CS2JS.JavaScript.RTE;
-using CS2JS.JavaScript.JavaScript.EventDispatching;
-using CS2JS.JavaScript.HTML.EventDispatching;
-using CS2JS.JavaScript.HTML.JsonHTTP;
-using CS2JS.JavaScript.Net.XmlHTTP;
-using CS2JS.JavaScript.HTML.CSS;
 using DORSANIA;
 using DORSANIA.Controls;
 using DORSANIA.Commands;
@@ -19,7 +12,6 @@ using QUASADEX.Interfaces;
 using QUASADEX.Commands.Errors;
 using DORSANIA.Model;
 using QUASADEX.UI.IO;
-using QUASADEX.Domain.Resources;
 using System.Diagnostics.CodeAnalysis;
 
 

@@ -1,33 +1,22 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 
 using DORSANIA;
 using DORSANIA.Commands;
-using DORSANIA.Collections.Generic;
 using DORSANIA.Attributes;
 using DORSANIA.Model;
 using DORSANIA.Controls;
 using CS2JS.Attributes;
-using CS2JS.Utilities;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
-using CS2JS.JavaScript.Web;
-using CS2JS.JavaScript.RTE;
 
-using QUASADEX.Database.UI.Models.Abstract;
-using QUASADEX.DBML.v100;
-using QUASADEX.Commands.Contextual;
 using QUASADEX.Commands.Database;
 using QUASADEX.Commands.Database.Parameters;
 using QUASADEX.Commands.Database.Results;
 using QUASADEX.Commands.Errors;
 using QUASADEX.Commands.Workspace;
 using QUASADEX.Interfaces;
-using QUASADEX.UI.Events.DataGrid;
-using QUASADEX.UI.Presenters.DataGrid;
 using QUASADEX.UI.Models;
-using QUASADEX.Commands.UI.Database;
 
 namespace QUASADEX.UI.Models.Abstract
 {

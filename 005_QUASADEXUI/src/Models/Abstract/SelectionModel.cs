@@ -1,4 +1,3 @@
-using CS2JS.Utilities;
 using DORSANIA;
 using DORSANIA.Commands;
 using DORSANIA.Attributes;
@@ -8,17 +7,11 @@ using CS2JS.DotNet;
 using System;
 using System.Collections.Generic;
 using QUASADEX.Interfaces;
-using QUASADEX.UI.Commands;
 using QUASADEX.UI.Controls.Abstract;
-using QUASADEX.UI.Presenters.Abstract;
-using CS2JS.JavaScript.RTE;
-using CS2JS.JavaScript.Web;
 using CS2JS.JavaScript;
-using Newtonsoft.Json;
 
 namespace QUASADEX.UI.Models.Abstract
 {
-    using QUASADEX.Database.UI.Models.Abstract;
 
     public abstract class SelectionModel : InteractiveStatefulModel
     {

@@ -42,7 +42,7 @@ namespace CS2JS.JavaScript.Browser
         /// <summary>
         /// A false third argument makes send block until the response arrives.
         /// </summary>
-        void open(string method, string uri, bool asynchronous);
+        void open(string method, string uri, bool async);
         void send(object body = null);
     }
 }

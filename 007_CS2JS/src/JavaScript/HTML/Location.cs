@@ -12,6 +12,6 @@ namespace CS2JS.JavaScript.HTML
         /// <summary>
         /// The force argument is not standard and most browsers ignore it.
         /// </summary>
-        void reload(bool force);
+        void reload(bool force = false);
     }
 }

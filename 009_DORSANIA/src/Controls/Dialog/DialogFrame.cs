@@ -7,7 +7,6 @@ using DORSANIA.Extensions;
 using DORSANIA.Controls;
 using DORSANIA.Styles;
 
-using DORSANIA.Navigation;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 

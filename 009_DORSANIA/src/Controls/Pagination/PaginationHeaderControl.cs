@@ -3,8 +3,6 @@ using JSC = CS2JS.JavaScript.RTE;
 using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
 using CS2JS;
-using CS2JS.JavaScript.Transport;
-using CS2JS.JavaScript.Net;
 using CS2JS.DotNet;
 
 using DORSANIA;
@@ -17,7 +15,6 @@ using DORSANIA.Styles;
 
 using DORSANIA.Templates;
 using DORSANIA.Commands;
-using DORSANIA.Navigation;
 using DORSANIA.Selectors;
 using DORSANIA.Model;
 

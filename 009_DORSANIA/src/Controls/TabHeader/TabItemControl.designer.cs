@@ -1,7 +1,6 @@
 using System;
 using DORSANIA;
 using DORSANIA.Controls;
-using DORSANIA.Utilities;
 using DORSANIA.Templates;
 using DORSANIA.Controls.Pagination;
 using DORSANIA.Model;
