@@ -2,13 +2,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Controls.Hosting;
 using Common;
-using Common.Network;
-using Common.Markup;
-using Common.Json;
 using System;
-using Common.Config;
-using COM.Extensions;
-using Common.Search;
 using Common.Logging;
 
 namespace QUAREVO;
@@ -36,7 +30,8 @@ public static class MauiProgram
 		// written to the device log.
 		LogContext.Default.AddFollower(new AndroidLogFollower());
 
-		program.Parameters.LogServer = "https://log-upload.example:42102";
+		// The log server is a setting: a URL on this machine, or unset for no forwarding.
+		program.Parameters.LogServer = Environment.GetEnvironmentVariable("CATCHAT_LOG_SERVER");
 
 		program.Parameters.TraceFlags = "ChatShowUITraceFlag";
 		program.StateChanged += OnProgramStateChanged;
