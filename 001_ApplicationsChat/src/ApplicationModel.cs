@@ -33,7 +33,7 @@ namespace Applications.Chat
     /// Top-level state machine. It picks welcome, national-ID install or workspace content from the
     /// session status, and handles "action:" links.
     /// </summary>
-    class ApplicationModel
+    partial class ApplicationModel
         : InteractiveStatefulModel,
         ILinkTransformHandler
     {
@@ -48,7 +48,7 @@ namespace Applications.Chat
         class Closing : StateBase { }
 
         [NotifyProperty]
-        public Object Content { get; set; }
+        public partial Object Content { get; set; }
 
         readonly Lazy<WelcomeModel> _welcome;
 
@@ -77,7 +77,7 @@ namespace Applications.Chat
         #endregion
 
         [NotifyProperty]
-        public String DebugText { get; private set; }
+        public partial String DebugText { get; private set; }
 
         public ApplicationModel()
         {

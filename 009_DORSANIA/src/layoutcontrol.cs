@@ -12,7 +12,7 @@ namespace DORSANIA
   /// Base for controls whose content comes from a control template, with named parts registered
   /// while rendering.
   /// </summary>
-  public abstract class LayoutControl : ResourceControl, IResourceDictionaryContainer,
+  public abstract partial class LayoutControl : ResourceControl, IResourceDictionaryContainer,
     IControlWithFocus
   {
     private readonly Dictionary<string, object> _elements;
@@ -21,7 +21,7 @@ namespace DORSANIA
     private ControlTemplate _controltemplate;
 
     [NotifyProperty]
-    public bool IsEnabled { get; set; }
+    public partial bool IsEnabled { get; set; }
 
     public Style Style { get { return _style.Value; } }
 

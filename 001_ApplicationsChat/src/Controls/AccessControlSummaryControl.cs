@@ -16,10 +16,10 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{binding element=this,path=Table}' />
         </div>
     ")]
-    class AccessControlSummaryControl : InteractiveControl
+    partial class AccessControlSummaryControl : InteractiveControl
     {
         [NotifyProperty]
-        public PermissionTable Table { get; private set; }
+        public partial PermissionTable Table { get; private set; }
 
         protected override void OnPropertyChanged(string name)
         {

@@ -70,7 +70,7 @@ namespace Applications.Chat.Controls
             </tr>
         </table>
     ")]
-    internal class AccountDetailControl : DetailControl
+    internal partial class AccountDetailControl : DetailControl
     {
         // Fills in the account context on chat item commands before the base control handles them,
         // so handlers see which account they act on.

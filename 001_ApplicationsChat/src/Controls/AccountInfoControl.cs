@@ -31,14 +31,14 @@ namespace Applications.Chat.Controls
             <div class='Spacer' />
         </div>
     ")]
-    internal class AccountInfoControl : LayoutControl
+    internal partial class AccountInfoControl : LayoutControl
     {
         /// <summary>
         /// Holds the value TryConvert resolved from DataContext; it is null when nothing usable was
         /// found, which turns clicks off.
         /// </summary>
         [NotifyProperty]
-        protected object Record { get; private set; }
+        protected partial object Record { get; private set; }
 
         protected override void OnPropertyChanged(string name)
         {

@@ -50,7 +50,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    internal class AccountOpenControl : ChatDialogContentControl
+    internal partial class AccountOpenControl : ChatDialogContentControl
     {
     }
 }

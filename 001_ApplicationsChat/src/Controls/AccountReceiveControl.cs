@@ -59,7 +59,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class AccountReceiveControl :
+    partial class AccountReceiveControl :
         ChatDialogContentControl
     {
         protected override void RenderComplete()

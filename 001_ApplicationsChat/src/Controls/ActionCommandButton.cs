@@ -18,14 +18,14 @@ namespace Applications.Chat.Controls
          <HtmlContentControl Content='{binding element=this,path=Header}' />
       </div>
    ")]   
-   class ActionCommandButton : LayoutControl
+   partial class ActionCommandButton : LayoutControl
    {  
       [NotifyProperty]
-      public string Header          { get; set; }
+      public partial string Header          { get; set; }
       [NotifyProperty]
-      public bool   IsIcon          { get; set; }
+      public partial bool   IsIcon          { get; set; }
       [NotifyProperty]
-      public string ActionTypeName  { get; set; }
+      public partial string ActionTypeName  { get; set; }
       
       public ActionCommandButton()
       {

@@ -173,7 +173,7 @@ namespace Applications.Chat.Controls
         <VoucherAmountControl CssClass='VoucherAmountColumn' DataContext='{Value}' />
 ")]
     [DataTemplate(typeof(ColumnModel), "connection-status", @"<ConnectionStatusControl DataContext='{Row}' />")]
-    class ApplicationControl : InteractiveControl
+    partial class ApplicationControl : InteractiveControl
     {
         // Resolved on every access through the per-application object store, so all instances and
         // static callers share one ApplicationModel created lazily on first use.

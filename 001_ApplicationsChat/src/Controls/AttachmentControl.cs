@@ -24,7 +24,7 @@ namespace Applications.Chat.Controls
             </div>
         </div>
     ")]
-    class AttachmentControl : LayoutControl
+    partial class AttachmentControl : LayoutControl
     {
         protected void OnClick(MouseEvent e)
         {

@@ -19,7 +19,7 @@ namespace Applications.Chat.Controls
             </div>
         </div>
     ")]
-    class AuthenticationProviderItemControl : LayoutControl
+    partial class AuthenticationProviderItemControl : LayoutControl
     {
         protected void OnClick()
         {

@@ -14,10 +14,10 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{binding element=this,path=Author}' />
         </div>
     ")]
-    class AuthorControl : LayoutControl
+    partial class AuthorControl : LayoutControl
     {
         [NotifyProperty]
-        public ContactModel Author { get; private set; }
+        public partial ContactModel Author { get; private set; }
         public bool IsOptional { get; set; }
 
 

@@ -30,7 +30,7 @@ namespace Applications.Chat.Controls
             <div class='ChatContentFooter' />
         </div>
     ")]
-    class ChatContentControl : InteractiveControl
+    partial class ChatContentControl : InteractiveControl
     {
     }
 }

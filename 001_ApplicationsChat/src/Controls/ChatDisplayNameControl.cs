@@ -13,13 +13,13 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{binding element=this,path=Content}' />
         </span>
     ")]
-    class ChatDisplayNameControl : LayoutControl
+    partial class ChatDisplayNameControl : LayoutControl
     {
-        [NotifyProperty] public string Content { get; set; }
+        [NotifyProperty] public partial string Content { get; set; }
         /// <summary>
         /// Protected, so callers cannot restyle the name; the constructor sets the default class.
         /// </summary>
-        [NotifyProperty] protected string CssClass { get; set; }
+        [NotifyProperty] protected partial string CssClass { get; set; }
 
         public ChatDisplayNameControl()
         {

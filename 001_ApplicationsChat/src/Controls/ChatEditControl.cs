@@ -97,7 +97,7 @@ namespace Applications.Chat.Controls
         <ItemsControl ItemsSource='{Files}' />
     ")]
 	[DataTemplate (typeof(FileUploadResult), typeof(FileUploadResultControl))]
-	internal class ChatEditControl : InteractiveControl
+	internal partial class ChatEditControl : InteractiveControl
 	{
 		public ChatEditControl ()
 		{

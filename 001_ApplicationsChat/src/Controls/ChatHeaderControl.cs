@@ -30,7 +30,7 @@ namespace Applications.Chat.Controls
             </div>
         </div>
     ")]
-	internal class ChatHeaderControl : InteractiveControl
+	internal partial class ChatHeaderControl : InteractiveControl
 	{
 	}
 }

@@ -12,7 +12,7 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{Name}' />
         </div>
     ")]
-    internal class ChatItemControl : DORSANIA.LayoutControl
+    internal partial class ChatItemControl : DORSANIA.LayoutControl
     {
 
     }

@@ -34,7 +34,7 @@ namespace Applications.Chat.Controls
             </span>
         </span>
     ")]
-    internal class ChatLinkControl : InteractiveControl
+    internal partial class ChatLinkControl : InteractiveControl
     {
         /// <summary>
         /// Name of an alternate template, such as "icon"; when null the default label template is
@@ -43,7 +43,7 @@ namespace Applications.Chat.Controls
         public string Template { get; set; }
 
         [NotifyProperty]
-        protected string Label { get; private set; }
+        protected partial string Label { get; private set; }
 
         protected string LabelClass { get; private set; }
 

@@ -13,7 +13,7 @@ namespace Applications.Chat.Controls
         </div>
     ")]
     [DataTemplate(typeof(Data.ChatPathSegment), typeof(ChatPathSegmentControl))]
-    internal class ChatPathControl : DORSANIA.LayoutControl
+    internal partial class ChatPathControl : DORSANIA.LayoutControl
     {
     }
 }

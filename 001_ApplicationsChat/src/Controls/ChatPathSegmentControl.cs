@@ -8,7 +8,7 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{Name}' />
         </div>
     ")]
-    internal class ChatPathSegmentControl : DORSANIA.LayoutControl
+    internal partial class ChatPathSegmentControl : DORSANIA.LayoutControl
     {
 
         /// <summary>

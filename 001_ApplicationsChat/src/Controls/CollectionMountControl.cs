@@ -160,7 +160,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class CollectionMountControl: PublishControl
+    partial class CollectionMountControl: PublishControl
     {
         #region Overrides
 

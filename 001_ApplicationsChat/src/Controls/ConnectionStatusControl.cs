@@ -22,10 +22,10 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{binding element=this,path=Content}' />
         </div>
     ")]
-    class ConnectionStatusControl : LayoutControl
+    partial class ConnectionStatusControl : LayoutControl
     {
         [NotifyProperty]
-        public object Content { get; set; }
+        public partial object Content { get; set; }
 
         public ConnectionStatusControl()
         {

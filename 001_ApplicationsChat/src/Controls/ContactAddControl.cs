@@ -85,7 +85,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class ContactAddControl : InteractiveControl
+    partial class ContactAddControl : InteractiveControl
     {
         public ContactAddControl()
         {

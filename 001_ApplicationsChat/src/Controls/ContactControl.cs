@@ -49,7 +49,7 @@ namespace Applications.Chat.Controls
             <RotatingDotsControl />
         </div>
     ")]
-    class ContactControl : InteractiveControl2
+    partial class ContactControl : InteractiveControl2
     {
         /// <summary>
         /// Looked up lazily from the nearest ancestor, and reset after each render so a moved
@@ -62,13 +62,13 @@ namespace Applications.Chat.Controls
         /// Null, not empty, when no action applies; HasActions tracks this.
         /// </summary>
         [NotifyProperty]
-        protected List<object> Actions { get; set; }
+        protected partial List<object> Actions { get; set; }
 
         [NotifyProperty]
-        protected bool HasActions { get; private set; }
+        protected partial bool HasActions { get; private set; }
 
         [NotifyProperty]
-        public string UPN { get; set; }
+        public partial string UPN { get; set; }
 
         public ContactControl()
         {

@@ -24,7 +24,7 @@ namespace Applications.Chat.Controls
             </div>
         </section>
     ")]
-    internal class ContactDetailControl : DetailControl
+    internal partial class ContactDetailControl : DetailControl
     {
         #region Interactions ..
 

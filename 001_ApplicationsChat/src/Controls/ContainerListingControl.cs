@@ -9,10 +9,10 @@ using Applications.Chat.Data;
 
 namespace Applications.Chat.Controls
 {
-    internal class ContainerListingControl : ListingControl
+    internal partial class ContainerListingControl : ListingControl
     {
         [CS2JS.Attributes.NotifyPropertyAttribute]
-        public String URI { get; set; }
+        public partial String URI { get; set; }
 
         /// <summary>
         /// Registration happens after rendering so the scroll target exists when the command

@@ -33,7 +33,7 @@ namespace Applications.Chat.Controls
             {DORSANIA.R.Table.Loading.Indication}
         </section>
     ")]
-    internal class ConversationControl : InteractiveControl, INotificationReceiver
+    internal partial class ConversationControl : InteractiveControl, INotificationReceiver
     {
         public ConversationControl()
         {

@@ -19,7 +19,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    internal class ConversationOpenControl : ChatDialogContentControl
+    internal partial class ConversationOpenControl : ChatDialogContentControl
     {
         /// <summary>
         /// Once the model completes with a mount path, the dialog navigates there and closes; a

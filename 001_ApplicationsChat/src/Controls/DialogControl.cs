@@ -37,7 +37,7 @@ namespace Applications.Chat.Controls
             </div>
         </section>
     ")]
-    internal class DialogControl : InteractiveControl
+    internal partial class DialogControl : InteractiveControl
     {
         /// <summary>
         /// Holds the container being dragged; null means no drag is in progress, and only one drag

@@ -186,7 +186,7 @@ ControlTemplate(
             </div>
         </section>
     ")]
-    class DigidInstallControl : InteractiveControl
+    partial class DigidInstallControl : InteractiveControl
     {
         protected override void RenderComplete()
         {

@@ -34,7 +34,7 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{DisplayName}' />
         </a>
     ")]
-    public class FileUploadResultControl : LayoutControl
+    public partial class FileUploadResultControl : LayoutControl
     {
         /// <summary>
         /// Picks the named template the upload result asks for, and falls back to the default

@@ -15,7 +15,7 @@ namespace Applications.Chat.Controls
             <iframe name='frame' onload='OnFrameLoad' class='ContentIFrameFull' src='{URI}' />
         </section>
     ")]
-    class FrameContentControl : InteractiveControl
+    partial class FrameContentControl : InteractiveControl
     {
         protected void OnFrameLoad()
         {

@@ -13,7 +13,7 @@ namespace Applications.Chat.Controls
             <img src='{URI}' style='max-width: 100%' />
         </section>
     ")]
-    class ImageViewerControl : InteractiveControl
+    partial class ImageViewerControl : InteractiveControl
     {
     }
 }

@@ -148,7 +148,7 @@ namespace Applications.Chat.Controls
         </section>
     " )]
 
-    class LoginControl : InteractiveControl, INotificationReceiver
+    partial class LoginControl : InteractiveControl, INotificationReceiver
     {
         public LoginControl()
         {

@@ -31,7 +31,7 @@ namespace Applications.Chat.Controls
         </section>
     " )]
 
-    class ManifestControl : InteractiveControl
+    partial class ManifestControl : InteractiveControl
     {
         public ManifestControl()
         {

@@ -98,7 +98,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class MessageComposeControl : ChatEditControl
+    partial class MessageComposeControl : ChatEditControl
     {
         public MessageComposeControl()
         {

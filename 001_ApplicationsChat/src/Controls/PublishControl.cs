@@ -154,7 +154,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class PublishControl : InteractiveControl
+    partial class PublishControl : InteractiveControl
     {
         // Subscribes to the model's state changes whenever a new data context is assigned. A
         // context that is not an InteractiveStatefulModel is ignored, so no handler is attached

@@ -16,10 +16,10 @@ namespace Applications.Chat.Controls
         <div name='container' class='QRCode'>
         </div>
     ")]
-    class QRCodeControl : LayoutControl
+    partial class QRCodeControl : LayoutControl
     {
         [NotifyProperty]
-        public int     Size       { get; set; }
+        public partial int     Size       { get; set; }
 
         public QRCodeControl()
         {

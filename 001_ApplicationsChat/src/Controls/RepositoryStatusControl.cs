@@ -37,7 +37,7 @@ internal partial class RepositoryStatusControl: InteractiveControl2
 	/// OnPropertyChanged.
 	/// </summary>
 	[NotifyProperty]
-	public string URI
+	public partial string URI
 	{
 		get;
 		set;

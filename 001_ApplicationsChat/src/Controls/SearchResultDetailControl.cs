@@ -52,24 +52,24 @@ namespace Applications.Chat.Controls
             </p>
         </section>
     ")]
-    class SearchResultDetailControl : LayoutControl
+    partial class SearchResultDetailControl : LayoutControl
     {
         [NotifyProperty]
-        protected string LogoURI
+        protected partial string LogoURI
         {
             get;
             private set;
         }
 
         [NotifyProperty]
-        protected bool IsLogoVisible
+        protected partial bool IsLogoVisible
         {
             get;
             private set;
         }
 
         [NotifyProperty]
-        protected List<object> Actions
+        protected partial List<object> Actions
         {
             get;
             private set;

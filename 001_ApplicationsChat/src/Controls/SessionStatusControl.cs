@@ -47,7 +47,7 @@ namespace Applications.Chat.Controls
             </span>
         </div>
     ")]
-    class SessionStatusControl : InteractiveControl
+    partial class SessionStatusControl : InteractiveControl
     {
         /// <summary>
         /// Only sends a login request; the sign-in itself is handled by whoever receives the

@@ -39,7 +39,7 @@ namespace Applications.Chat.Controls
             {CHAT.R.Working}
         </div>
     ")]
-    class TextEditorControl : InteractiveControl
+    partial class TextEditorControl : InteractiveControl
     {
         /// <summary>
         /// Save is handled here only when the DataContext is a TextEditorModel. The result of

@@ -20,7 +20,7 @@ namespace Applications.Chat.Controls
             <ItemsControl ItemsSource='{Items}' />
         </div>
     ")]
-    class UriCollectionControl : LayoutControl
+    partial class UriCollectionControl : LayoutControl
     {
     }
 }

@@ -44,7 +44,7 @@ namespace Applications.Chat.Controls
             <ContentPresenter Content='{Error}' />
         </div>
     ")]
-    class UriInfoControl
+    partial class UriInfoControl
 		: InteractiveControl
     {
 

@@ -89,7 +89,7 @@ namespace Applications.Chat.Controls
             </p>
         </div>
     ")]
-    class UserCredentialExportControl
+    partial class UserCredentialExportControl
 		: UserCredentialTransferControl
     {
 		// Adds no setup of its own beyond the base UserCredentialTransferControl constructor.

@@ -122,7 +122,7 @@ namespace Applications.Chat.Controls
     ")]
 
   [DataTemplate(typeof(AuthenticationProvider), typeof(AuthenticationProviderItemControl))]
-  class WelcomeControl: InteractiveControl
+  partial class WelcomeControl: InteractiveControl
     {
     #region Actions
 

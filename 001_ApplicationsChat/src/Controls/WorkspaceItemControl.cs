@@ -71,7 +71,7 @@ namespace Applications.Chat.Controls
             </p>
         </section>
     ")]
-    class WorkspaceItemControl : LayoutControl
+    partial class WorkspaceItemControl : LayoutControl
     {
         #region Members
 

@@ -25,7 +25,7 @@ namespace Applications.Chat.Controls
     [ControlTemplate("ready", @"
         <div name='cm' />
     ")]
-    class XmlEditorControl : InteractiveControl
+    partial class XmlEditorControl : InteractiveControl
     {
         #region Members
 

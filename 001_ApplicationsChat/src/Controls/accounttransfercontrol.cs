@@ -160,7 +160,7 @@ namespace Applications.Chat.Controls
             </tr>
         </table>
     ")]
-  internal class AccountTransferControl : ChatDialogContentControl
+  internal partial class AccountTransferControl : ChatDialogContentControl
   {
     protected override void RenderComplete()
     {

@@ -18,7 +18,7 @@ namespace Applications.Chat.Models
     /// Detail view of one wallet account: loads its status via "account-status", shows a History
     /// tab and a Properties tab, and reloads when the accounts change notification arrives.
     /// </summary>
-    internal class AccountDetailModel : PropertiesModel, INotificationReceiver
+    internal partial class AccountDetailModel : PropertiesModel, INotificationReceiver
     {
         #region [T-7e9af507c0669ede] Constructor(s) ...
 
@@ -38,7 +38,7 @@ namespace Applications.Chat.Models
         #region [T-54ec6d5e05aa2772] "AccountURI" { string ident.key } ...
 
         [NotifyProperty]
-        public string AccountURI
+        public partial string AccountURI
         {
             get;
             set;
@@ -58,7 +58,7 @@ namespace Applications.Chat.Models
         #region [T-17ca1b81244f3c1b] "Actions" { List<object> } (get) ...
 
         [NotifyProperty]
-        public List<Object> Actions
+        public partial List<Object> Actions
         {
             get;
             private set;
@@ -69,7 +69,7 @@ namespace Applications.Chat.Models
         #region [T-75f58fc44baa89c5] "Info" { AccountInfo } ...
 
         [NotifyProperty]
-        public AccountInfo Info
+        public partial AccountInfo Info
         {
             get;
             private set;
@@ -96,7 +96,7 @@ namespace Applications.Chat.Models
         #region [T-8ed851a04fa0f370] "LeadingSection" { object } ...
 
         [NotifyProperty]
-        public Object LeadingSection
+        public partial Object LeadingSection
         {
             get;
             private set;

@@ -15,12 +15,12 @@ namespace Applications.Chat.Models
     /// <summary>
     /// Paged transaction history of one account, fetched with "account-history-listing".
     /// </summary>
-    internal class AccountHistoryListingModel : ChatListingModel
+    internal partial class AccountHistoryListingModel : ChatListingModel
     {
         #region [T-4093f351cf889c68] ...
 
         [NotifyProperty]
-        public string AccountURI
+        public partial string AccountURI
         {
             get;
             set;

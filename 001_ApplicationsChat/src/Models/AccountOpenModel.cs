@@ -22,7 +22,7 @@ namespace Applications.Chat.Models
     /// Dialog that opens an account: "wallet-status" on load, then "account-open"; if the account
     /// does not exist yet, a confirmation step sends "account-create".
     /// </summary>
-    internal class AccountOpenModel : ChatDialogContentModel
+    internal partial class AccountOpenModel : ChatDialogContentModel
     {
         #region [T-40d118d50a0be225] Constructor(s) ...
 
@@ -47,7 +47,7 @@ namespace Applications.Chat.Models
         #region [T-92eda1e8f186ec02] UserName ...
 
         [NotifyProperty]
-        public String UserName
+        public partial String UserName
         {
             get;
             set;
@@ -80,7 +80,7 @@ namespace Applications.Chat.Models
         /// (string) URI of the scheme.
         /// </summary>
         [NotifyProperty]
-        public string SchemeURI
+        public partial string SchemeURI
         {
             get;
             set;
@@ -110,7 +110,7 @@ namespace Applications.Chat.Models
         #region [T-7487a73ad231fde0] "AccountLabel" { string } ...
 
         [NotifyProperty]
-        public string AccountLabel
+        public partial string AccountLabel
         {
             get;
             set;
@@ -121,7 +121,7 @@ namespace Applications.Chat.Models
         #region [T-ddeba8914a1a18d6] "Status" { WalletStatusResult } (get) ...
 
         [NotifyProperty]
-        public WalletStatusResult Status
+        public partial WalletStatusResult Status
         {
             get;
             private set;
@@ -132,7 +132,7 @@ namespace Applications.Chat.Models
         #region [T-60b2130f6023e7bc] "Info" { AccountInfo } ...
 
         [NotifyProperty]
-        public AccountInfo Info
+        public partial AccountInfo Info
         {
             get;
             private set;

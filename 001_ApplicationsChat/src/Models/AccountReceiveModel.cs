@@ -18,7 +18,7 @@ namespace Applications.Chat.Models
     /// Dialog that receives a voucher into an account: validates the transfer text or file,
     /// confirms, then effectuates.
     /// </summary>
-    internal class AccountReceiveModel : AccountActionModel
+    internal partial class AccountReceiveModel : AccountActionModel
     {
         #region [T-ehll45jed929c5bngibggol08ac856] Constructor(s) ...
 
@@ -81,7 +81,7 @@ namespace Applications.Chat.Models
         #region [T-309dd7835b9e9b48] "FileName" { string } ...
 
         [NotifyProperty]
-        public string FileName
+        public partial string FileName
         {
             get;
             set;
@@ -91,7 +91,7 @@ namespace Applications.Chat.Models
         #region [T-006cdee88b760706] "Status" { ReceiveStatus } ...
 
         [NotifyProperty]
-        public ReceiveStatus Status
+        public partial ReceiveStatus Status
         {
             get;
             private set;
@@ -101,7 +101,7 @@ namespace Applications.Chat.Models
         #region [T-5dd1acc857aa3138] "TransferText" { string } ...
 
         [NotifyProperty]
-        public string TransferText
+        public partial string TransferText
         {
             get;
             set;

@@ -14,7 +14,7 @@ namespace Applications.Chat.Models
     /// Account picker keyed by AccountURI; uses a preset account list when given, else requests
     /// "account-listing".
     /// </summary>
-    internal class AccountSelectionModel : SelectionModel
+    internal partial class AccountSelectionModel : SelectionModel
     {
         // Constructor(s):
 
@@ -38,7 +38,7 @@ namespace Applications.Chat.Models
         /// (string) Account-URI matching the intending configuration model.
         /// </summary>
         [NotifyProperty]
-        public String AccountURI
+        public partial String AccountURI
         {
             get;
             set;
@@ -48,7 +48,7 @@ namespace Applications.Chat.Models
         /// Holds the list of available accounts.
         /// </summary>
         [NotifyProperty]
-        public List<AccountInfo> Accounts
+        public partial List<AccountInfo> Accounts
         {
             get;
             set;

@@ -37,19 +37,19 @@ namespace Applications.Chat.Models
     /// Completed the transfer can be reverted (RevertConfirm, then Reverting), inquired again
     /// (Refreshing) or forwarded by message (Forwarding, then Refreshing).
     /// </summary>
-    internal class AccountTransferModel : AccountActionModel
+    internal partial class AccountTransferModel : AccountActionModel
     {
         [Attributes.NotifyProperty]
-        public List<object> Actions { get; set; }
+        public partial List<object> Actions { get; set; }
 
         [Attributes.NotifyProperty]
-        public string AmountText { get; set; }
+        public partial string AmountText { get; set; }
 
         [Attributes.NotifyProperty]
-        public string BlockKey { get; set; }
+        public partial string BlockKey { get; set; }
 
         [Attributes.NotifyProperty]
-        protected WalletCaptureResult CaptureResult { get; private set; }
+        protected partial WalletCaptureResult CaptureResult { get; private set; }
 
         /// <summary>
         /// When set, a load with a BlockKey goes straight to RevertConfirm instead of Completed,
@@ -72,27 +72,27 @@ namespace Applications.Chat.Models
         public VoucherKindSelectionModel KindSelector { get => _kindselector.Value; }
 
         [Attributes.NotifyProperty]
-        public string ReferenceText { get; set; }
+        public partial string ReferenceText { get; set; }
 
         [Attributes.NotifyProperty]
-        public object ReferenceTextView { get; private set; }
+        public partial object ReferenceTextView { get; private set; }
 
         [Attributes.NotifyProperty]
-        public string ReferenceURI { get; set; }
+        public partial string ReferenceURI { get; set; }
 
         [Attributes.NotifyProperty]
-        public object ReferenceURIView { get; private set; }
+        public partial object ReferenceURIView { get; private set; }
 
         [Attributes.NotifyProperty]
-        public ReceiveResult RevertResult { get; private set; }
+        public partial ReceiveResult RevertResult { get; private set; }
 
         [Attributes.NotifyProperty]
-        protected string SelectedTag { get; set; }
+        protected partial string SelectedTag { get; set; }
 
         public TransferSendToModel SendTo { get => _sendto.Value; }
 
         [Attributes.NotifyProperty]
-        public TransferStatus Status { get; private set; }
+        public partial TransferStatus Status { get; private set; }
 
         public TabHeaderModel TabHeader { get => _tabheader.Value; }
 

@@ -14,7 +14,7 @@ namespace Applications.Chat.Models
     /// validated on the server and shown, and the mount or publish runs only after a second
     /// confirm.
     /// </summary>
-    class CollectionMountModel
+    partial class CollectionMountModel
         : PublishModel
     {
         /// <summary>
@@ -99,7 +99,7 @@ namespace Applications.Chat.Models
         /// the participation states.
         /// </summary>
         [NotifyProperty]
-        public bool AreParticipantsVisible
+        public partial bool AreParticipantsVisible
         {
             get;
             private set;
@@ -109,40 +109,40 @@ namespace Applications.Chat.Models
         /// Collection template at validation 
         /// </summary>
         [NotifyProperty]
-        public String CollectionTemplate { get; set; }
+        public partial String CollectionTemplate { get; set; }
 
 
         [NotifyProperty]
-        public String CollectionURI { get; set; }
+        public partial String CollectionURI { get; set; }
 
 
         [NotifyProperty]
-        public CollectionStatus CollectionStatus { get; private set; }
+        public partial CollectionStatus CollectionStatus { get; private set; }
 
         [NotifyProperty]
-        public ChatCreateResult CreateResult { get; private set; }
-
-
-        [NotifyProperty]
-        public String Flow { get; private set; }
-
-        [NotifyProperty]
-        public String LogicalName { get; set; }
-
+        public partial ChatCreateResult CreateResult { get; private set; }
 
 
         [NotifyProperty]
-        public String MountPath { get; private set; }
+        public partial String Flow { get; private set; }
+
+        [NotifyProperty]
+        public partial String LogicalName { get; set; }
+
+
+
+        [NotifyProperty]
+        public partial String MountPath { get; private set; }
         
 
 
         [NotifyProperty]
-        public String PresentationDirectory { get; set; }
+        public partial String PresentationDirectory { get; set; }
 
 
 
         [NotifyProperty]
-        public RecordViewModel ResultView { get; private set; }
+        public partial RecordViewModel ResultView { get; private set; }
 
 
 

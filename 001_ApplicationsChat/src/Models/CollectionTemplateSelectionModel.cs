@@ -9,7 +9,7 @@ namespace Applications.Chat.Models
     /// Lists the collection templates. TemplateKey is the selected key and is bound from the mount
     /// model.
     /// </summary>
-    class CollectionTemplateSelectionModel
+    partial class CollectionTemplateSelectionModel
         : SelectionModel
     {
         /// <summary>
@@ -24,7 +24,7 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public string TemplateKey { get; set; }
+        public partial string TemplateKey { get; set; }
 
         public CollectionTemplateSelectionModel()
         {

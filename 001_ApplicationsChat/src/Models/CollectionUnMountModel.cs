@@ -10,11 +10,11 @@ namespace Applications.Chat.Models
     /// <summary>
     /// Asks for the status of the collection at URI when loading. Writing is not offered.
     /// </summary>
-    class CollectionUnMountModel
+    partial class CollectionUnMountModel
         : ChatDialogContentModel
     {
         [NotifyProperty]
-        public String URI { get; set; }
+        public partial String URI { get; set; }
 
         protected override void OnEnterLoading()
         {

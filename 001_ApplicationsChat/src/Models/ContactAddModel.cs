@@ -12,7 +12,7 @@ namespace Applications.Chat.Models
     /// Adds a contact: it loads the contact record at WorkspaceURI, shows it for confirmation, then
     /// sends the add.
     /// </summary>
-    class ContactAddModel
+    partial class ContactAddModel
         : InteractiveStatefulModel
     {
         class Loading : StateBase
@@ -41,21 +41,21 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public ContactModel Contact { get; private set; }
+        public partial ContactModel Contact { get; private set; }
 
 
         [NotifyProperty]
-        public String Description { get; private set; }
+        public partial String Description { get; private set; }
 
         [NotifyProperty]
-        public String DisplayName { get; private set; }
+        public partial String DisplayName { get; private set; }
 
 
         [NotifyProperty]
-        public ContactRecord ExistingResult { get; private set; }
+        public partial ContactRecord ExistingResult { get; private set; }
 
         [NotifyProperty]
-        public String WorkspaceURI { get; set; }
+        public partial String WorkspaceURI { get; set; }
 
         public ChatWriteResult WriteResult { get; private set; }
 

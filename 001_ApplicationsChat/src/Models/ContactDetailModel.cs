@@ -14,7 +14,7 @@ namespace Applications.Chat.Models
     /// Detail view of a contact. One load returns both the contact record and its manifest
     /// collection.
     /// </summary>
-    class ContactDetailModel
+    partial class ContactDetailModel
         : PropertiesModel
     {
         protected override bool HasInstanceKey
@@ -35,13 +35,13 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public List<ManifestModel> ManifestItems { get; private set; }
+        public partial List<ManifestModel> ManifestItems { get; private set; }
 
 
 
 
         [NotifyProperty]
-        public String URI { get; set; }
+        public partial String URI { get; set; }
 
         public ContactDetailModel()
         {

@@ -8,7 +8,7 @@ using Applications.Chat.Models.Abstract;
 
 namespace Applications.Chat.Models
 {
-    class ContactListingModel
+    partial class ContactListingModel
         : ChatListingModel
     {
         protected override Type RecordType
@@ -23,7 +23,7 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public String URI { get; set; }
+        public partial String URI { get; set; }
 
 
 

@@ -10,7 +10,7 @@ namespace Applications.Chat.Models
     /// <summary>
     /// Implements contact elements in a contact list.
     /// </summary>
-    class ContactModel
+    partial class ContactModel
         : InteractiveStatefulModel
     {
 
@@ -26,18 +26,18 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public String UPN { get; private set; }
+        public partial String UPN { get; private set; }
 
         [NotifyProperty]
-        public String DisplayName { get; private set; }
+        public partial String DisplayName { get; private set; }
 
         [NotifyProperty]
-        public String KeyID7 { get; private set; }
+        public partial String KeyID7 { get; private set; }
 
 
 
         [NotifyProperty]
-        public bool IsTrustedName { get; private set; }
+        public partial bool IsTrustedName { get; private set; }
 
         public bool IsWildName
         {
@@ -58,10 +58,10 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public String CssClass { get; private set; }
+        public partial String CssClass { get; private set; }
 
         [NotifyProperty]
-        protected ContactRecord Record { get;  set; }
+        protected partial ContactRecord Record { get;  set; }
 
         /// <summary>
         /// Icon resource from the record kind using text replacement,
@@ -70,7 +70,7 @@ namespace Applications.Chat.Models
         /// '{CHAT.R.ContactChat.Icon}'
         /// </summary>
         [NotifyProperty]
-        public Object Icon { get; private set; }
+        public partial Object Icon { get; private set; }
 
 
 

@@ -10,7 +10,7 @@ namespace Applications.Chat.Models
     /// Lists contacts for selection and keys them by UPN. If OwnedOnly is set, it lists only
     /// identities.
     /// </summary>
-    class ContactSelectionModel
+    partial class ContactSelectionModel
         : SelectionModel
     {
         /// <summary>
@@ -40,7 +40,7 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public String UPN { get; set; }
+        public partial String UPN { get; set; }
 
         public ContactSelectionModel()
         {

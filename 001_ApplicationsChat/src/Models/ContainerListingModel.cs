@@ -20,10 +20,10 @@ namespace Applications.Chat.Models
     /// Lists the chat items under URI as ChatItemData records, paging through the table's current
     /// item when one is set.
     /// </summary>
-    class ContainerListingModel : ChatListingModel
+    partial class ContainerListingModel : ChatListingModel
     {
         [NotifyProperty]
-        public string URI { get; set; }
+        public partial string URI { get; set; }
 
         protected override Type RecordType => typeof(ChatItemData);
 

@@ -20,7 +20,7 @@ namespace Applications.Chat.Models
     /// Shows one conversation, reading all items first, then newer ones on change notifications and
     /// older ones on request.
     /// </summary>
-    class ConversationModel : InteractiveStatefulModel, INotificationReceiver
+    partial class ConversationModel : InteractiveStatefulModel, INotificationReceiver
     {
         /// <summary>
         /// Both marks hold ChangeTimeTick strings compared as text; they stay empty until the first
@@ -30,7 +30,7 @@ namespace Applications.Chat.Models
         string _lastchangetime;
 
         [NotifyProperty]
-        public ChatReadResult Result { get; private set; }
+        public partial ChatReadResult Result { get; private set; }
         public ObservableCollection<object> Items { get; set; }
         public string URI { get; set; }
         public bool WasAllPastFetched { get; private set; }

@@ -12,23 +12,23 @@ namespace Applications.Chat.Models
     /// Opens a conversation in steps: select a discriminator, load collection status, validate,
     /// confirm, then mount.
     /// </summary>
-    class ConversationOpenModel: ChatDialogContentModel
+    partial class ConversationOpenModel: ChatDialogContentModel
     {
         [NotifyProperty]
-        public CollectionStatus Status { get; private set; }
+        public partial CollectionStatus Status { get; private set; }
         [NotifyProperty]
-        public ChatCreateResult MountResult { get; private set; }
+        public partial ChatCreateResult MountResult { get; private set; }
         [NotifyProperty]
-        public ChatCreateResult ValidateResult { get; private set; }
+        public partial ChatCreateResult ValidateResult { get; private set; }
 
         public bool EnableConfirmation { get; set; }
         public bool EnableDiscriminator { get; set; }
         public bool EnableEditing { get; set; }
 
         [NotifyProperty]
-        public string Discriminator { get; set; }
+        public partial string Discriminator { get; set; }
         [NotifyProperty]
-        public string MountPath { get; set; }
+        public partial string MountPath { get; set; }
 
         class Selection: StateBase
         {

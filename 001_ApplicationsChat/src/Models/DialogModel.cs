@@ -12,13 +12,13 @@ namespace Applications.Chat.Models
     /// Hosts a content model in an OK/Cancel dialog, passing OK and Cancel to it and following its
     /// state.
     /// </summary>
-    class DialogModel : InteractiveStatefulModel
+    partial class DialogModel : InteractiveStatefulModel
     {
         [NotifyProperty]
-        public string ClassName { get; private set; }
+        public partial string ClassName { get; private set; }
 
         [NotifyProperty]
-        public object Content { get; set; }
+        public partial object Content { get; set; }
         [NotifyProperty]
         public IEnumerable<object> Actions => _actions.Value;
         public ActionCommandButton AcceptButton { get; }

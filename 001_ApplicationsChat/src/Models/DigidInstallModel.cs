@@ -22,7 +22,7 @@ namespace Applications.Chat.Models
 	/// Drives the credential install flow as a state machine: each request-sending state shows the
 	/// "working" template and the reply decides the next state in OnResultComplete.
 	/// </summary>
-	class DigidInstallModel : InteractiveStatefulModel
+	partial class DigidInstallModel : InteractiveStatefulModel
 	{
 		public List<object> Actions 
 		{ 
@@ -92,17 +92,17 @@ namespace Applications.Chat.Models
 		}
 
 		[NotifyProperty]
-		public string RepositoryURI { get; set; }
+		public partial string RepositoryURI { get; set; }
 
 		public string UserName { get; set; }
 
 		public string ServiceURI { get; set; }
 
 		[NotifyProperty]
-		public DigidStatusResult Status { get; private set; }
+		public partial DigidStatusResult Status { get; private set; }
 
 		[NotifyProperty]
-		public Applications.Chat.Data.SessionStatusResult SessionStatus { get; private set; }
+		public partial Applications.Chat.Data.SessionStatusResult SessionStatus { get; private set; }
 
 		public bool IsAvailable
 		{ 

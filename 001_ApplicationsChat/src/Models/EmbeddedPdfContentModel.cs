@@ -15,7 +15,7 @@ namespace Applications.Chat.Models
 	/// <summary>
 	/// Holds only the PDF address; the viewing itself is done by the html content.
 	/// </summary>
-	class EmbeddedPdfContentModel : InteractiveModel
+	partial class EmbeddedPdfContentModel : InteractiveModel
 	{
 		public EmbeddedPdfContentModel(string uri)
 		{
@@ -27,6 +27,6 @@ namespace Applications.Chat.Models
 		/// Note: the URI is maintained in the html (iframe) content.
 		/// </summary>
 		[NotifyProperty] 
-		public string URI { get; private set; }
+		public partial string URI { get; private set; }
  	}
 }

@@ -17,13 +17,13 @@ namespace Applications.Chat.Models
 	/// Loads one file's properties by reading the logical path in URI and asking for a
 	/// "file-properties" result.
 	/// </summary>
-	class FilePropertiesModel : PropertiesModel
+	partial class FilePropertiesModel : PropertiesModel
 	{
 		/// <summary>
 		/// Gets the URI that is used to read the file properties.
 		/// </summary>
 		[NotifyProperty] 
-		public string URI { get; set; }
+		public partial string URI { get; set; }
 
 		protected override System.Type RecordType 
 		{

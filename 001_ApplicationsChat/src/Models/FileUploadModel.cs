@@ -17,14 +17,14 @@ namespace Applications.Chat.Models
 	/// <summary>
 	/// Upload flow: Editing until files are chosen, Sending posts them, then Completed or Failed.
 	/// </summary>
-	class FileUploadModel : InteractiveStatefulModel
+	partial class FileUploadModel : InteractiveStatefulModel
 	{
         /// <summary>
         /// A reference to the actual system file input.
         /// Note that the FileList is part of the input field.
         /// </summary>
         [NotifyProperty] 
-        public FileList Files { get; set; }
+        public partial FileList Files { get; set; }
 
 		/// <summary>
 		/// The optional embedding mode, sent with the upload request.

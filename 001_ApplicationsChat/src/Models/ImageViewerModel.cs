@@ -15,8 +15,8 @@ namespace Applications.Chat.Models
 	/// <summary>
 	/// Holds only the image address for the viewer template.
 	/// </summary>
-	class ImageViewerModel : InteractiveModel
+	partial class ImageViewerModel : InteractiveModel
 	{
-		[NotifyProperty] public string URI { get; set; }
+		[NotifyProperty] public partial string URI { get; set; }
  	}
 }

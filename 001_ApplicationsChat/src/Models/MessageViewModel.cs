@@ -18,7 +18,7 @@ namespace Applications.Chat.Models
 	/// View model for one message: Loading sends the read request, Ready shows the body, Failed
 	/// shows the failure template.
 	/// </summary>
-	class MessageViewModel : InteractiveStatefulModel
+	partial class MessageViewModel : InteractiveStatefulModel
 		{
 
 		class Loading : StateBase
@@ -35,14 +35,14 @@ namespace Applications.Chat.Models
 
 
 		[NotifyProperty]
-		public object Body
+		public partial object Body
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public bool EnableRelated
+		public partial bool EnableRelated
 		{
 			get;
 			set;
@@ -60,7 +60,7 @@ namespace Applications.Chat.Models
 		}
 
 		[NotifyProperty]
-		public string PublicationIdentifier
+		public partial string PublicationIdentifier
 		{
 			get;
 			set;
@@ -75,14 +75,14 @@ namespace Applications.Chat.Models
 		}
 
 		[NotifyProperty]
-		public ChatReadResult Result
+		public partial ChatReadResult Result
 		{
 			get;
 			private set;
 		}
 
 		[NotifyProperty]
-		public string URI
+		public partial string URI
 		{
 			get;
 			set;

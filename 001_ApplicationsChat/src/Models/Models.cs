@@ -21,17 +21,17 @@ using DORSANIA;
 namespace Applications.Chat.Models
 {
     #region class LoginModel
-    internal class LoginModel : InteractiveStatefulModel
+    internal partial class LoginModel : InteractiveStatefulModel
     {
         [NotifyProperty]
-        public string UserName { get; set; }
+        public partial string UserName { get; set; }
 
 
         [NotifyProperty]
-        public string Password { get; set; }
+        public partial string Password { get; set; }
 
 
-        private abstract class SubsequentStateBase : StateBase
+        private abstract partial class SubsequentStateBase : StateBase
         {
             public StateBase Previous { get; private set; }
 
@@ -44,7 +44,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class Inquiry : SubsequentStateBase
+        private partial class Inquiry : SubsequentStateBase
         {
             public Inquiry(StateBase previous)
                 : base(previous)
@@ -54,7 +54,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class Options : StateBase
+        private partial class Options : StateBase
         {
             public Options()
             {
@@ -63,7 +63,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class PfxCreate : StateBase
+        private partial class PfxCreate : StateBase
         {
             public PfxCreate()
             {
@@ -72,7 +72,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class PfxOpen : StateBase
+        private partial class PfxOpen : StateBase
         {
             public PfxOpen()
             {
@@ -81,7 +81,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class PfxStatus : StateBase
+        private partial class PfxStatus : StateBase
         {
             public PfxStatus()
             {
@@ -90,7 +90,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class Working : SubsequentStateBase
+        private partial class Working : SubsequentStateBase
         {
             public object Command { get; set; }
 
@@ -104,7 +104,7 @@ namespace Applications.Chat.Models
         }
 
 
-        private class Failed : SubsequentStateBase
+        private partial class Failed : SubsequentStateBase
         {
             public Failed(StateBase previous)
                 : base(previous)
@@ -115,11 +115,11 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public SessionStatusResult SessionResult { get; private set; }
+        public partial SessionStatusResult SessionResult { get; private set; }
 
 
         [NotifyProperty]
-        public SecurityStatusResult StatusResult { get; private set; }
+        public partial SecurityStatusResult StatusResult { get; private set; }
 
 
         public bool IsSuccessful
@@ -145,11 +145,11 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public string ContainerName { get; set; }
+        public partial string ContainerName { get; set; }
 
 
         [NotifyProperty]
-        public object Description { get; private set; }
+        public partial object Description { get; private set; }
 
 
         Lazy<SecurityContainerSelectionModel> _containerselector;
@@ -163,14 +163,14 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public object Container { get; private set; }
+        public partial object Container { get; private set; }
 
 
         protected object HeaderDefault { get; private set; }
 
 
         [NotifyProperty]
-        public string Location { get; private set; }
+        public partial string Location { get; private set; }
 
 
         Lazy<RepositorySelectionModel> _repositoryselector;
@@ -736,14 +736,14 @@ namespace Applications.Chat.Models
 
 
     #region class ManifestModel
-    internal class ManifestModel : InteractiveModel
+    internal partial class ManifestModel : InteractiveModel
     {
         [NotifyProperty]
-        public ManifestResult Manifest { get; set; }
+        public partial ManifestResult Manifest { get; set; }
 
 
         [NotifyProperty]
-        public List<Object> Contents { get; private set; }
+        public partial List<Object> Contents { get; private set; }
 
 
         public ManifestModel(ManifestResult manifest)
@@ -799,7 +799,7 @@ namespace Applications.Chat.Models
 
 
     #region class MessageComposeModel
-    internal class MessageComposeModel : ChatEditModel
+    internal partial class MessageComposeModel : ChatEditModel
     {
         protected override String Action { get { return "message-send"; } }
 
@@ -815,11 +815,11 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public String DisplayName { get; set; }
+        public partial String DisplayName { get; set; }
 
 
         [NotifyProperty]
-        public ContactModel Sender { get; private set; }
+        public partial ContactModel Sender { get; private set; }
 
 
         Lazy<ContactSelectionModel> _recipientselector;
@@ -843,14 +843,14 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public Object SelectedRecipient { get; set; }
+        public partial Object SelectedRecipient { get; set; }
 
 
         public ObservableCollection<PublicationReference> References { get; }
 
 
         [NotifyProperty]
-        public Object PreviousMessage { get; set; }
+        public partial Object PreviousMessage { get; set; }
 
 
         public MessageComposeModel()
@@ -1100,14 +1100,14 @@ namespace Applications.Chat.Models
 
 
     #region class MessageListingModel
-    internal class MessageListingModel : ChatListingModel
+    internal partial class MessageListingModel : ChatListingModel
     {
         [NotifyProperty]
-        public String ConversationRoot { get; set; }
+        public partial String ConversationRoot { get; set; }
 
 
         [NotifyProperty]
-        public String CurrentMessagePID { get; set; }
+        public partial String CurrentMessagePID { get; set; }
 
 
         protected override Type RecordType { get { return typeof(MessageHeader); } }

@@ -20,7 +20,7 @@ namespace Applications.Chat.Models
 	/// Publish flow: Inquiry loads the existing manifest, Editing collects input, Publishing sends
 	/// it, then Final or Failed.
 	/// </summary>
-	class PublishModel : InteractiveStatefulModel
+	partial class PublishModel : InteractiveStatefulModel
 	{
 		protected class Inquiry : StateBase
 		{
@@ -59,42 +59,42 @@ namespace Applications.Chat.Models
 		private readonly Lazy< RepositorySelectionModel > _repositoryselector;
 
 		[NotifyProperty]
-		public ContactSelectionModel ActorSelector
+		public partial ContactSelectionModel ActorSelector
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public AccessControlCollection AccessControl
+		public partial AccessControlCollection AccessControl
 		{
 			get;
 			protected set;
 		}
 
 		[NotifyProperty]
-		public ContactSelectionModel ContactSelector
+		public partial ContactSelectionModel ContactSelector
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public String DebugText
+		public partial String DebugText
 		{
 			get;
 			private set;
 		}
 
 		[NotifyProperty]
-		public string Description
+		public partial string Description
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public String DisplayName
+		public partial String DisplayName
 		{
 			get;
 			set;
@@ -106,28 +106,28 @@ namespace Applications.Chat.Models
 		}
 
 		[NotifyProperty]
-		public String Keywords
+		public partial String Keywords
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public String Location
+		public partial String Location
 		{
 			get;
 			private set;
 		}
 
 		[NotifyProperty]
-		public string LogoURI
+		public partial string LogoURI
 		{
 			get;
 			set;
 		}
 
 		[NotifyProperty]
-		public string MainContentURI
+		public partial string MainContentURI
 		{
 			get;
 			set;
@@ -162,14 +162,14 @@ namespace Applications.Chat.Models
 		}
 		
 		[NotifyProperty]
-		public ManifestResult Result
+		public partial ManifestResult Result
 		{
 			get;
 			protected set;
 		}
 
 		[NotifyProperty]
-		public string WorkspaceURI
+		public partial string WorkspaceURI
 		{
 			get;
 			set;

@@ -17,22 +17,22 @@ namespace Applications.Chat.Models
     /// request, then Connected or Failed. Effectuate moves Failed back to Initial and Connected to
     /// Final.
     /// </summary>
-    internal class RepositoryConnectModel : InteractiveStatefulModel
+    internal partial class RepositoryConnectModel : InteractiveStatefulModel
     {
         private readonly Lazy<ContactSelectionModel> _actorselector;
 
         [NotifyProperty]
-        public string URI { get; set; }
+        public partial string URI { get; set; }
 
         public ContactSelectionModel ActorSelector { get => _actorselector.Value; }
 
         public string UserName { get; set; }
 
         [NotifyProperty]
-        public RepositoryConnectionStatus ConnectionStatus { get; private set; }
+        public partial RepositoryConnectionStatus ConnectionStatus { get; private set; }
 
         [NotifyProperty]
-        public object Status { get; private set; }
+        public partial object Status { get; private set; }
 
         #region constructors
 

@@ -15,7 +15,7 @@ namespace Applications.Chat.Models
     /// Repository picker that adds a pseudo-item, "connect", which opens the connect dialog instead
     /// of staying selected.
     /// </summary>
-    internal class RepositorySelectionModel : SelectionModel
+    internal partial class RepositorySelectionModel : SelectionModel
     {
         protected TextResourceModel ConnectRID { get; private set; }
 
@@ -29,7 +29,7 @@ namespace Applications.Chat.Models
         public override string KeyPropertyName { get => "Location"; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public string Location { get; set; }
+        public partial string Location { get; set; }
 
         #region constructors
 

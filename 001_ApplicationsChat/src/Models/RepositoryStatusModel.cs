@@ -9,13 +9,13 @@ namespace Applications.Chat.Models
     /// Live status of one repository. Setting Location starts a status inquiry, and the header
     /// follows the received status.
     /// </summary>
-    internal class RepositoryStatusModel : InteractiveStatefulModel
+    internal partial class RepositoryStatusModel : InteractiveStatefulModel
     {
         [CS2JS.Attributes.NotifyProperty]
-        public RepositoryConnectionStatus Status { get; private set; }
+        public partial RepositoryConnectionStatus Status { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public string Location { get; set; }
+        public partial string Location { get; set; }
 
         #region constructors
 

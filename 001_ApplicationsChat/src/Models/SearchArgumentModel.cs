@@ -12,13 +12,13 @@ namespace Applications.Chat.Models
     /// Search input: starts a search through the attached control and stays disabled until a
     /// search-complete notification arrives.
     /// </summary>
-    internal class SearchArgumentModel : InteractiveStatefulModel, INotificationReceiver
+    internal partial class SearchArgumentModel : InteractiveStatefulModel, INotificationReceiver
     {
         [CS2JS.Attributes.NotifyProperty]
-        public string SearchText { get; set; }
+        public partial string SearchText { get; set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public bool IsEnabled { get; set; }
+        public partial bool IsEnabled { get; set; }
 
         public bool IsSearching { get => State is Searching; }
 

@@ -12,13 +12,13 @@ namespace Applications.Chat.Models
     /// Runs one search per non-empty SearchText and ends in Found, NotFound or Failed. Each ending
     /// notifies the whole document.
     /// </summary>
-    internal class SearchResultModel : InteractiveStatefulModel
+    internal partial class SearchResultModel : InteractiveStatefulModel
     {
         [CS2JS.Attributes.NotifyProperty]
-        public string SearchText { get; private set; }
+        public partial string SearchText { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public SearchResultCollection Result { get; private set; }
+        public partial SearchResultCollection Result { get; private set; }
 
         #region constructors
 

@@ -12,16 +12,16 @@ namespace Applications.Chat.Models
     /// Shows the login session. It reads the status once a control attaches and settles in
     /// Authenticated, Anonymous or Failed, all of which count as ready.
     /// </summary>
-    internal class SessionStatusModel : InteractiveStatefulModel
+    internal partial class SessionStatusModel : InteractiveStatefulModel
     {
         [CS2JS.Attributes.NotifyProperty]
-        public List<object> Actions { get; private set; }
+        public partial List<object> Actions { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public ContactModel Owner { get; private set; }
+        public partial ContactModel Owner { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public SessionStatusResult Result { get; private set; }
+        public partial SessionStatusResult Result { get; private set; }
 
         public bool IsAuthenticated { get => State is Authenticated; }
  

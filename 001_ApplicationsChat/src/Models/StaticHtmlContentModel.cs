@@ -13,19 +13,19 @@ namespace Applications.Chat.Models
     /// Loads a static HTML page in two steps: metadata first through a read command, then the HTML
     /// body through a bare HTML call.
     /// </summary>
-    internal class StaticHtmlContentModel : InteractiveStatefulModel
+    internal partial class StaticHtmlContentModel : InteractiveStatefulModel
     {
         [CS2JS.Attributes.NotifyProperty]
-        public string URI { get; private set; }
+        public partial string URI { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public string Content { get; private set; }
+        public partial string Content { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public System.Collections.Generic.List<object> References { get; private set; }
+        public partial System.Collections.Generic.List<object> References { get; private set; }
 
         [CS2JS.Attributes.NotifyProperty]
-        public ChatReadResult Result { get; private set; }
+        public partial ChatReadResult Result { get; private set; }
 
         public string RenderingTemplate { get; set; }
 

@@ -12,7 +12,7 @@ namespace Applications.Chat.Models
     /// the first Content change; Save moves Editing to Saving, and a finished write goes back to
     /// Loading.
     /// </summary>
-    class TextEditorModel : InteractiveStatefulModel
+    partial class TextEditorModel : InteractiveStatefulModel
     {
 
         public TextEditorModel()
@@ -21,14 +21,14 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public bool CanSave
+        public partial bool CanSave
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public string Content
+        public partial string Content
         {
             get;
             set;
@@ -38,7 +38,7 @@ namespace Applications.Chat.Models
         /// LogicalPath URI of the content 
         /// </summary>
         [NotifyProperty]
-        public string URI
+        public partial string URI
         {
             get;
             set;

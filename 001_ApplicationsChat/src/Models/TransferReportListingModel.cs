@@ -9,7 +9,7 @@ using System;
 
 namespace Applications.Chat.Models
 {
-    internal class TransferReportListingModel : ChatListingModel
+    internal partial class TransferReportListingModel : ChatListingModel
     {
         public TransferReportListingModel()
         {
@@ -17,7 +17,7 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public IRecordSource Source
+        public partial IRecordSource Source
         {
             get;
             set;

@@ -12,7 +12,7 @@ namespace Applications.Chat.Models
     /// Initial moves to Inquiry once a control is attached and URI is set; Inquiry then ends in
     /// Ready if a UriInfoResult arrived, otherwise in Failed.
     /// </summary>
-    internal class UriInfoModel : InteractiveStatefulModel
+    internal partial class UriInfoModel : InteractiveStatefulModel
     {
         public UriInfoModel()
         {
@@ -34,7 +34,7 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty]
-        public UriInfoResult Result
+        public partial UriInfoResult Result
         {
             get;
             private set;
@@ -51,7 +51,7 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public String ImageURI
+        public partial String ImageURI
         {
             get;
             private set;

@@ -12,7 +12,7 @@ namespace Applications.Chat.Models
     /// Loading asks for the credential status, Editing waits for a known credential and a Location,
     /// Writing sends "user-export" with the password, then Confirmation follows.
     /// </summary>
-    internal class UserCredentialExportModel : UserCredentialTransferModel
+    internal partial class UserCredentialExportModel : UserCredentialTransferModel
     {
         public UserCredentialExportModel()
         {
@@ -46,7 +46,7 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public Object SelectedCredential
+        public partial Object SelectedCredential
         {
             get;
             private set;

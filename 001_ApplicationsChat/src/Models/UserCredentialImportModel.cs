@@ -14,7 +14,7 @@ namespace Applications.Chat.Models
     /// Two writes: from Editing, "user-import" with transfer code, user name and password leads to
     /// Confirmation; from Confirmation, "session-login" as the imported UPN leads to Final.
     /// </summary>
-    internal class UserCredentialImportModel : UserCredentialTransferModel
+    internal partial class UserCredentialImportModel : UserCredentialTransferModel
     {
         public UserCredentialImportModel()
         {
@@ -25,7 +25,7 @@ namespace Applications.Chat.Models
         /// To be imported 
         /// </summary>
         [NotifyProperty]  
-        public String TransferCode
+        public partial String TransferCode
         {
             get;
             set;
@@ -35,7 +35,7 @@ namespace Applications.Chat.Models
         /// The credential data to import
         /// </summary>
         [NotifyProperty]
-        public CredentialStatus Credential
+        public partial CredentialStatus Credential
         {
             get;
             private set;
@@ -49,7 +49,7 @@ namespace Applications.Chat.Models
         }
 
         [NotifyProperty]
-        public String UserName
+        public partial String UserName
         {
             get;
             set;

@@ -6,12 +6,12 @@ using System;
 
 namespace Applications.Chat.Models
 {
-    internal class VoucherKindSelectionModel : SelectionModel
+    internal partial class VoucherKindSelectionModel : SelectionModel
     {
         public override string KeyPropertyName => nameof(VoucherKind);
 
         [NotifyProperty]
-        public String VoucherKind
+        public partial String VoucherKind
         {
             get;
             set;
@@ -24,7 +24,7 @@ namespace Applications.Chat.Models
         protected override bool IsKeySpecified => VoucherKind != null;
 
         [NotifyProperty]
-        public String SchemeURI
+        public partial String SchemeURI
         {
             get;
             set;

@@ -8,7 +8,7 @@ using System;
 
 namespace Applications.Chat.Models
 {
-    internal class VoucherSchemeSelectionModel : SelectionModel
+    internal partial class VoucherSchemeSelectionModel : SelectionModel
     {
         public VoucherSchemeSelectionModel()
         {
@@ -21,7 +21,7 @@ namespace Applications.Chat.Models
         /// Logical URI of the Voucher Scheme we are selecting
         /// </summary>
         [NotifyProperty]
-        public String SchemeURI
+        public partial String SchemeURI
         {
             get;
             set;

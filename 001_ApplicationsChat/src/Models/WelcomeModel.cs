@@ -26,7 +26,7 @@ namespace Applications.Chat.Models
 /// most one request on entry, and OnResultComplete picks the next state from what OnResultReceived
 /// stored.
 /// </summary>
-internal class WelcomeModel : DialogModel
+internal partial class WelcomeModel : DialogModel
 {
     #region States -----------------------------------------------------------
 
@@ -149,12 +149,12 @@ internal class WelcomeModel : DialogModel
     protected SessionStatusResult MountStatus { get; private set; }
 
     [NotifyProperty()]
-    public AuthenticationProviderListing ProviderListing { get; set; }
+    public partial AuthenticationProviderListing ProviderListing { get; set; }
 
     [NotifyProperty()]
-    public AuthenticationProvider Provider { get; private set; }
+    public partial AuthenticationProvider Provider { get; private set; }
     [NotifyProperty()]
-    public bool SaveSettings { get; set; } = true;
+    public partial bool SaveSettings { get; set; }
 
     public SessionStatusModel Status => ApplicationControl.Model.SessionStatus;
 
@@ -164,7 +164,7 @@ internal class WelcomeModel : DialogModel
     public RepositorySelectionModel RepositorySelector => _repositoryselector.Value;
 
     [NotifyProperty()]
-    public string UserName { get; private set; }
+    public partial string UserName { get; private set; }
 
     #endregion
     #region Object overrides -------------------------------------------------
@@ -174,6 +174,7 @@ internal class WelcomeModel : DialogModel
         // Built lazily once and kept for the dialog's lifetime, so a selection made earlier is
         // still read by CreateSessionStartCommand.
         _repositoryselector = new Lazy<RepositorySelectionModel>(ValidateRepositorySelector);
+        SaveSettings = true;
         Template = "working";
     }
 

@@ -25,7 +25,7 @@ namespace Applications.Chat.Models
 /// Loads one workspace item by URI and shows it through one viewer per rendering template, with
 /// several viewers placed in tabs.
 /// </summary>
-internal class WorkspaceItemModel : InteractiveStatefulModel, DORSANIA.Interfaces.INotificationReceiver
+internal partial class WorkspaceItemModel : InteractiveStatefulModel, DORSANIA.Interfaces.INotificationReceiver
 {
     #region States -----------------------------------------------------------
 
@@ -61,16 +61,16 @@ internal class WorkspaceItemModel : InteractiveStatefulModel, DORSANIA.Interface
     public List<Object> Actions => _actions.Value;
 
     [NotifyProperty()]
-    public object Content { get; private set; }
+    public partial object Content { get; private set; }
 
     [NotifyProperty()]
-    public ChatPathSegmentList Path { get; private set; }
+    public partial ChatPathSegmentList Path { get; private set; }
 
     [NotifyProperty()]
-    public ChatReadResult Result { get; private set; }
+    public partial ChatReadResult Result { get; private set; }
 
     [NotifyProperty()]
-    public string URI { get; set; }
+    public partial string URI { get; set; }
 
     #endregion
     #region Object constructors ----------------------------------------------

@@ -20,7 +20,7 @@ namespace Applications.Chat.Models
     /// Downloads the document at URI once a control is attached and exposes its text as Content;
     /// the template follows the state: "working" while loading, then "ready" or "failed".
     /// </summary>
-    internal class XmlEditorModel : InteractiveStatefulModel
+    internal partial class XmlEditorModel : InteractiveStatefulModel
     {
         private class Loading : StateBase
         {
@@ -36,14 +36,14 @@ namespace Applications.Chat.Models
 
 
         [NotifyProperty()]
-        public string URI
+        public partial string URI
         {
             get;
             set;
         }
 
         [NotifyProperty()]
-        public string Content
+        public partial string Content
         {
             get;
             set;

@@ -19,7 +19,7 @@ namespace QUASADEX.UI.Controls
             </div>
         </div>
     ")]
-	public class ErrorInfoControl : DORSANIA.LayoutControl
+	public partial class ErrorInfoControl : DORSANIA.LayoutControl
 	{
 	}
 }

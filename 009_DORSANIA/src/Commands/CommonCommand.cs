@@ -10,10 +10,10 @@ namespace DORSANIA.Commands
     /// <summary>
     /// Adds a disable flag raising property-change notification for bound UI.
     /// </summary>
-    public abstract class CommonCommand : Command, ICommand
+    public abstract partial class CommonCommand : Command, ICommand
     {
         [NotifyProperty]
-        public bool IsDisabled { get; set; }
+        public partial bool IsDisabled { get; set; }
     }
 
 }

@@ -18,20 +18,20 @@ namespace DORSANIA.Controls
             <ContentPresenter EnableResources='1' Content='{binding element=this,path=Content}' />
         </span>
     ")]
-    public class ActionLinkControl : LayoutControl
+    public partial class ActionLinkControl : LayoutControl
     {
         private string _currentclassname;
 
         [NotifyProperty]
-        public object Content { get; set; }
+        public partial object Content { get; set; }
         [NotifyProperty]
-        public string CommandTypeName { get; set; }
+        public partial string CommandTypeName { get; set; }
         [NotifyProperty]
-        public object CommandParameter { get; set; }
+        public partial object CommandParameter { get; set; }
         [NotifyProperty]
-        public string ClassName { get; set; }
+        public partial string ClassName { get; set; }
         [NotifyProperty]
-        public string Title { get; set; }
+        public partial string Title { get; set; }
 
         public Command Command { get { return ValidateCommand();  } set { _command = value; } }
         private Command _command;

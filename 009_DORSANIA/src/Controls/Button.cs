@@ -12,16 +12,16 @@ namespace DORSANIA.Controls
             <span name='content' />
         </button>
     ")]
-    public class Button : LayoutControl, IControlWithContent
+    public partial class Button : LayoutControl, IControlWithContent
     {
         [NotifyProperty]
-        public object Command { get; set; }
+        public partial object Command { get; set; }
         [NotifyProperty]
-        public object CommandParameter { get; set; }
+        public partial object CommandParameter { get; set; }
         [NotifyProperty]
-        public object Content { get; set; }
+        public partial object Content { get; set; }
         [NotifyProperty]
-        public bool IsDefault { get; set; }
+        public partial bool IsDefault { get; set; }
 
         public Element ContentElement
         {

@@ -8,11 +8,11 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <input class='.' name='input' type='checkbox' onchange='OnChange' />
     ")]
-    public class CheckBoxControl : InputControl
+    public partial class CheckBoxControl : InputControl
     {
         private bool _inchange;
         [NotifyProperty]
-        public bool IsChecked { get; set; }
+        public partial bool IsChecked { get; set; }
 
         public CheckBoxControl()
         {

@@ -10,10 +10,10 @@ namespace DORSANIA.Controls
             {QUASADEX.R.Clipboard.Copy.Button}
         </span>
     ")]
-    public class ClipboardCopyControl : LayoutControl
+    public partial class ClipboardCopyControl : LayoutControl
     {
         [NotifyProperty]
-        public string Content { get; set; }
+        public partial string Content { get; set; }
 
         private void OnClick()
         {

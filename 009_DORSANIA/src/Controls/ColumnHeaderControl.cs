@@ -23,20 +23,20 @@ namespace DORSANIA.Controls
             </span>
         </span>
     ")]
-    public class ColumnHeaderControl : LayoutControl
+    public partial class ColumnHeaderControl : LayoutControl
     {
         [NotifyProperty]
-        public string Tag { get; set; }
+        public partial string Tag { get; set; }
         [NotifyProperty]
-        public object Label { get; set; }
+        public partial object Label { get; set; }
         [NotifyProperty]
-        public ColumnHeaderSortingState State { get; set; }
+        public partial ColumnHeaderSortingState State { get; set; }
         [NotifyProperty]
-        protected string Symbol { get; set; }
+        protected partial string Symbol { get; set; }
         [NotifyProperty]
-        public string Width { get; set; }
+        public partial string Width { get; set; }
         [NotifyProperty]
-        public string TextAlign { get; set; }
+        public partial string TextAlign { get; set; }
 
         public string CellContainerStyle { get; set; }
         public ColumnModel Column { get; set; }

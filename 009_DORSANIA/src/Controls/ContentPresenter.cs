@@ -16,7 +16,7 @@ namespace DORSANIA.Controls
     /// explicit template, strings, plain script values, controls, then a data template looked up by
     /// type.
     /// </summary>
-    public class ContentPresenter : Control
+    public partial class ContentPresenter : Control
     {
         public object Content
         {
@@ -39,7 +39,7 @@ namespace DORSANIA.Controls
 
         public DataTemplate Template { get; set; }
         [NotifyProperty]
-        public string TemplateKey { get; set; }
+        public partial string TemplateKey { get; set; }
 
         protected override void OnPropertyChanged(string name)
         {

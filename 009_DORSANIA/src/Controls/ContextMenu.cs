@@ -17,7 +17,7 @@ namespace DORSANIA.Controls
         </div>
     ")]
 
-    public class ContextMenu : LayoutControl
+    public partial class ContextMenu : LayoutControl
     {
         public Element Owner { get; set; }
         [NotifyProperty]

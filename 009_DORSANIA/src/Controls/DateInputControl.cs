@@ -25,7 +25,7 @@ namespace DORSANIA.Controls
         </span>
     ")]
 
-    public class DateInputControl : InputControl
+    public partial class DateInputControl : InputControl
     {
         /// <summary>
         /// _updating blocks change events while Text is pushed to the input; _capturing stops Text
@@ -35,15 +35,15 @@ namespace DORSANIA.Controls
         private bool _capturing;
 
         [NotifyProperty]
-        protected string Value { get; set; }
+        protected partial string Value { get; set; }
         [NotifyProperty]
-        public string Text { get; set; }
+        public partial string Text { get; set; }
         [NotifyProperty]
-        public string Min { get; set; }
+        public partial string Min { get; set; }
         [NotifyProperty]
-        public string Max { get; set; }
+        public partial string Max { get; set; }
         [NotifyProperty]
-        public bool IsTimeEnabled { get; set; }
+        public partial bool IsTimeEnabled { get; set; }
 
         public DateInputControl()
         {

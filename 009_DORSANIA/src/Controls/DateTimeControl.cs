@@ -12,19 +12,19 @@ namespace DORSANIA.Controls
             <ContentPresenter Content='{binding path=Content,element=this}' />
         </span>
     ")]
-	public class DateTimeControl : LayoutControl
+	public partial class DateTimeControl : LayoutControl
 	{
 		[NotifyProperty]
-		protected object Content { get; private set; }
+		protected partial object Content { get; private set; }
 
 		[NotifyProperty]
-		public object Value { get; private set; }
+		public partial object Value { get; private set; }
 
 		[NotifyProperty]
-		public bool ExcludeDate { get; set; }
+		public partial bool ExcludeDate { get; set; }
 
 		[NotifyProperty]
-		public bool IncludeTime { get; set; }
+		public partial bool IncludeTime { get; set; }
 
 
 		public DateTimeControl()

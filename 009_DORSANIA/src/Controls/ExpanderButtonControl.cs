@@ -33,28 +33,28 @@ namespace DORSANIA.Controls
         fill: 'rgba(200, 200, 200, 0.2)';
         stroke: darkgray;
     ")]
-	public class ExpanderButtonControl : LayoutControl
+	public partial class ExpanderButtonControl : LayoutControl
 	{
 		private bool _listeneradded;
 
 		private bool _wasexpanded;
 
 		[NotifyProperty]
-		public bool IsExpanded { get; set; }
+		public partial bool IsExpanded { get; set; }
 
 		[NotifyProperty]
-		public bool IsVisible { get; set; }
+		public partial bool IsVisible { get; set; }
 
 		[NotifyProperty]
-		public double Height { get; set; }
+		public partial double Height { get; set; }
 
 		[NotifyProperty]
-		public double Width { get; set; }
+		public partial double Width { get; set; }
 
 		public string CommandType { get; set; }
 
 		[NotifyProperty]
-		public ICommand Command { get; set; }
+		public partial ICommand Command { get; set; }
 
 
 		public object Parameter { get; set; }

@@ -8,10 +8,10 @@ namespace DORSANIA.Controls
 	[ControlTemplate(@"
         <input type='hidden' name='input' value='{binding path=Text,element=this}' />
     ")]
-	public class HiddenInputControl : InputControl
+	public partial class HiddenInputControl : InputControl
 	{
 		[NotifyProperty]
-		public string Text { get; set; }
+		public partial string Text { get; set; }
 
 
 		public HiddenInputControl() : base()

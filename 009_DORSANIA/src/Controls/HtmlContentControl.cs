@@ -9,7 +9,7 @@ namespace DORSANIA.Controls
 {
 	/// <summary>This control will inject external HTML content i.e.
 	/// HTML files that are not part of the client binary.</summary>
-	public class HtmlContentControl : LayoutControl, ITranslateURI
+	public partial class HtmlContentControl : LayoutControl, ITranslateURI
 	{
 		enum State { initial, parsed, componentloading, empty }
 
@@ -38,7 +38,7 @@ namespace DORSANIA.Controls
 
 		/// <summary> Decoration process for control content objects. </summary>
 		[NotifyProperty]
-		protected DecorationManager Decor { get; set; }
+		protected partial DecorationManager Decor { get; set; }
 
 		/// <summary> Shall CSS (framework+component+system) be left out? </summary>
 		public bool DisableResources { get; set; }
@@ -47,14 +47,14 @@ namespace DORSANIA.Controls
 
 		/// <summary>HTML content loaded as string.</summary>
 		[NotifyProperty]
-		public string Content { get; set; }
+		public partial string Content { get; set; }
 
 		/// <summary>If true, the context attributes read from the meta header tags
 		/// are set on the parent element.</summary>
 		public bool EnableContextAttributes { get; set; }
 
 		[NotifyProperty]
-		public string BaseURI { get; set; }
+		public partial string BaseURI { get; set; }
 
 
 

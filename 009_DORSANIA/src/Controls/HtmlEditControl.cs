@@ -20,7 +20,7 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <div name='edit' class='.' ondragover='OnDragOver' ondrop='OnDrop' onpaste='OnPaste' />
     ")]
-    public class HtmlEditControl : LayoutControl, IControlDataControl
+    public partial class HtmlEditControl : LayoutControl, IControlDataControl
     {
         private bool _notifypending;
         private bool _updating;
@@ -29,10 +29,10 @@ namespace DORSANIA.Controls
         // Public properties ...
         //
 
-        [NotifyProperty] public string ClassName { get; set; }
-        [NotifyProperty] public string Content   { get; set; }
+        [NotifyProperty] public partial string ClassName { get; set; }
+        [NotifyProperty] public partial string Content   { get; set; }
 
-        [NotifyProperty] public bool Disabled    { get; set; }
+        [NotifyProperty] public partial bool Disabled    { get; set; }
 
         //
         // Control implementation ...

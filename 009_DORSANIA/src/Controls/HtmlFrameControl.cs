@@ -14,15 +14,15 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <iframe name='frame' />
     ")]
-    public class HtmlFrameControl : LayoutControl, IControlNotifyResized
+    public partial class HtmlFrameControl : LayoutControl, IControlNotifyResized
     {
         //
         // Public properties ...
         //
 
-        [NotifyProperty] public string SourceLocation { get; set; }
+        [NotifyProperty] public partial string SourceLocation { get; set; }
 
-        [NotifyProperty] public string Width { get; set; }
+        [NotifyProperty] public partial string Width { get; set; }
 
         //
         // Control implementation ...

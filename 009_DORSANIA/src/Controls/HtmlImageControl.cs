@@ -14,18 +14,18 @@ namespace DORSANIA.Controls
             <img name='image' />
         </span>
     ")]
-    public class HtmlImageControl : LayoutControl
+    public partial class HtmlImageControl : LayoutControl
     {
         //
         // Public properties ...
         //
 
-        [NotifyProperty] public string SourceLocation { get; set; }
-        [NotifyProperty] public string Title { get; set; }
-        [NotifyProperty] public string Width { get; set; }
-        [NotifyProperty] public object Placeholder { get; set; }
+        [NotifyProperty] public partial string SourceLocation { get; set; }
+        [NotifyProperty] public partial string Title { get; set; }
+        [NotifyProperty] public partial string Width { get; set; }
+        [NotifyProperty] public partial object Placeholder { get; set; }
 
-        [NotifyProperty] protected object Affix { get; set; }
+        [NotifyProperty] protected partial object Affix { get; set; }
 
         //
         // Construction ...

@@ -50,7 +50,7 @@ namespace DORSANIA.Controls
     [CssStyle(CssStyleScope.Global, @"MenuItemExpander", @"
         color: gray;
     ")]
-    public class MenuItem 
+    public partial class MenuItem 
         : LayoutControl 
     {
         public string Identifier
@@ -60,7 +60,7 @@ namespace DORSANIA.Controls
         }
 
         [NotifyProperty]
-        public object Header
+        public partial object Header
         {
             get;
             set;
@@ -74,42 +74,42 @@ namespace DORSANIA.Controls
 
 
         [NotifyProperty]
-        public object Command
+        public partial object Command
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public object CommandParameter
+        public partial object CommandParameter
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public ContextMenu Menu
+        public partial ContextMenu Menu
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public object Expander
+        public partial object Expander
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public bool IsExpanded
+        public partial bool IsExpanded
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public bool IsSelected
+        public partial bool IsSelected
         {
             get;
             set;

@@ -9,7 +9,7 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <div class='.' />
     ")]
-    public class MenuSeparator 
+    public partial class MenuSeparator 
         : LayoutControl 
     {
         public MenuSeparator()

@@ -16,19 +16,19 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <input class='PasswordInputControl' type='password' name='input' />
     ")]
-    public class PasswordInputControl
+    public partial class PasswordInputControl
         : InputControl
         , IPasswordSource
     {
         [NotifyProperty]
-        public string Text
+        public partial string Text
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public string AutoComplete
+        public partial string AutoComplete
         {
             get;
             set;

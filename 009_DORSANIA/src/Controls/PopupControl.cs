@@ -13,11 +13,11 @@ namespace DORSANIA.Controls
             <ContentPresenter Content='{binding element=this,path=Content}' />
         </div>
     ")]
-    public class PopupControl
+    public partial class PopupControl
         : LayoutControl
     {
         [NotifyProperty]
-        protected object Content
+        protected partial object Content
         {
             get;
             set;

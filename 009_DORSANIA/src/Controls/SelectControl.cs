@@ -21,28 +21,28 @@ namespace DORSANIA.Controls
             autocomplete='{binding element=this,path=AutoComplete}'
             />
     ")]
-    public class SelectControl : LayoutControl
+    public partial class SelectControl : LayoutControl
     {
         #region Properties
 
         [NotifyProperty]
-        public string AutoComplete { get; set; }
+        public partial string AutoComplete { get; set; }
 
         [NotifyProperty]
-        public List<object> Items { get; set; }
+        public partial List<object> Items { get; set; }
 
         [NotifyProperty]
-        public int SelectedIndex { get; set; }
+        public partial int SelectedIndex { get; set; }
 
         [NotifyProperty]
-        public object SelectedValue { get;set; }
+        public partial object SelectedValue { get;set; }
 
         public object DisplayMember { get; set; }
 
         public object ValueMember { get; set; }
 
         [NotifyProperty]
-        public int Size { get; set; }
+        public partial int Size { get; set; }
 
         public IEqualityComparer Comparer { get;set; }
         #endregion

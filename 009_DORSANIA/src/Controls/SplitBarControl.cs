@@ -7,10 +7,10 @@ namespace DORSANIA.Controls
     /// <summary>
     /// Divider bar that listens for mouse movement over its parent element.
     /// </summary>
-    public class SplitBarControl : DecoratorControl
+    public partial class SplitBarControl : DecoratorControl
     {
         [NotifyProperty]
-        public bool IsVertical { get; set; }
+        public partial bool IsVertical { get; set; }
 
 
         public SplitBarControl()

@@ -16,7 +16,7 @@ namespace DORSANIA.Controls
         </div>
     ")]
     [DataTemplate(typeof(TabItemModel), typeof(Controls.TabHeader.TabItemControl))]
-    public class TabHeaderControl : LayoutControl
+    public partial class TabHeaderControl : LayoutControl
     {
         /// <summary>
         /// Handles only a TabItemClickedUICommand carrying a TabItemModel; every other command, and

@@ -14,7 +14,7 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <div name='box' tabindex='0' class='{binding path=Class,element=this}' />
     ")]
-    public class TextBox : LayoutControl
+    public partial class TextBox : LayoutControl
     {
         // private elements...
         private HTMLElement _box;
@@ -52,25 +52,25 @@ namespace DORSANIA.Controls
         /// Specifies the CSS class Name.
         /// </summary>
         [NotifyProperty]
-        public string Class { get; set; }
+        public partial string Class { get; set; }
 
         /// <summary>
         /// Specifies the text.
         /// </summary>
         [NotifyProperty]
-        public string Text { get; set; }
+        public partial string Text { get; set; }
 
         /// <summary>
         /// Specifies the content shown when the text is empty.
         /// </summary>
         [NotifyProperty]
-        public object Placeholder { get; set; }
+        public partial object Placeholder { get; set; }
 
         /// <summary>
         /// Specifies the validation to apply to the text.
         /// </summary>
         [NotifyProperty]
-        public object Validation { get; set; }
+        public partial object Validation { get; set; }
 
         #endregion
 

@@ -16,58 +16,58 @@ namespace DORSANIA.Controls
                onkeyup='OnKeyUp'
                />
     ")]
-    public class TextInputControl : InputControl
+    public partial class TextInputControl : InputControl
     {
         /// <summary>
         /// Specifies the text to display.
         /// </summary>
         [NotifyProperty]
-        public string Text { get; set; }
+        public partial string Text { get; set; }
 
         /// <summary>
         /// Specifies the text alignment to use.
         /// </summary>
         [NotifyProperty]
-        public string TextAlignment { get; set; }
+        public partial string TextAlignment { get; set; }
 
         /// <summary>
         /// Empty means autocomplete is set to "off".
         /// </summary>
         [NotifyProperty]
-        public string AutoComplete { get; set; }
+        public partial string AutoComplete { get; set; }
 
         [NotifyProperty]
-        public string ClassName { get; set; }
+        public partial string ClassName { get; set; }
 
         [NotifyProperty]
-        public bool IsNumber { get; set; }
+        public partial bool IsNumber { get; set; }
 
         [NotifyProperty]
-        public bool IsReadOnly { get; set; }
+        public partial bool IsReadOnly { get; set; }
 
         /// <summary>
         /// These limits are strings and are copied as attributes only when non-empty.
         /// </summary>
         [NotifyProperty]
-        public string MinimumLength { get; set; }
+        public partial string MinimumLength { get; set; }
 
         [NotifyProperty]
-        public string MaximumLength { get; set; }
+        public partial string MaximumLength { get; set; }
 
         [NotifyProperty]
-        public string NumberMinimum { get; set; }
+        public partial string NumberMinimum { get; set; }
 
         [NotifyProperty]
-        public string NumberMaximum { get; set; }
+        public partial string NumberMaximum { get; set; }
 
         [NotifyProperty]
-        public string NumberStep { get; set; }
+        public partial string NumberStep { get; set; }
 
         [NotifyProperty]
-        public string Size { get; set; }
+        public partial string Size { get; set; }
 
         [NotifyProperty]
-        public string Title { get; set; }
+        public partial string Title { get; set; }
 
         /// <summary>
         /// Specified (when true) that spelling correction (auto etc.) should be disabled.

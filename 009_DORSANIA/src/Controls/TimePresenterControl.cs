@@ -11,25 +11,25 @@ namespace DORSANIA.Controls
             <ContentPresenter Content='{binding path=Content,element=this}' />
         </span>
     ")]
-    public class TimePresenterControl : LayoutControl
+    public partial class TimePresenterControl : LayoutControl
     {
         /// <summary>
         /// Specifies the content to present.
         /// </summary>
         [NotifyProperty]
-        protected object Content { get; private set; }
+        protected partial object Content { get; private set; }
 
         /// <summary>
         /// Specifies the content to present.
         /// </summary>
         [NotifyProperty]
-        public object Value { get; private set; }
+        public partial object Value { get; private set; }
 
         [NotifyProperty]
-        public bool ExcludeDate { get; set; }
+        public partial bool ExcludeDate { get; set; }
 
         [NotifyProperty]
-        public bool IncludeTime { get; set; }
+        public partial bool IncludeTime { get; set; }
 
         /// <summary>
         /// Run when properties change.

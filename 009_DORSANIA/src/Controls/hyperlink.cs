@@ -7,14 +7,14 @@ namespace DORSANIA.Controls
     [ControlTemplate(@"
         <a href='{binding path=Location,element=this}' class='{binding path=Class,element=this}'>{binding Path=Content,element=this}</a>
     ")]
-    public class Hyperlink : LayoutControl
+    public partial class Hyperlink : LayoutControl
     {
         //
         // Public scalar data properties ...
         //
 
-        [NotifyProperty] public string Location { get; set; }
-        [NotifyProperty] public object Content  { get; set; }
-        [NotifyProperty] public string Class    { get; set; }
+        [NotifyProperty] public partial string Location { get; set; }
+        [NotifyProperty] public partial object Content  { get; set; }
+        [NotifyProperty] public partial string Class    { get; set; }
     }
 }

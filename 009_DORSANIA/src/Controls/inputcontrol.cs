@@ -4,7 +4,7 @@ using CS2JS.JavaScript.HTML;
 
 namespace DORSANIA.Controls
 {
-    public class InputControl : LayoutControl
+    public partial class InputControl : LayoutControl
     {
         protected HTMLInputElement Input { get; private set; }
 
@@ -12,7 +12,7 @@ namespace DORSANIA.Controls
         // Public properties ...
         //
 
-        [NotifyProperty] public string PublicName { get; set; }
+        [NotifyProperty] public partial string PublicName { get; set; }
 
         public bool DoNotFocus { get; set; }
 

@@ -8,15 +8,15 @@ using CS2JS.JavaScript.HTML;
 
 namespace DORSANIA.Controls
 {
-    public class ItemsControl : Control
+    public partial class ItemsControl : Control
     {
         //
         // Public properties ...
         //
 
-        [NotifyProperty] public object ItemsSource { get; set; }
-        [NotifyProperty] public string ElementTag { get; set; }
-        [NotifyProperty] public string ElementClass { get; set; }
+        [NotifyProperty] public partial object ItemsSource { get; set; }
+        [NotifyProperty] public partial string ElementTag { get; set; }
+        [NotifyProperty] public partial string ElementClass { get; set; }
 
         //
         // Construction ...

@@ -8,12 +8,12 @@ namespace DORSANIA.Model
     /// One cell value bound to a row property named by its column; every change is written straight
     /// back to the row.
     /// </summary>
-    public class CellModel:ObservableObject
+    public partial class CellModel:ObservableObject
     {
         private bool _initialized;
         private bool _modified;
         [NotifyProperty]
-        public object Value { get; set; }
+        public partial object Value { get; set; }
         public ColumnModel Column { get; private set; }
         public object Row { get; private set; }
 

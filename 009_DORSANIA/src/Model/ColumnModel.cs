@@ -14,7 +14,7 @@ namespace DORSANIA.Model
     /// <summary>
     /// Describes one table column: data name, label, display style, template and visibility.
     /// </summary>
-    public class ColumnModel:ObservableObject
+    public partial class ColumnModel:ObservableObject
     {
         public string CellStyle { get; set; }
         public string CellClassName { get; set; }
@@ -32,7 +32,7 @@ namespace DORSANIA.Model
         public bool IsOptional { get; set; }
 
         [NotifyProperty]
-        public bool IsVisible { get; set; }
+        public partial bool IsVisible { get; set; }
 
         public bool IsDetailHidden { get; set; }
 

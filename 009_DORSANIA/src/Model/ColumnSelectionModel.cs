@@ -7,13 +7,13 @@ namespace DORSANIA.Model
     /// Dialog model listing the parent's columns as rows, so their label and visibility can be
     /// edited.
     /// </summary>
-    internal class ColumnSelectionModel:ObservableObject
+    internal partial class ColumnSelectionModel:ObservableObject
     {
         [NotifyProperty]
-        public string ClassName { get; set;}
+        public partial string ClassName { get; set;}
         protected TableViewModel Columns { get; private set;}
         [NotifyProperty]
-        public object Header { get; private set;}
+        public partial object Header { get; private set;}
         public TableViewModel Parent { get; private set;}
 
         public ColumnSelectionModel(TableViewModel parent)

@@ -5,12 +5,12 @@ namespace DORSANIA.Model
     /// <summary>
     /// A table model that carries an observable header object.
     /// </summary>
-    public class HeaderedTableViewModel:TableViewModel
+    public partial class HeaderedTableViewModel:TableViewModel
     {
         // remark: type the header text, or map "paginator/summary" object
         // using presentation template extender that converts the summary
         // to text representation.
         [NotifyProperty]
-        public object Header{ get; set;}
+        public partial object Header{ get; set;}
     }
 }

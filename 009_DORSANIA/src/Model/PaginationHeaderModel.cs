@@ -12,26 +12,26 @@ namespace DORSANIA.Model
     /**
       * Presents table page header/indicator (control)
       */
-    public class PaginationHeaderModel:ObservableObject
+    public partial class PaginationHeaderModel:ObservableObject
     {
         [NotifyProperty]
-        public object ExpanderContent{ get; set;}
+        public partial object ExpanderContent{ get; set;}
         [NotifyProperty]
-        public ObservableCollection<object> Items{ get; private set;}
+        public partial ObservableCollection<object> Items{ get; private set;}
         [NotifyProperty]
-        public object Suffix{ get; private set;}
+        public partial object Suffix{ get; private set;}
         [NotifyProperty]
-        public ObservableCollection<object> Indications{ get; private set;}
+        public partial ObservableCollection<object> Indications{ get; private set;}
         [NotifyProperty]
-        public bool IsExpandable{ get; set;}
+        public partial bool IsExpandable{ get; set;}
         [NotifyProperty]
-        public bool IsExpanded{ get; set;}
+        public partial bool IsExpanded{ get; set;}
         [NotifyProperty]
-        public bool IsPreviousEnabled{ get; set;}
+        public partial bool IsPreviousEnabled{ get; set;}
         [NotifyProperty]
-        public bool IsFollowingEnabled{ get; set;}
+        public partial bool IsFollowingEnabled{ get; set;}
         [NotifyProperty]
-        public bool IsPaginatorVisible{ get; set;}
+        public partial bool IsPaginatorVisible{ get; set;}
         // the total amount of records in the query (without paginating).
         public int Total{ get; set;}
         // the current page size.
@@ -53,7 +53,7 @@ namespace DORSANIA.Model
         // the exposed window position.
         public int FirstPage{ get; set;}
         [NotifyProperty]
-        public object MenuButton{ get; private set;}
+        public partial object MenuButton{ get; private set;}
           
         /// <summary>
         /// A new SettingsManager over the current ExpanderContent is made on each access.
@@ -62,7 +62,7 @@ namespace DORSANIA.Model
         { get{ return new SettingsManager(ExpanderContent); } }
 
         [NotifyProperty]
-        public TableViewModel TableView{ get; set;}
+        public partial TableViewModel TableView{ get; set;}
         public bool Verbose= false;
 
         public PaginationHeaderModel()

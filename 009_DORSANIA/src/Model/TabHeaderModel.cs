@@ -4,15 +4,15 @@ using CS2JS.Attributes;
 
 namespace DORSANIA.Model
 {
-	public class TabHeaderModel : ObservableObject
+	public partial class TabHeaderModel : ObservableObject
 	{
 		public ObservableCollection<TabItemModel> Items { get; private set; }
 
 		[NotifyProperty]
-		public String SelectedTag { get; set; }
+		public partial String SelectedTag { get; set; }
 
 		[NotifyProperty]
-		public TabItemModel SelectedItem { get; private set; }
+		public partial TabItemModel SelectedItem { get; private set; }
 		
 		public event EventHandler SelectionChanged;
 

@@ -7,21 +7,21 @@ namespace DORSANIA.Model
     /// <summary>
     /// One tab: header, content, and a CSS class that follows IsSelected.
     /// </summary>
-    public class TabItemModel:ObservableObject
+    public partial class TabItemModel:ObservableObject
     {
         [NotifyProperty]
-        public virtual object Content {get; set;}
+        public virtual partial object Content {get; set;}
         [NotifyProperty]
-        public bool IsSelected{get; set;}
+        public partial bool IsSelected{get; set;}
         [NotifyProperty]
-        public object Header {get; set;}
+        public partial object Header {get; set;}
         /** download large resources only was active, use e.g. value [settings]. */
         [NotifyProperty]
-        public string Tag{ get; set;}
+        public partial string Tag{ get; set;}
         [NotifyProperty]
-        public string TemplateKey { get; set;}
+        public partial string TemplateKey { get; set;}
         [NotifyProperty]
-        public string ClassName { get; private set;}
+        public partial string ClassName { get; private set;}
 
         public TabItemModel()
         {

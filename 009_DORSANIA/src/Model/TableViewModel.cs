@@ -14,7 +14,7 @@ namespace DORSANIA.Model
     /// requery (a listener is asked to reload) and waitcommit. Rows may only change between
     /// BeginUpdate and EndUpdate.
     /// </summary>
-    public class TableViewModel : ObservableObject, IColumnHeaderContainer
+    public partial class TableViewModel : ObservableObject, IColumnHeaderContainer
     {
         public TableViewModel()
         {
@@ -98,13 +98,13 @@ namespace DORSANIA.Model
         #region BINDABLE PROPERTIES
 
         [NotifyProperty]
-        public object EmptyRecordSetIndication { get; set; }
+        public partial object EmptyRecordSetIndication { get; set; }
 
         [NotifyProperty]
-        public bool EnableAutoGrid { get; set; }
+        public partial bool EnableAutoGrid { get; set; }
 
         [NotifyProperty]
-        public object Error { get; private set; }
+        public partial object Error { get; private set; }
 
         /// <summary>
         /// The text label, usually resource-tags="{ns:tag}text".
@@ -133,7 +133,7 @@ namespace DORSANIA.Model
         public PaginationHeaderModel PaginationHeader => this._paginationheader.Value;
 
         [NotifyProperty]
-        public object ProgressIndication { get; private set; }
+        public partial object ProgressIndication { get; private set; }
 
         public ObservableCollection<object> Rows { get; }
 
@@ -144,17 +144,17 @@ namespace DORSANIA.Model
         public List<ColumnModel> SelectedColumns { get => this.ValidateSelectedColumns(); }
 
         [NotifyProperty]
-        public string SortingKey { get; set; }
+        public partial string SortingKey { get; set; }
 
         public bool SortDescending { get; set; }
 
         [NotifyProperty]
-        public string Template { get; private set; }
+        public partial string Template { get; private set; }
 
         internal Control TemplateSource { get; private set; }
 
         [NotifyProperty]
-        public string ViewMode { get; set; }
+        public partial string ViewMode { get; set; }
 
         #endregion
 

@@ -73,7 +73,7 @@ namespace Applications.Chat.Controls.Abstract
             </p>
         </div>
     ")]
-    class ChatDialogContentControl : InteractiveControl
+    partial class ChatDialogContentControl : InteractiveControl
     {
         #region Members
 

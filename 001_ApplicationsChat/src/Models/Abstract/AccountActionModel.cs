@@ -22,24 +22,24 @@ namespace Applications.Chat.Models.Abstract
     /// Base for wallet account dialogs; Info and VoucherKind are set only by subclasses, while
     /// AccountURI may be set from outside before loading.
     /// </summary>
-    internal abstract class AccountActionModel : ChatDialogContentModel
+    internal abstract partial class AccountActionModel : ChatDialogContentModel
     {
         [NotifyProperty]
-        public AccountInfo Info
+        public partial AccountInfo Info
         {
             get;
             protected set;
         }
 
         [NotifyProperty]
-        public string AccountURI
+        public partial string AccountURI
         {
             get;
             set;
         }
        
         [NotifyProperty]
-        public string VoucherKind
+        public partial string VoucherKind
         {
             get;
             protected set;

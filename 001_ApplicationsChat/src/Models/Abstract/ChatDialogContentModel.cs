@@ -24,7 +24,7 @@ namespace Applications.Chat.Models.Abstract
     /// Base for multi-step dialogs: Loading, Editing, Confirmation, Writing, Completed, Failed,
     /// each mapped to a template name in EnterState.
     /// </summary>
-    internal abstract class ChatDialogContentModel : InteractiveStatefulModel
+    internal abstract partial class ChatDialogContentModel : InteractiveStatefulModel
     {
         protected class Loading : InteractiveStatefulModel.StateBase
         {
@@ -61,7 +61,7 @@ namespace Applications.Chat.Models.Abstract
         }
 
         [NotifyProperty]
-        public object Details
+        public partial object Details
         {
             get;
             protected set;
@@ -86,28 +86,28 @@ namespace Applications.Chat.Models.Abstract
         }
 
         [NotifyProperty]
-        public object LeadingSection
+        public partial object LeadingSection
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public object Result
+        public partial object Result
         {
             get;
             protected set;
         }
 
         [NotifyProperty]
-        public object TrailingSection
+        public partial object TrailingSection
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public string WorkspaceURI
+        public partial string WorkspaceURI
         {
             get;
             set;

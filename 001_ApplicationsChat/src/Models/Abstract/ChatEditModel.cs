@@ -25,7 +25,7 @@ namespace Applications.Chat.Models.Abstract
     /// closes the dialog; a server error leads to Failed, from which effectuating returns to
     /// Editing.
     /// </summary>
-    internal abstract class ChatEditModel : InteractiveStatefulModel
+    internal abstract partial class ChatEditModel : InteractiveStatefulModel
     {
         protected class Editing : StateBase
         {
@@ -52,7 +52,7 @@ namespace Applications.Chat.Models.Abstract
         }
 
         [NotifyProperty]
-        public string CommentOnURI
+        public partial string CommentOnURI
         {
             get;
             set;
@@ -62,14 +62,14 @@ namespace Applications.Chat.Models.Abstract
         /// logical path to where new material should be uploaded
         /// </summary>
         [NotifyProperty]
-        public string ContainerURI
+        public partial string ContainerURI
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public string Content
+        public partial string Content
         {
             get;
             set;
@@ -105,14 +105,14 @@ namespace Applications.Chat.Models.Abstract
         }
 
         [NotifyProperty]
-        public string Keywords
+        public partial string Keywords
         {
             get;
             set;
         }
 
         [NotifyProperty]
-        public ChatWriteResult Result
+        public partial ChatWriteResult Result
         {
             get;
             private set;

@@ -16,13 +16,13 @@ namespace Applications.Chat.Models.Abstract
     /// <summary>
     /// Holds only the text to be encoded; drawing the QR code is left to the control bound to it.
     /// </summary>
-    internal abstract class QRCodeModel : ObservableObject
+    internal abstract partial class QRCodeModel : ObservableObject
     {
         /// <summary>
         /// URI containing the content to be represented.
         /// </summary>
         [NotifyProperty]
-        public string Text
+        public partial string Text
         {
             get;
             set;

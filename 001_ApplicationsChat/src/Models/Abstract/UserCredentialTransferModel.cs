@@ -21,7 +21,7 @@ namespace Applications.Chat.Models.Abstract
     /// Base for dialogs that move user credentials to a repository; the repository selector is
     /// created on first use.
     /// </summary>
-    internal abstract class UserCredentialTransferModel : ChatDialogContentModel
+    internal abstract partial class UserCredentialTransferModel : ChatDialogContentModel
     {
         private readonly Lazy<RepositorySelectionModel> _repositoryselector;
 
@@ -32,7 +32,7 @@ namespace Applications.Chat.Models.Abstract
         }
 
         [NotifyProperty]
-        public string Location
+        public partial string Location
         {
             get;
             private set;
@@ -58,7 +58,7 @@ namespace Applications.Chat.Models.Abstract
         /// A string of the same length as the password, using any character for blinding.
         /// </summary>
         [NotifyProperty]
-        public string PasswordBlinding
+        public partial string PasswordBlinding
         {
             get;
             set;

@@ -53,7 +53,7 @@ namespace QUASADEX.UI.Controls.Abstract
             </div>
         </section>
     ")]
-    public class DetailControl : InteractiveControl
+    public partial class DetailControl : InteractiveControl
     {
         /// <summary>
         /// Effectuate stays on the page, while a successful accept or cancel also navigates back. A

@@ -32,7 +32,7 @@ namespace QUASADEX.UI.Controls.Abstract
             </div>
         </div>
     ")]
-    public class ListingControl : InteractiveControl
+    public partial class ListingControl : InteractiveControl
     {
         /// <summary>
         /// Column header clicks set the sort column and the clear command resets filtering, both

@@ -10,10 +10,10 @@ namespace QUASADEX.UI.Controls.Abstract
             <ContentPresenter Content='{binding element=this,path=Content}' />
         </span>
     ")]
-    public class SelectionActionControl : LayoutControl
+    public partial class SelectionActionControl : LayoutControl
     {
         [NotifyProperty]
-        public object Content { get; set; }
+        public partial object Content { get; set; }
         public object Command { get; set; }
 
         /// <summary>

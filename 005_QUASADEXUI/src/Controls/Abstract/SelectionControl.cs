@@ -51,7 +51,7 @@ namespace QUASADEX.UI.Controls.Abstract
         </div>
     ")]
     [ItemTemplate(typeof (SelectionItemModel), typeof (SelectionItemControl))]
-    public class SelectionControl : InteractiveControl, INotificationReceiver
+    public partial class SelectionControl : InteractiveControl, INotificationReceiver
     {
         public SelectionControl()
         {
@@ -263,7 +263,7 @@ namespace QUASADEX.UI.Controls.Abstract
             <ContentPresenter Content='{Value}' />
         </div>
     ")]
-    public class SelectionItemControl : LayoutControl
+    public partial class SelectionItemControl : LayoutControl
     {
         /// <summary>
         /// Sends the item's value with the selected command, which SelectionControl applies to its

@@ -15,7 +15,7 @@ namespace QUASADEX.UI.Controls.Buttons
             <ContentPresenter Content='{binding element=this,path=Label}' />
         </span>
     ")]
-    public class ActionButtonControl : DORSANIA.LayoutControl
+    public partial class ActionButtonControl : DORSANIA.LayoutControl
     {
         /// <summary>
         /// Remembers the previous enabled value; UpdateEnabledState does not read it.
@@ -23,11 +23,11 @@ namespace QUASADEX.UI.Controls.Buttons
         public bool _wasenabled;
 
         [NotifyProperty]
-        protected string ClassName { get; set; }
+        protected partial string ClassName { get; set; }
         [NotifyProperty]
-        protected string EffectiveClassName { get; private set; }
+        protected partial string EffectiveClassName { get; private set; }
         [NotifyProperty]
-        public object Label { get; set; }
+        public partial object Label { get; set; }
 
         public object Command { get; set; }
         public object CommandParameter { get; set; }

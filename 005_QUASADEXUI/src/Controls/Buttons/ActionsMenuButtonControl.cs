@@ -17,14 +17,14 @@ namespace QUASADEX.UI.Controls.Buttons
             </span>
         </span>
     ")]
-    public class ActionsMenuButtonControl : ActionButtonControl
+    public partial class ActionsMenuButtonControl : ActionButtonControl
     {
         [NotifyProperty]
-        public bool IsVisible { get; set; }
+        public partial bool IsVisible { get; set; }
         [NotifyProperty]
-        public List<object> Actions { get; set; }
+        public partial List<object> Actions { get; set; }
         [NotifyProperty]
-        public string CssClass { get; set; }
+        public partial string CssClass { get; set; }
 
         public ActionsMenuButtonControl()
         {

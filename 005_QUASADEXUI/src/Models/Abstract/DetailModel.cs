@@ -18,29 +18,29 @@ namespace QUASADEX.UI.Models.Abstract
     /// states: LoadDescriptor, then Loading, Editing or Creating, then Writing, then Completed or
     /// Failed.
     /// </summary>
-    public abstract class DetailModel : InteractiveStatefulModel
+    public abstract partial class DetailModel : InteractiveStatefulModel
         {
 
         #region - - - - - - Properties - - - - - -
 
         [NotifyProperty]
-        public object Body { get; protected set; }
+        public partial object Body { get; protected set; }
 
         [NotifyProperty]
-        public object Current { get; protected set; }
+        public partial object Current { get; protected set; }
 
         protected RecordSetDescriptor Descriptor { get; set; }
         
         [NotifyProperty]
-        public IRecordDisposition Disposition { get; private set; }
+        public partial IRecordDisposition Disposition { get; private set; }
 
         [NotifyProperty]
-        public object Indication { get; set; }
+        public partial object Indication { get; set; }
 
         public bool IsCreating => State is Creating;
 
         [NotifyProperty]
-        public bool IsValid { get; private set; }
+        public partial bool IsValid { get; private set; }
 
         #endregion
         #region - - - - - - Data members - - - - - -

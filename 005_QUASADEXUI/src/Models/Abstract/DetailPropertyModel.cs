@@ -15,14 +15,14 @@ namespace QUASADEX.UI.Models.Abstract
     /// One editable row of the property listing, bound to a single descriptor column of the
     /// parent's record.
     /// </summary>
-    public class DetailPropertyModel : ObservableObject
+    public partial class DetailPropertyModel : ObservableObject
         {
         public ColumnDescriptor Descriptor { get; private set; }
 
         public object Header { get; set; }
 
         [NotifyProperty]
-        public object Indicator { get; set; }
+        public partial object Indicator { get; set; }
 
         public bool IsLoading { get; set; }
         
@@ -33,7 +33,7 @@ namespace QUASADEX.UI.Models.Abstract
         public DetailModel Parent { get; private set; }
 
         [NotifyProperty]
-        public object Value { get; set; }
+        public partial object Value { get; set; }
 
         public object Record => Parent.Current;
 

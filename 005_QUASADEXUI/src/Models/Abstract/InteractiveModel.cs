@@ -21,23 +21,23 @@ namespace QUASADEX.UI.Models.Abstract
     /// Base for server-backed view models: sends commands, routes reply items, and redraws the
     /// attached control when the template changes.
     /// </summary>
-    public class InteractiveModel : ObservableObject
+    public partial class InteractiveModel : ObservableObject
         {
         #region - - - - - - Properties - - - - - -
 
         protected DORSANIA.Control AttachedControl { get; private set; }
 
         [NotifyProperty]
-        public bool CanEffectuate { get; protected set; }
+        public partial bool CanEffectuate { get; protected set; }
 
         [NotifyProperty]
-        public object Error { get; set; }
+        public partial object Error { get; set; }
 
         [NotifyProperty]
-        public object Header { get; set; }
+        public partial object Header { get; set; }
 
         [NotifyProperty]
-        public string Template { get; set; }
+        public partial string Template { get; set; }
         #endregion
         #region - - - - - - Data members - - - - - -
 

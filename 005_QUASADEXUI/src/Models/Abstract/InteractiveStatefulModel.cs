@@ -21,7 +21,7 @@ namespace QUASADEX.UI.Models.Abstract
     /// <summary>
     /// Adds a replaceable state object. Subclasses react in EnterState and ExitState.
     /// </summary>
-    public class InteractiveStatefulModel: InteractiveModel
+    public partial class InteractiveStatefulModel: InteractiveModel
         {
         #region - - - - - - Properties - - - - - -
 
@@ -32,7 +32,7 @@ namespace QUASADEX.UI.Models.Abstract
         protected StateBase State { get; private set; }
 
         [NotifyProperty]
-        public string Title { get; set; }
+        public partial string Title { get; set; }
         #endregion
         #region - - - - - - Data members - - - - - -
 

@@ -23,7 +23,7 @@ namespace QUASADEX.UI.Models.Abstract
     /// <summary>
     /// This is an abstract class that models common behavior for a list view.
     /// </summary>
-    public abstract class ListingModel : InteractiveStatefulModel
+    public abstract partial class ListingModel : InteractiveStatefulModel
     {
         /// <summary>
         /// The state classes carry no data; only their type is tested, so transitions always use a
@@ -54,18 +54,18 @@ namespace QUASADEX.UI.Models.Abstract
         // Properties:
 
         [NotifyProperty]
-        public List<object> Actions { get; protected set; }
+        public partial List<object> Actions { get; protected set; }
         [NotifyProperty]
-        public RecordSetDescriptor Descriptor { get; private set; }
+        public partial RecordSetDescriptor Descriptor { get; private set; }
         protected virtual object ExpanderContent => null;
         [NotifyProperty]
-        public bool IsFiltered { get; private set; }
+        public partial bool IsFiltered { get; private set; }
         [NotifyProperty]
-        public bool IsHeaderVisible { get; set; }
+        public partial bool IsHeaderVisible { get; set; }
         [NotifyProperty]
-        public bool IsTableVisible { get; private set; }
+        public partial bool IsTableVisible { get; private set; }
         [NotifyProperty]
-        public object LeadingSection { get; set; }
+        public partial object LeadingSection { get; set; }
         protected virtual object MenuButton => _menubutton.Value;
         public virtual string ResourcePrefix => null;
         public TableViewModel Table => _table.Value;

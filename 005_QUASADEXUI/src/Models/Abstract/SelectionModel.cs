@@ -13,7 +13,7 @@ using CS2JS.JavaScript;
 namespace QUASADEX.UI.Models.Abstract
 {
 
-    public abstract class SelectionModel : InteractiveStatefulModel
+    public abstract partial class SelectionModel : InteractiveStatefulModel
     {
         /// <summary>
         /// Ready groups NotSelected and Selected; IsLoaded and the OnLoaded event test for this
@@ -71,11 +71,11 @@ namespace QUASADEX.UI.Models.Abstract
 
         public bool IsAutomaticSelectionEnabled { get; set; }
         [NotifyProperty]
-        public bool IsEmpty { get; private set; }
+        public partial bool IsEmpty { get; private set; }
         [NotifyProperty]
-        public bool IsEnabled { get; set; }
+        public partial bool IsEnabled { get; set; }
         [NotifyProperty]
-        public bool IsExpanded { get; set; }
+        public partial bool IsExpanded { get; set; }
         /// <summary>
         /// Reading also counts as ready, so the control stays usable while the list refreshes.
         /// </summary>
@@ -92,11 +92,11 @@ namespace QUASADEX.UI.Models.Abstract
         public string MenuButtonTitle => _menubuttontitle.Value;
         protected object NoSelectionItem => _noselectionitem.Value;
         [NotifyProperty]
-        public string SearchArgument { get; set; }
+        public partial string SearchArgument { get; set; }
         [NotifyProperty]
-        public object Selection { get; private set; }
+        public partial object Selection { get; private set; }
         [NotifyProperty]
-        public List<object> SelectionSet { get; private set; }
+        public partial List<object> SelectionSet { get; private set; }
         public object SelectedKey { get; private set; }
 
         //

@@ -34,7 +34,7 @@ namespace DORSANIA.Controls.Dialog
             </div>
         </section>
     ")]
-    public class DialogFrame : LayoutControl
+    public partial class DialogFrame : LayoutControl
     {
         /// <summary>
         /// Both properties are read by the template through element=this bindings.

@@ -92,7 +92,7 @@ namespace DORSANIA.Controls.Pagination
         align-items: center;
         gap: 2px 2px;
     ")]
-    public class PaginationHeaderControl : LayoutControl
+    public partial class PaginationHeaderControl : LayoutControl
     {
         // Builds nothing itself; the markup comes from the ControlTemplate attribute and reacts to
         // the PaginationHeaderModel set as DataContext.

@@ -16,7 +16,7 @@ namespace DORSANIA.Controls.Table
         <button>&#x2191;</button>
         <button>&#x2193;</button>
     ")]
-    internal class ColumnPositionControl : LayoutControl
+    internal partial class ColumnPositionControl : LayoutControl
     {
     }
 }

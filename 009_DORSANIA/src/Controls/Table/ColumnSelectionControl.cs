@@ -37,7 +37,7 @@ namespace DORSANIA.Controls.Table
             </div>
         </section>
     ")]
-    class ColumnSelectionControl : LayoutControl
+    partial class ColumnSelectionControl : LayoutControl
     {
         public ColumnSelectionControl()
             : base()

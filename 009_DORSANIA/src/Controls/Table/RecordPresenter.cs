@@ -32,12 +32,12 @@ namespace DORSANIA.Controls.Table
     [DataTemplate(typeof(ColumnModel), @"
         <ContentPresenter Content='{Value}' />
     ")]
-    public class RecordPresenter : LayoutControl
+    public partial class RecordPresenter : LayoutControl
     {
         [NotifyProperty]
-        public string ClassName{get;set;}
+        public partial string ClassName{get;set;}
         [NotifyProperty]
-        public List<ColumnModel> Fields{get;set;}
+        public partial List<ColumnModel> Fields{get;set;}
 
         public RecordPresenter()
             : base()
