@@ -201,7 +201,7 @@ namespace Applications.Chat
 
                 try
                 {
-                    Type actiontype = Type.GetType(type);
+                    Type actiontype = Utility.FindType(type);
 
                     e.addEventListener("click"
                         , () =>

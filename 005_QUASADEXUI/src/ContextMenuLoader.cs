@@ -113,7 +113,7 @@ namespace QUASADEX.UI
                     // The 7 characters of "action:" are cut off, so "action:X" resolves type "X".
                     // If the type is not found or cannot be created, the exception goes to the
                     // catch below.
-                    var t = Type.GetType(ad.Text.Substring(7));
+                    var t = Utility.FindType(ad.Text.Substring(7));
                     // Only the entry keyed "parameter" becomes the command parameter; any other
                     // parameters are ignored for this kind.
                     var p = ExtractActionParameter(ad, "parameter");

@@ -14,11 +14,11 @@ namespace DORSANIA
             /* for all kind of resources, add the resource to the
              * dictionary. [0] is the kind, [1] is the key, [2] the object
              */
-            var map = (Representation)argument;
+            var map = (CS2JS.JavaScript.Array<CS2JS.JavaScript.Array<Object>>)argument;
             for (var x = 0; x < map.length; ++x)
             {
                 var res = map[x]; 
-                var k = (ResourceKind)res[0];
+                var k = (ResourceKind)Enum.Parse(typeof(ResourceKind), res[0].ToString());
                 switch (k)
                 {
                     case ResourceKind.MUI:

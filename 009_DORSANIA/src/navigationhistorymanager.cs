@@ -71,7 +71,7 @@ namespace DORSANIA
           var a = command as NavigateToActionUICommand;
           if (a != null)
           {
-            var t = Type.GetType(a.ActionTypeReference);
+            var t = Utility.FindType(a.ActionTypeReference);
             if (t != null)
             {
               var action = Activator.CreateInstance(t) as Command;
@@ -183,7 +183,7 @@ namespace DORSANIA
     {
       bool result;
       // The command type is resolved from the short type name stored in the entry.
-      var command = Activator.CreateInstance(Type.GetType(entry.CommandTypeName)) as NavigationUICommand;
+      var command = Activator.CreateInstance(Utility.FindType(entry.CommandTypeName)) as NavigationUICommand;
       var c = command as NavigateToModelUICommand;
       if (c != null)
       {
@@ -223,7 +223,7 @@ namespace DORSANIA
       {
         // Any failure to resolve, create or populate the model is caught here and gives null,
         // which dismisses the navigation.
-        output = Activator.CreateInstance(Type.GetType(command.ModelTypeReference));
+        output = Activator.CreateInstance(Utility.FindType(command.ModelTypeReference));
         var gd = command.Parameters;
         if (gd != null)
           foreach (var d in gd)

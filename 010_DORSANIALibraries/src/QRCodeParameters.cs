@@ -20,9 +20,14 @@ namespace DORSANIA.Libraries
         [JavaScript("function(e, p) { return new QRCode(e, p); }")]
         public static IQRCode Create(Element e, QRCodeParameters p)
         {
-            // This body never runs in the browser; the JavaScript attribute replaces it, so
-            // returning null here is never seen.
-            return null;
+            // On .NET the code is drawn here, as a PNG image of the given size inside e.
+            var png = QRCoder.PngByteQRCodeHelper.GetQRCode(p.text, QRCoder.QRCodeGenerator.ECCLevel.H, 10);
+            var img = e.ownerDocument.createElement("img");
+            img.setAttribute("src", "data:image/png;base64," + System.Convert.ToBase64String(png));
+            img.setAttribute("width", p.width.ToString());
+            img.setAttribute("height", p.height.ToString());
+            e.appendChild(img);
+            return img as IQRCode;
         }
     }
 }

@@ -237,7 +237,7 @@ namespace CS2JS.Loader
             }")]
         public static void InstallConsoleHook(Action<string, int> callback)
         {
-            throw FailUnsupported();
+            JavaScript.RTE.Host.HookConsole(callback);
         }
 
 

@@ -4,11 +4,13 @@ using CS2JS.Attributes;
 namespace CS2JS.JavaScript
 {
     /// <summary>
-    /// Typed surface for the JavaScript Date object; every member shown throws when called from
-    /// .NET.
+    /// Typed surface for the JavaScript Date object; on .NET the getters read the local time it
+    /// holds, the static members throw.
     /// </summary>
     public abstract class Date : JavaScriptObject
     {
+        protected internal DateTime local;
+
         public abstract int valueOf();
 
         /// <summary>
@@ -24,27 +26,27 @@ namespace CS2JS.JavaScript
 
         public int getFullYear()
         {
-            throw new NotSupportedException();
+            return local.Year;
         }
 
         public int getDate()
         {
-            throw new NotSupportedException();
+            return local.Day;
         }
 
         public int getMonth()
         {
-            throw new NotSupportedException();
+            return local.Month - 1;
         }
 
         public int getHours()
         {
-            throw new NotSupportedException();
+            return local.Hour;
         }
 
         public int getMinutes()
         {
-            throw new NotSupportedException();
+            return local.Minute;
         }
 
     }

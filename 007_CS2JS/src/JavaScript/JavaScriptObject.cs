@@ -6,4 +6,12 @@ namespace CS2JS.JavaScript
     public interface JavaScriptObject
     {
     }
+
+    /// <summary>
+    /// A page object whose properties are read and written by name, declared or not, as JavaScript does.
+    /// </summary>
+    public interface IExpando
+    {
+        object this[string name] { get; set; }
+    }
 }

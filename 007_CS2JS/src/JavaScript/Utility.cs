@@ -1,35 +1,83 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading;
 using CS2JS.Attributes;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace CS2JS.JavaScript
 {
     /// <summary>
     /// Each method's JavaScript attribute holds either inline function text or the name of a script
-    /// file that supplies the body; the C# bodies only throw.
+    /// file that supplies the body; the C# bodies do the same on .NET where the code calls them, the
+    /// others throw.
     /// </summary>
     [GenerateByTemplate]
     public static class Utility
     {
+        /// <summary>
+        /// Splits into plain text and {NS.R.Key} references, in order.
+        /// </summary>
         [JavaScript("Utility_SplitResourceText.js")]
-        public static extern IEnumerable<string> SplitResourceText(string text);
+        public static IEnumerable<string> SplitResourceText(string text)
+        {
+            return Regex.Split(text ?? "", @"(\{[A-Za-z][\w.\-]*\})").Where(w => w.Length > 0);
+        }
 
         [JavaScript("function(o, n) { return o[n]; }")]
         public static object ReadObjectProperty(this object o, object key)
         {
-            throw FailUnsupported();
+            var n = key.ToString();
+            if (o is IExpando x) return x[n];
+            if (o is JObject j) return j[n] is JValue v ? v.Value : j[n];
+            var t = o.GetType();
+            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            if (p != null) return p.GetValue(o);
+            var f = t.GetField(n);
+            if (f != null) return f.GetValue(o);
+            return Expandos.TryGetValue(o, out var bag) && bag.TryGetValue(n, out var b) ? b : null;
         }
 
         [JavaScript("function(o, n, v) { o[n] = v; }")]
         public static void WriteObjectProperty(this object o, object key, object value)
         {
-            throw FailUnsupported();
+            var n = key.ToString();
+            if (o is IExpando x) { x[n] = value; return; }
+            if (o is JObject j) { j[n] = value == null ? JValue.CreateNull() : JToken.FromObject(value); return; }
+            var t = o.GetType();
+            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            var f = t.GetField(n);
+            if (p != null && p.CanWrite) p.SetValue(o, ToType(value, p.PropertyType));
+            else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
+            else Expandos.GetOrCreateValue(o)[n] = value;
+        }
+
+        /// <summary>
+        /// Members a C# object does not declare are kept beside it, as JavaScript would add them.
+        /// </summary>
+        private static readonly ConditionalWeakTable<object, Dictionary<string, object>> Expandos = new ConditionalWeakTable<object, Dictionary<string, object>>();
+
+        /// <summary>
+        /// Converts as a JavaScript assignment would leave it usable: "12" to 12, "true" to true, a
+        /// name or number to an enum.
+        /// </summary>
+        private static object ToType(object v, Type t)
+        {
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            if (v == null || t.IsInstanceOfType(v)) return v;
+            if (t.IsEnum) return Enum.Parse(t, v.ToString());
+            return v is IConvertible ? Convert.ChangeType(v, t, CultureInfo.InvariantCulture) : v;
         }
 
         [JavaScript("Utility_WriteObjectPropertiesFromJson.js")]
         public static void WriteObjectPropertiesFromJson(object o, string js)
         {
-            throw FailUnsupported();
+            foreach (var p in JObject.Parse(js).Properties())
+                WriteObjectProperty(o, p.Name, p.Value is JValue v ? v.Value : p.Value);
         }
 
         [JavaScript("Utility_Evaluate.js")]
@@ -45,11 +93,12 @@ namespace CS2JS.JavaScript
         [JavaScript("function(a) { try { var i = !!a ? a.indexOf(':') : -1; return i > 0 ? a.substring(0, i) : null; } catch(ex) { return null; } }")]
         public static string GetURIScheme(string uri)
         {
-            throw FailUnsupported();
+            var i = string.IsNullOrEmpty(uri) ? -1 : uri.IndexOf(':');
+            return i > 0 ? uri.Substring(0, i) : null;
         }
         public static string GetURIRoot(string uri)
         {
-            throw FailUnsupported();
+            return Uri.TryCreate(uri, UriKind.Absolute, out var u) ? u.GetLeftPart(UriPartial.Authority) : uri;
         }
 
         /// <summary>
@@ -58,7 +107,8 @@ namespace CS2JS.JavaScript
         [JavaScript("function(a) { try { var i = !!a ? a.indexOf('?') : -1; return i > 0 ? a.substring(0, i) : a; } catch(ex) { return null; } }")]
         public static string GetURIWithNoQS(string uri)
         {
-            throw FailUnsupported();
+            var i = string.IsNullOrEmpty(uri) ? -1 : uri.IndexOf('?');
+            return i > 0 ? uri.Substring(0, i) : uri;
         }
 
         public static string GetContainerURI(string uri)
@@ -69,7 +119,13 @@ namespace CS2JS.JavaScript
         [JavaScript("Utility_GetQueryStringParameter.js")]
         public static string GetQueryStringParameter(string qs, string key)
         {
-            throw FailUnsupported();
+            foreach (var p in (qs ?? "").TrimStart('?').Split('&'))
+            {
+                var kv = p.Split('=', 2);
+                if (Uri.UnescapeDataString(kv[0]) == key)
+                    return kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "";
+            }
+            return null;
         }
 
         /// <summary>
@@ -100,36 +156,47 @@ namespace CS2JS.JavaScript
             throw FailUnsupported();
         }
 
+        /// <summary>
+        /// Finds a type by the name the code stored, full or short, in the one assembly that holds
+        /// them all.
+        /// </summary>
+        public static Type FindType(string name)
+        {
+            return string.IsNullOrEmpty(name) ? null : Type.GetType(name) ?? typeof(Utility).Assembly.GetTypes().FirstOrDefault(t => t.FullName == name || t.Name == name);
+        }
+
         public static Browser.XMLHttpRequest CreateXMLHttpRequest()
         {
-            throw FailUnsupported();
+            return (Browser.XMLHttpRequest)RTE.Host.Create("XMLHttpRequest");
         }
 
         [JavaScript("function(uri) { return new WebSocket(uri); }")]
-        public static Browser.WebSocket CreateWebSocket(string url) => throw FailUnsupported();
+        public static Browser.WebSocket CreateWebSocket(string url) => (Browser.WebSocket)RTE.Host.Create("WebSocket", url);
 
         [JavaScript("function(uri, proto) { return new WebSocket(uri, proto); }")]
         public static Browser.WebSocket CreateWebSocket(string url, string protocol) => throw FailUnsupported();
 
         public static bool IsString(object a)
         {
-            throw FailUnsupported();
+            return a is string;
         }
 
         public static bool IsArray(object a)
         {
-            throw FailUnsupported();
+            for (var t = a?.GetType(); t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Array<>)) return true;
+            return false;
         }
 
         public static Array<string> SplitPath(this string path)
         {
-            throw FailUnsupported();
+            return new Array<string>(path.Split('/'));
         }
 
         [JavaScript("Utility_SplitIdentifierList.js")]
         public static IEnumerable<string> SplitIdentifierList(this string argument)
         {
-            throw FailUnsupported();
+            return (argument ?? "").Split(new[] { ' ', ',', ';', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         /// <summary>
@@ -157,7 +224,7 @@ namespace CS2JS.JavaScript
         [JavaScript("function(l, r) { return (l||\"\").localeCompare(r||\"\"); }")]
         public static int CompareStrings(string l, string r)
         {
-            throw FailUnsupported();
+            return string.Compare(l ?? "", r ?? "", StringComparison.CurrentCulture);
         }
 
         [JavaScript("Utility_SplitLines.js")]
@@ -173,35 +240,39 @@ namespace CS2JS.JavaScript
         [JavaScript("function(s, start, len) { return s.substring(start, len); }")]
         public static string Substring(string s, int start, int len)
         {
-            throw FailUnsupported();
+            int a = Math.Clamp(start, 0, s.Length), b = Math.Clamp(len, 0, s.Length);
+            return s.Substring(Math.Min(a, b), Math.Abs(b - a));
         }
 
         public static bool IsEmptyString(this string content)
         {
-            throw FailUnsupported();
+            return string.IsNullOrEmpty(content);
         }
 
         [JavaScript("function(s) { return encodeURIComponent(s); }")]
         public static string EncodeURIComponent(string argument)
         {
-            throw FailUnsupported();
+            return Uri.EscapeDataString(argument);
         }
 
         [JavaScript("Utility_LoadComponent.js")]
         public static void LoadComponent(string name, Action completionhandler)
         {
-            throw FailUnsupported();
+            // Every component is in the one assembly, so it is loaded already.
+            completionhandler();
         }
+
+        private static int _objectcode;
 
         [JavaScript("Utility_AllocateObjectCode.js")]
         public static int AllocateObjectCode()
         {
-            throw FailUnsupported();
+            return Interlocked.Increment(ref _objectcode);
         }
 
         public static bool IsManagedObject(object a)
         {
-            throw FailUnsupported();
+            return !(a == null || a is string || a is decimal || a is DateTime || a is Enum || a.GetType().IsPrimitive);
         }
 
         [JavaScript("function(e) { if(!e) { throw 'E2594-17: CS2JS utility assertion error.'; } }")]
@@ -218,7 +289,10 @@ namespace CS2JS.JavaScript
 
         public static string GetDOMPath(this HTML.Node node)
         {
-            throw FailUnsupported();
+            var s = "";
+            for (var e = node as HTML.Element ?? node?.parentElement; e != null; e = e.parentElement)
+                s = "/" + e.tagName.ToLowerInvariant() + (string.IsNullOrEmpty(e.id) ? "" : "#" + e.id) + (e.getAttribute("class") ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Aggregate("", (r, c) => r + "." + c) + s;
+            return s;
         }
 
         /// <summary>
@@ -239,7 +313,8 @@ namespace CS2JS.JavaScript
         [JavaScript("function(a) { return parseFloat(a); }")]
         public static double ConvertToDouble(this string a)
         {
-            throw FailUnsupported();
+            var m = Regex.Match(a ?? "", @"^\s*[+-]?(\d+\.?\d*|\.\d+)([eE][+-]?\d+)?");
+            return m.Success ? double.Parse(m.Value, CultureInfo.InvariantCulture) : double.NaN;
         }
 
         /// <summary>
@@ -276,7 +351,7 @@ namespace CS2JS.JavaScript
         [JavaScript("function(a) { return Math.floor(a); }")]
         public static int FloorInt(object a)
         {
-            throw FailUnsupported();
+            return (int)Math.Floor(Convert.ToDouble(a, CultureInfo.InvariantCulture));
         }
 
         [JavaScript("Utility_ConvertToBoolean.js")]
@@ -312,13 +387,24 @@ namespace CS2JS.JavaScript
         [JavaScript("function(a) { return !a; }")]
         public static bool IsNullOrFalse(object a)
         {
-            throw FailUnsupported();
+            switch (a)
+            {
+                case null: return true;
+                case bool b: return !b;
+                case string s: return s.Length == 0;
+                case double d: return d == 0 || double.IsNaN(d);
+                case float f: return f == 0 || float.IsNaN(f);
+                case Enum _: return Convert.ToInt64(a) == 0;
+                case IConvertible c when a.GetType().IsPrimitive || a is decimal: return c.ToDecimal(null) == 0;
+                default: return false;
+            }
         }
 
         [JavaScript("function(s) { return parseInt(s); }")]
         public static int ParseInt(string text)
         {
-            throw FailUnsupported();
+            var m = Regex.Match(text ?? "", @"^\s*[+-]?\d+");
+            return m.Success && int.TryParse(m.Value, out var i) ? i : 0;
         }
 
         /// <summary>
@@ -332,23 +418,31 @@ namespace CS2JS.JavaScript
 
         public static bool HasClassName(HTML.Element e, string name)
         {
-            throw FailUnsupported();
+            return (e.getAttribute("class") ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Contains(name);
         }
 
         public static void RemoveClassName(HTML.Element e, string name)
         {
-            throw FailUnsupported();
+            if (HasClassName(e, name))
+                e.setAttribute("class", string.Join(" ", e.getAttribute("class").Split(' ', StringSplitOptions.RemoveEmptyEntries).Where(c => c != name)));
         }
 
         public static void SetClassName(HTML.Element e, string name)
         {
-            throw FailUnsupported();
+            if (!HasClassName(e, name))
+                e.setAttribute("class", ((e.getAttribute("class") ?? "") + " " + name).Trim());
         }
 
         [JavaScript("function(s) { return new Date(s); }")]
         public static Date ParseDateTime(string text)
         {
-            throw FailUnsupported();
+            DateTime.TryParse(text, out var d);
+            return new ParsedDate { local = d.Kind == DateTimeKind.Utc ? d.ToLocalTime() : d };
+        }
+
+        private sealed class ParsedDate : Date
+        {
+            public override int valueOf() => throw new NotSupportedException();
         }
 
         [JavaScript("Utility_GetCurrentDateS.js")]
@@ -370,19 +464,19 @@ namespace CS2JS.JavaScript
         [JavaScript("Utility_ToJSON.js")]
         public static string ToJSON(object o)
         {
-            throw FailUnsupported();
+            try { return JsonConvert.SerializeObject(o); } catch (Exception) { return "" + o; }
         }
 
         [JavaScript("Utility_SerializeJSON.js")]
         public static string SerializeJSON(object o)
         {
-            throw FailUnsupported();
+            return DotNet.JsonCommandSerializer.Serialize(o);
         }
 
         [JavaScript("Utility_DeserializeJSON.js")]
         public static object DeserializeJSON(string value)
         {
-            throw FailUnsupported();
+            return value == null ? null : DotNet.JsonCommandSerializer.Deserialize(value);
         }
 
         [JavaScript("Utility_InstallLogHook.js")]
@@ -397,7 +491,7 @@ namespace CS2JS.JavaScript
         [JavaScript("function(cb) { return new ResizeObserver($DJ(cb)); }")]
         public static CS2JS.JavaScript.HTML.ResizeObserver CreateResizeObserver(CS2JS.JavaScript.HTML.ResizeObserverCallback callback)
         {
-            throw FailUnsupported();
+            return (HTML.ResizeObserver)RTE.Host.Create("ResizeObserver", callback);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace DORSANIA.Controls
             {
                 if ( CommandTypeName != null)
                 {
-                    Type t = Type.GetType(CommandTypeName);
+                    Type t = Utility.FindType(CommandTypeName);
                     _command = (Command)Activator.CreateInstance(t);
                 }
             }

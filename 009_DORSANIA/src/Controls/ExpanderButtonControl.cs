@@ -149,7 +149,7 @@ namespace DORSANIA.Controls
 			}
 			else if (CommandType != null)
 			{
-				object command = System.Activator.CreateInstance(System.Type.GetType(CommandType));
+				object command = System.Activator.CreateInstance(Utility.FindType(CommandType));
 				CommandManager.SendRoutedCommand(Parent, command, Parameter);
 			}
 			else

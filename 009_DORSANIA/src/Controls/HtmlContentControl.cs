@@ -347,7 +347,7 @@ namespace DORSANIA.Controls
 					System.Type t;
 					object o;
 
-					t = System.Type.GetType(_decortypename);
+					t = Utility.FindType(_decortypename);
 
 					if (t != null)
 					{

@@ -21,7 +21,7 @@ namespace DORSANIA.Decorators
                 try
                 {
                     var commandname = e.getAttribute("command");
-                    var commandtype = Type.GetType(commandname);
+                    var commandtype = Utility.FindType(commandname);
                     var commandparameterx = e.getAttribute("parameter");
                     // One command instance is created per element and shared by every click on it.
                     var commandinstance = Activator.CreateInstance(commandtype);

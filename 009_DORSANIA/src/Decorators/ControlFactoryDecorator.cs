@@ -41,7 +41,7 @@ namespace DORSANIA.Decorators
             if (typename.IsEmptyString())
                 throw new Exception("E2092-30: control decorator is missing 'controltype' attribute.");
 
-            var t = Type.GetType(typename);
+            var t = Utility.FindType(typename);
             if (null == t)
                 throw new Exception("E2092-29: control decorator runtime type [" + typename + "] was not found.");
 
@@ -72,7 +72,8 @@ namespace DORSANIA.Decorators
                 }
             }
             // The control is attached only after its properties are set, so a malformed payload
-            // throws before any attachment.
+            // throws before any attachment. The first control made is the application's main one.
+            Application.Instance.MainControl ??= c;
             c.Parent = e;
         }
     }

@@ -21,7 +21,7 @@ namespace DORSANIA.Decorators
                 e.setAttribute("f2343-15", "");
                 var typename = e.getAttribute("data-decoratortypename");
                 // A missing or unknown type name can throw here before the warning is reached.
-                var manager = Activator.CreateInstance(Type.GetType(typename)) as DecorationManager;
+                var manager = Activator.CreateInstance(Utility.FindType(typename)) as DecorationManager;
                 if (manager == null)
                     this.Warning("W2104-14: unable to construct decoration manager [" + typename + "].");
                 else

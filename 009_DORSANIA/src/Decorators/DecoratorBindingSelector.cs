@@ -20,7 +20,7 @@ namespace DORSANIA.Decorators
                 {
                     Type t;
                     var tn = e.getAttribute("data-decoratortypename");
-                    if (tn.IsEmptyString() == false && null != (t = Type.GetType(tn)))
+                    if (tn.IsEmptyString() == false && null != (t = Utility.FindType(tn)))
                         manager = Activator.CreateInstance(t) as DecorationManager;
                 }
                 e = e.parentElement;

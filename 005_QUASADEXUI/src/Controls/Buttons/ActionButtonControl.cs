@@ -59,7 +59,7 @@ namespace QUASADEX.UI.Controls.Buttons
             {
                 // A type name takes priority over Command and creates a new command object on
                 // every click.
-                command = Activator.CreateInstance(Type.GetType(CommandTypeReference));
+                command = Activator.CreateInstance(CS2JS.JavaScript.Utility.FindType(CommandTypeReference));
             }
             else
             {

@@ -1,12 +1,17 @@
+using System.Collections.Generic;
+
 namespace CS2JS.JavaScript.HTML
 {
     /// <summary>
-    /// The append method has an empty body, so calls have no effect in .NET.
+    /// Keeps the appended fields in order; the host's request sends them as the browser's FormData.
     /// </summary>
     public class FormData : JavaScriptObject
     {
+        public readonly List<object[]> Entries = new List<object[]>();
+
         public void append(string name, object value, string filename)
         {
+            Entries.Add(new object[] { name, value, filename });
         }
     }
 }
