@@ -156,7 +156,7 @@ namespace Applications.Chat.Controls
 
             // Type.GetType returns null for a name it cannot resolve, which leads to the "type not
             // found" warning rather than an exception.
-            type = Type.GetType( typename );
+            type = Utility.FindType( typename );
 
             if ( null != type )
             {
