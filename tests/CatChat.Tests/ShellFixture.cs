@@ -66,6 +66,7 @@ namespace CatChat.Tests
             var context = await _browser.CreateBrowserContextAsync();
             var page = await context.NewPageAsync();
             var bp = new BrowserPage(page);
+            await page.SetViewportAsync(new ViewPortOptions { Width = 1280, Height = 900 });
             await page.GoToAsync(Url + path);
             return bp;
         }
@@ -81,12 +82,15 @@ namespace CatChat.Tests
     {
         public IPage Page { get; }
         public System.Collections.Generic.List<string> Errors { get; } = new System.Collections.Generic.List<string>();
+        /// <summary>The bodies of the commands the page posted.</summary>
+        public System.Collections.Generic.List<string> Posts { get; } = new System.Collections.Generic.List<string>();
 
         public BrowserPage(IPage page)
         {
             Page = page;
             page.Console += (o, e) => { if (e.Message.Type == ConsoleType.Error) lock (Errors) Errors.Add(e.Message.Text); };
             page.PageError += (o, e) => { lock (Errors) Errors.Add(e.Message); };
+            page.Request += (o, e) => { if (e.Request.PostData is string d) lock (Posts) Posts.Add(d); };
         }
 
         /// <summary>Waits for an element to be shown and returns it.</summary>
