@@ -21,6 +21,8 @@ DORSANIA.Application.Instance.LoadResource([
     ["MUI", "CHAT.R.AccountTransfer.Text.TabHeader", "Text"],
     ["MUI", "CHAT.R.CollectionMount.Header", "Mount collection"],
     ["MUI", "CHAT.R.CollectionTemplate.Notes", "Notes"],
+    ["MUI", "CHAT.R.Column.ActiveUPN.Label", "User"],
+    ["MUI", "CHAT.R.Column.DefaultRepositoryURI.Label", "Repository"],
     ["MUI", "CHAT.R.Column.ReferenceText.Label", "Reference"],
     ["MUI", "CHAT.R.Column.ReferenceURI.Label", "Reference URI"],
     ["MUI", "CHAT.R.Column.Status.Label", "Status"],

@@ -144,7 +144,7 @@ internal partial class WelcomeModel : DialogModel
     #endregion
     #region Instance properties ----------------------------------------------
 
-    public LoginModel KeyFileLogin => _keyfilelogin.Value;
+    public LoginModel KeyFileLogin => _keyfilelogin?.Value;
 
     protected SessionStatusResult MountStatus { get; private set; }
 
