@@ -176,6 +176,7 @@ namespace DORLERIA.Shell
                         RepositoryURI = repository,
                     };
                 s.Opened.Add(upn);
+                s.Store.OpenedKeys[(s.ID, upn)] = certificate.Export(X509ContentType.Pkcs12);
                 return identity;
             }
         }

@@ -88,6 +88,8 @@ namespace DORLERIA.Shell
                 .Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/') + "/";
             lock (_store)
                 _store.Advertise(Location + "@/repository", "local repository of " + Location);
+            lock (_store)
+                _store.AddSignInProviders(Location);
             _log.LogInformation("M5100-02: shell serving chat at {location}", Location);
         }
 

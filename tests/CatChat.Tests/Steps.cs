@@ -44,9 +44,26 @@ namespace CatChat.Tests
             if (await b.Page.QuerySelectorAsync(".LoginControl .PropertyListingTable") != null)
                 await PickAsync(b, ".LoginControl", "Create new");
             await b.ShownAsync(".LoginControl input.TextInputControl");
+            await WaitTextAsync(b, ".LoginControl .SelectionControlHeader", "Repository");
             await b.Page.TypeAsync(".LoginControl input.TextInputControl", name);
             await b.Page.TypeAsync(".LoginControl input.PasswordInputControl", password);
             await OkAsync(b, true);
+        }
+
+        /// <summary>
+        /// From the start page through the stand-in's DigiD page, as the given user, back to the start page's DigiD
+        /// screen.
+        /// </summary>
+        public static async Task DigidAsync(BrowserPage b, string user)
+        {
+            await b.Page.WaitForSelectorAsync(".WelcomeControl .SelectionPanel, .WorkspaceItemControl", new WaitForSelectorOptions { Visible = true, Timeout = 30000 });
+            if (await b.Page.QuerySelectorAsync(".WorkspaceItemControl") != null)
+                await LogOutAsync(b);
+            await ClickAsync(b, ".WelcomeControl .SelectionPanel", "DigiD");
+            await b.ShownAsync("input[name=UserName]");
+            await b.Page.TypeAsync("input[name=UserName]", user);
+            await Task.WhenAll(b.Page.WaitForNavigationAsync(), b.Page.ClickAsync("button[type=submit]"));
+            await b.ShownAsync(".DigidInstallControl");
         }
 
         /// <summary>Accepts the started session (user and repository shown) and waits for the workspace.</summary>
@@ -74,15 +91,15 @@ namespace CatChat.Tests
             await ClickAsync(b, scope + " .DropDownRow .SelectionItemControl", text);
         }
 
-        /// <summary>The dialog's OK (first) button; enabled: wait until the form enables it.</summary>
+        /// <summary>The OK button of the sign-in screen (or of scope, e.g. ".DialogContainer"); enabled: wait until the form enables it.</summary>
         public static async Task OkAsync(BrowserPage b, bool enabled = false, string scope = ".WelcomeControl")
         {
-            var ok = scope + " .ActionButtonContainer .ActionCommandButton" + (enabled ? ".ActionButtonEnabled" : "");
-            await ClickAsync(b, ok, "OK");
+            var e = enabled ? ".ActionButtonEnabled" : "";
+            await ClickAsync(b, $"{scope} .ActionButtonContainer .ActionCommandButton{e}, {scope} .ButtonBar .ActionCommandButton{e}", "OK");
         }
 
         public static Task CancelAsync(BrowserPage b, string scope = ".WelcomeControl") =>
-            ClickAsync(b, scope + " .ActionButtonContainer .ActionCommandButton", "Cancel");
+            ClickAsync(b, $"{scope} .ActionButtonContainer .ActionCommandButton, {scope} .ButtonBar .ActionCommandButton", "Cancel");
 
         /// <summary>Waits for a shown element matching selector whose text contains text, and clicks it.</summary>
         public static async Task ClickAsync(BrowserPage b, string selector, string text)

@@ -51,6 +51,8 @@ namespace CS2JS.JavaScript
             var t = o.GetType();
             var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
             var f = t.GetField(n);
+            // A private setter is found only on the class that declares the property.
+            if (p != null && !p.CanWrite) p = p.DeclaringType.GetProperty(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? p;
             if (p != null && p.CanWrite) p.SetValue(o, ToType(value, p.PropertyType));
             else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
             else Expandos.GetOrCreateValue(o)[n] = value;
