@@ -20,7 +20,13 @@ namespace DORSANIA.Libraries
 		[JavaScript("function(e, options) { return CodeMirror(e, options); }")]
 		public static ICodeMirrorEditor Create(Element e, CodeMirrorOptions options = null)
 		{
-			return null;
+			// On .NET the editor is a text area across e, one row per line of options.value.
+			var area = (HTMLTextAreaElement)e.ownerDocument.createElement("textarea");
+			area.value = options?.value;
+			area.setAttribute("rows", ((options?.value ?? "").Split('\n').Length).ToString());
+			area.setAttribute("style", "width: 100%");
+			e.appendChild(area);
+			return area as ICodeMirrorEditor;
 		}
 
 		[JavaScript("function(e, options) { return CodeMirror.fromTextArea(e, options); }")]

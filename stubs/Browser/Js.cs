@@ -21,7 +21,7 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     DataTransfer, DataTransferItem, DataTransferItemList, XMLHttpRequest, WebSocket, MouseEvent,
     KeyboardEvent, DragEvent, ClipboardEvent, MessageEvent, PopStateEvent, CloseEvent, PointerEvent,
     UnloadEvent, ResizeObserver, ResizeObserverEntry, ResizeObserverSize, SVGMatrix, SVGPoint,
-    CanvasRenderingContext2D, DORSANIA.Libraries.IQRCode
+    CanvasRenderingContext2D, DORSANIA.Libraries.IQRCode, DORSANIA.Libraries.ICodeMirrorEditor
 {
     [JSImport("get", "browser")] [return: JSMarshalAs<JSType.Any>] private static partial object Get(JSObject o, string n);
     [JSImport("set", "browser")] private static partial void Set(JSObject o, string n, [JSMarshalAs<JSType.Any>] object v);
@@ -149,6 +149,7 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     public Window contentWindow => J("contentWindow");
     public string type { get => S("type"); set => P("type", value); }
     public string value { get => S("value"); set => P("value", value); }
+    public string getValue() => S("value");
     public bool @checked { get => B("checked"); set => P("checked", value); }
     public bool disabled { get => B("disabled"); set => P("disabled", value); }
     public void setSelectionRange(int start, int limit) => C("setSelectionRange", start, limit);

@@ -44,7 +44,7 @@ namespace DORLERIA.Shell
     /// <summary>
     /// A workspace item: content addressed by its path.
     /// </summary>
-    public class Item
+    public partial class Item
     {
         public string ContentType;
         public byte[] Content;
@@ -67,7 +67,7 @@ namespace DORLERIA.Shell
         public string ClientState;
     }
 
-    public class Store : ICollectionManagerClients
+    public partial class Store : ICollectionManagerClients
     {
         public string SecurityDirectory = "memory:/keys";
         public readonly List<AuthenticationProvider> Providers = new List<AuthenticationProvider>

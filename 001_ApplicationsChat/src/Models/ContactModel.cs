@@ -76,13 +76,13 @@ namespace Applications.Chat.Models
 
 
         /// <summary>
-        /// Throws if no record has been loaded yet.
+        /// Null until a record has been loaded.
         /// </summary>
         public String WorkspaceURI
         {
             get
             {
-                return Record.WorkspaceURI;
+                return Record?.WorkspaceURI;
             }
         }
 
