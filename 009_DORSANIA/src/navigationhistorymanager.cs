@@ -249,6 +249,13 @@ namespace DORSANIA
       public List<NameValuePair> ModelParameters;
       public string DocumentURI;
 
+      /// <summary>
+      /// For reading an entry back from its serialized form.
+      /// </summary>
+      public NavigationEntry()
+      {
+      }
+
       public NavigationEntry(NavigationUICommand command)
       {
         // Only the short type name is stored, with no namespace.

@@ -93,12 +93,9 @@ namespace DORLERIA.Shell
                 FileSize = item?.Content?.Length ?? 0,
                 FileSizeRID = item == null ? null : $"{item.Content?.Length ?? 0} bytes",
                 ChangeTimeRT = item?.ChangeTime.ToLocalTime().ToString("yyyy-MM-dd HH:mm"),
-                ChangeTimeTick = item?.ChangeTime.Ticks.ToString(),
                 IconURI = item == null ? "&#x1F4C1;" : "&#x1F4C4;",
-                RenderingTemplates = Viewers(store, path),
                 Actions = actions == null ? null : new List<object> { new ActionCommandIDList { SList = actions } },
                 CollectionURI = store.CollectionAt(path)?.CollectionURI,
-                RelativePath = path,
             };
         }
 
@@ -109,9 +106,11 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
+            var baseitem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete");
+            baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {
-                BaseItem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete"),
+                BaseItem = baseitem,
                 BaseURI = path,
                 Path = new ChatPathSegmentList { Segments = segments },
                 PublicationAuthor = item?.Owner,

@@ -37,7 +37,8 @@ namespace CS2JS.DotNet
         [JavaScript("JsonCommandSerializer_Deserialize.js")]
         public static object Deserialize(string value)
         {
-            return JsonConvert.DeserializeObject(value, Settings);
+            // As in the script, no text (e.g. a history entry without state) reads as null.
+            return value == null ? null : JsonConvert.DeserializeObject(value, Settings);
         }
 
         /// <summary>
