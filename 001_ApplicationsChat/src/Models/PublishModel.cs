@@ -638,6 +638,8 @@ namespace Applications.Chat.Models
 			// Publishing is allowed only with a non-empty display name.
 			var canedit = ! JavaScript.Utility.IsEmptyString( this.DisplayName );
 			this.CanEffectuate = canedit;
+			// The dialog's OK button follows CanEffectuate when the state changes.
+			this.TriggerStateChanged();
 		} // ValidateInput
 
 	} // PublishModel

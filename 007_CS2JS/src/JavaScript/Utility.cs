@@ -28,6 +28,9 @@ namespace CS2JS.JavaScript
             return Regex.Split(text ?? "", @"(\{[A-Za-z][\w.\-]*\})").Where(w => w.Length > 0);
         }
 
+        /// <summary>Script reads and writes any member, whatever its access.</summary>
+        const System.Reflection.BindingFlags Members = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
         [JavaScript("function(o, n) { return o[n]; }")]
         public static object ReadObjectProperty(this object o, object key)
         {
@@ -35,9 +38,9 @@ namespace CS2JS.JavaScript
             if (o is IExpando x) return x[n];
             if (o is JObject j) return j[n] is JValue v ? v.Value : j[n];
             var t = o.GetType();
-            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            var p = t.GetProperties(Members).FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
             if (p != null) return p.GetValue(o);
-            var f = t.GetField(n);
+            var f = t.GetField(n, Members);
             if (f != null) return f.GetValue(o);
             return Expandos.TryGetValue(o, out var bag) && bag.TryGetValue(n, out var b) ? b : null;
         }
@@ -49,8 +52,8 @@ namespace CS2JS.JavaScript
             if (o is IExpando x) { x[n] = value; return; }
             if (o is JObject j) { j[n] = value == null ? JValue.CreateNull() : JToken.FromObject(value); return; }
             var t = o.GetType();
-            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
-            var f = t.GetField(n);
+            var p = t.GetProperties(Members).FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            var f = t.GetField(n, Members);
             if (p != null && p.CanWrite) p.SetValue(o, ToType(value, p.PropertyType));
             else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
             else Expandos.GetOrCreateValue(o)[n] = value;
