@@ -35,8 +35,9 @@ namespace Applications.Chat
         }
 
         /// <summary>
-        /// Builds a new descriptor and never mutates the argument. Only Identifier, DebugTag and
-        /// Description are copied, so Header, Icon, Type and Text always take the derived defaults.
+        /// Builds a new descriptor and never mutates the argument. Identifier, DebugTag and
+        /// Description are copied; Header, Icon, Type and Text are the argument's where it has
+        /// them, else the defaults derived from the identifier.
         /// </summary>
         public static ActionCommandDescriptor Translate(ActionCommandDescriptor argument)
         {
@@ -52,11 +53,11 @@ namespace Applications.Chat
             // For identifier "Send", Header becomes "{CHAT.R.Command.Send.Header}" and Text
             // becomes "action:ChatSendUICommand", which the "action" scheme handler later resolves
             // as a type name.
-            rv.Header = rv.Header ?? "{CHAT.R.Command." + cmdid + ".Header}";
-            rv.Icon = rv.Icon ?? "{CHAT.R.Command." + cmdid + ".Icon}";
+            rv.Header = argument.Header ?? "{CHAT.R.Command." + cmdid + ".Header}";
+            rv.Icon = argument.Icon ?? "{CHAT.R.Command." + cmdid + ".Icon}";
             rv.Description = rv.Description ?? "{CHAT.R.Command." + cmdid + ".Description}";
-            rv.Type = rv.Type ?? "action-command";
-            rv.Text = rv.Text ?? "action:Chat" + cmdid + "UICommand";
+            rv.Type = argument.Type ?? "action-command";
+            rv.Text = argument.Text ?? "action:Chat" + cmdid + "UICommand";
 
             return rv;
         }

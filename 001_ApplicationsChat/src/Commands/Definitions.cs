@@ -87,6 +87,8 @@ namespace Applications.Chat.Commands
 
     internal class ChatPermissionRemoveUICommand : ChatUICommand { }
 
+    internal class ChatPermissionGrantWriteUICommand : ChatUICommand { }
+
     internal class ChatPrincipalListUICommand : ChatUICommand { }
 
     internal class ChatPrincipalOpenUICommand : ChatUICommand { }

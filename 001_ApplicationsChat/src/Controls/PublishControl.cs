@@ -215,6 +215,11 @@ namespace Applications.Chat.Controls
                     // base class still gets a chance to process it.
                     result = context.RemovePermission(entry);
                 }
+                var grant = command as ChatPermissionGrantWriteUICommand;
+                if (grant != null && grant.UserContext is AccessControlEntry writer)
+                {
+                    result = context.GrantWritePermission(writer);
+                }
             }
 
             // Also reached when the data context is not a PublishModel, so base handling still

@@ -263,6 +263,15 @@ namespace Applications.Chat.Models
 			return success;
 		} // RemovePermission
 
+		public bool GrantWritePermission( AccessControlEntry entry )
+		{
+			// The actions are rebuilt for the new permission, which offers no grant-write.
+			entry.Permission = "write";
+			entry.Actions = null;
+			this.InvalidatePermissions();
+			return true;
+		} // GrantWritePermission
+
 		protected override void EnterState(StateBase snew)
 		{
 			base.EnterState( snew );
