@@ -69,8 +69,9 @@ namespace DORLERIA.Shell
         /// The page of the contact list or of a contact, with the actions it offers the signed-in
         /// identity; null for any other path.
         /// </summary>
-        static ChatReadResult ContactPage(Session s, string path)
+        static ChatReadResult ContactPage(ChatReadCommand c, Session s)
         {
+            var path = c.LogicalPath;
             var upn = ContactUPN(path);
             if (!IsContacts(path) && upn == null)
                 return null;
@@ -115,9 +116,6 @@ namespace DORLERIA.Shell
                 .Concat(s.Store.Manifests.Values.SelectMany(l => l).Where(m => Store.Reads((PublicationProperties)m.Content, s.ActiveUPN) && Hit((PublicationProperties)m.Content))
                 .Select(m => new SearchResult { Title = m.Title, SearchResultURI = m.URI, Author = ((PublicationProperties)m.Content).Author, PublicationKind = m.Kind, Properties = (PublicationProperties)m.Content }));
         }
-
-        [Request("contact-lookup")]
-        static object ContactLookup(ChatManifestCommand c, Session s) => LookupContact(s, c.LogicalPath);
 
         [Request("contact")]
         static object ContactRead(ChatReadCommand c, Session s) =>

@@ -28,9 +28,6 @@ namespace CS2JS.JavaScript
             return Regex.Split(text ?? "", @"(\{[A-Za-z][\w.\-]*\})").Where(w => w.Length > 0);
         }
 
-        /// <summary>Script reads and writes any member, whatever its access.</summary>
-        const System.Reflection.BindingFlags Members = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-
         [JavaScript("function(o, n) { return o[n]; }")]
         public static object ReadObjectProperty(this object o, object key)
         {
@@ -58,6 +55,11 @@ namespace CS2JS.JavaScript
             else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
             else Expandos.GetOrCreateValue(o)[n] = value;
         }
+
+        /// <summary>
+        /// A script reads and writes every member of an object, protected and private ones too.
+        /// </summary>
+        private const System.Reflection.BindingFlags Members = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
         /// <summary>
         /// Members a C# object does not declare are kept beside it, as JavaScript would add them.
