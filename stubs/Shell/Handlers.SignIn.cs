@@ -13,20 +13,7 @@ namespace DORLERIA.Shell
         [Request("contact-lookup")]
         static object ContactLookup(ChatManifestCommand c, Session s)
         {
-            if (c.LogicalPath != null && s.Store.Contacts.TryGetValue(c.LogicalPath, out var contact))
-                return contact;
-            if (c.LogicalPath == null || !s.Store.Identities.TryGetValue(c.LogicalPath, out var identity))
-                throw new ShellRefusal($"E5106-01: contact \"{c.LogicalPath}\" is not known.");
-            return new ContactRecord
-            {
-                UPN = identity.UserName,
-                Kind = "UserManifest",
-                DisplayName = identity.CommonName,
-                CommonName = identity.CommonName,
-                KeyIdentifier = identity.KeyID,
-                HasPrivateKey = identity.HasPrivateKey,
-                WorkspaceURI = identity.WorkspaceURI,
-            };
+            return LookupContact(s, c.LogicalPath);
         }
     }
 }
