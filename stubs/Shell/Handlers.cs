@@ -211,7 +211,8 @@ namespace DORLERIA.Shell
         [Request("repository-listing")]
         static object RepositoryListing(ChatStatusCommand c, Session s) => new RepositoryCollection
         {
-            Status = s.Store.Repositories.Values.Where(r => r.IsConnected || c.EnableAdvertisement).ToList()
+            Status = s.Store.Repositories.Values.Where(r => r.IsConnected || c.EnableAdvertisement).ToList(),
+            Actions = new List<object> { new QUASADEX.Commands.Workspace.ActionCommandDescriptor { Identifier = "RepositoryConnect" } },
         };
 
         static RepositoryConnectionStatus Known(Session s, string location) =>

@@ -386,7 +386,7 @@ namespace Applications.Chat.Controls
                     executed = this.OpenDialog(
                         new CollectionMountModel
                         {
-                            WorkspaceURI = parameter?.ToString() ?? ""
+                            WorkspaceURI = (parameter ?? ((ChatEditCollectionUICommand)command).Parameter)?.ToString() ?? ""
                         });
                     goto done;
                 }

@@ -50,6 +50,8 @@ namespace CS2JS.JavaScript
             if (o is JObject j) { j[n] = value == null ? JValue.CreateNull() : JToken.FromObject(value); return; }
             var t = o.GetType();
             var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            // A base class's private setter is seen only from the class that declares it.
+            if (p != null && !p.CanWrite) p = p.DeclaringType.GetProperty(n) ?? p;
             var f = t.GetField(n);
             if (p != null && p.CanWrite) p.SetValue(o, ToType(value, p.PropertyType));
             else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
