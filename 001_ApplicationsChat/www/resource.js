@@ -25,6 +25,8 @@ DORSANIA.Application.Instance.LoadResource([
     ["MUI", "CHAT.R.CollectionTemplate.SharedFolder", "Shared folder"],
     ["MUI", "CHAT.R.CollectionUnMount.Confirmation", "Unmount this collection?"],
     ["MUI", "CHAT.R.CollectionUnMount.Header", "Unmount collection"],
+    ["MUI", "CHAT.R.Column.ActiveUPN.Label", "User"],
+    ["MUI", "CHAT.R.Column.DefaultRepositoryURI.Label", "Repository"],
     ["MUI", "CHAT.R.Column.ReferenceText.Label", "Reference"],
     ["MUI", "CHAT.R.Column.ReferenceURI.Label", "Reference URI"],
     ["MUI", "CHAT.R.Column.Status.Label", "Status"],
