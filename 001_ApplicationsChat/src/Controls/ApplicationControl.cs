@@ -1041,7 +1041,8 @@ namespace Applications.Chat.Controls
 
                 if (onclosed != null)
                 {
-                    d.Closed += (object sender, EventArgs args) => onclosed();
+                    // The presenter takes its own close, so it is detached here for the next dialog.
+                    d.Closed += (object sender, EventArgs args) => { this.CancelDialog(); onclosed(); };
                 }
 
                 this.Trace(ShowDialog, "M4419-12: rendering the dialog [" + dc + "] into: " + e.GetDOMPath());
