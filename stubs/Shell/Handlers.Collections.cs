@@ -136,7 +136,6 @@ namespace DORLERIA.Shell
         /// <summary>
         /// The settings of the collection mounted at the path, for editing.
         /// </summary>
-        [Request("manifest-inquiry")]
         static object CollectionManifest(ChatManifestCommand c, Session s)
         {
             var status = FindCollection(s, null, c.LogicalPath) ?? throw new ShellRefusal("E5111-07: no collection was named.");

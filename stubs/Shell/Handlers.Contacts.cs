@@ -69,6 +69,7 @@ namespace DORLERIA.Shell
         /// The page of the contact list or of a contact, with the actions it offers the signed-in
         /// identity; null for any other path.
         /// </summary>
+        [Page]
         static ChatReadResult ContactPage(ChatReadCommand c, Session s)
         {
             var path = c.LogicalPath;
@@ -172,7 +173,7 @@ namespace DORLERIA.Shell
             return new List<PublicationTemplate> { new PublicationTemplate { PublicationType = type, Header = header, DefaultAccessControl = reader == null ? acl : acl.WithReader(reader) } };
         }
 
-        static string PublicationPath(Session s, string path) => path == null ? ContactURI(SignedUPN(s)) : path.StartsWith("/") ? path : "/" + path;
+        static string PublicationPath(Session s, string path) => path == null ? ContactURI(SignedUPN(s)) : Store.Normalize(path);
 
         static PublicationProperties CopyPublication(PublicationProperties p) => new PublicationProperties
         {
@@ -181,12 +182,14 @@ namespace DORLERIA.Shell
         };
 
         /// <summary>
-        /// The publication options of the path and what the signed-in identity published there
-        /// before.
+        /// The settings of the collection mounted at the path; else the publication options of the
+        /// path and what the signed-in identity published there before.
         /// </summary>
         [Request("manifest-inquiry")]
         static object ManifestInquiry(ChatManifestCommand c, Session s)
         {
+            if (c.LogicalPath != null && MountedAt(s, c.LogicalPath) != null)
+                return CollectionManifest(c, s);
             var options = PublicationOptions(s, c.LogicalPath);
             var path = PublicationPath(s, c.LogicalPath);
             PublicationProperties existing = options[0].PublicationType == UserManifest

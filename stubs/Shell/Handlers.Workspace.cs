@@ -106,7 +106,7 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
-            var baseitem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete");
+            var baseitem = ItemData(s.Store, path, path == "/" ? null : item != null ? "ContentPublish;ItemDelete" : "ItemDelete");
             baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {
@@ -242,7 +242,7 @@ namespace DORLERIA.Shell
                         KindIconRID = "&#x1F4C4;",
                         Actions = new List<object> { new ActionCommandIDList { SList = "ItemView;-;ItemDelete" } },
                         Properties = new PublicationProperties { WorkspaceURI = i.Key, Kind = i.Value.ContentType, Description = Meta(i.Value).Description, PublicationTime = i.Value.ChangeTime.ToLocalTime().ToString("yyyy-MM-dd HH:mm") },
-                    }).ToList()
+                    }).Concat(PublicationHits(s, c.SearchText.Trim())).ToList()
             };
         }
 

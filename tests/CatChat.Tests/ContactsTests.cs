@@ -220,6 +220,36 @@ namespace CatChat.Tests
             Assert.Empty(alice.Errors);
         }
 
+        // C27: an item dropped on the workspace, published from its page; the search finds the publication.
+        [Fact]
+        public async Task PublishAnItem()
+        {
+            var b = await SignedInAsync(_shell);
+            var file = Unique("f") + ".html";
+            await b.Page.ClickAsync(".ApplicationHeader .HorizontalContainer");
+            await b.ShownAsync(".WorkspaceItemControl .TableControlPanel");
+            await b.Page.EvaluateFunctionAsync(@"name => {
+                const r = document.querySelector('.WorkspaceItemControl').getBoundingClientRect(), dt = new DataTransfer();
+                dt.items.add(new File(['<p>notes</p>'], name, { type: 'text/html' }));
+                document.body.dispatchEvent(new DragEvent('drop', { dataTransfer: dt, bubbles: true, clientX: r.left + 5, clientY: r.top + 5 }));
+            }", file);
+            await ClickAsync(b, ".WorkspaceItemControl .TableControlBody .ActionLink", file);
+            await WaitTextAsync(b, ".WorkspaceItemControl .ActionButtonContainer", "Delete");
+
+            await ActionAsync(b, "Publish");
+            await WaitTextAsync(b, Dialog, "Publication");
+            var title = Unique("Title ");
+            var keyword = Unique("kw");
+            await TypeAsync(b, "Display Name", title);
+            await TypeAsync(b, "Catalog Keywords", keyword);
+            await DialogOkAsync(b, true);
+            await DialogClosedAsync(b);
+
+            Assert.True(Sent(b, "\"Action\":\"manifest-publish\"", "\"Template\":\"PublicationManifest\"", "\"LogicalPath\":\"/" + file + "\""));
+            await SearchAsync(b, keyword);
+            await WaitTextAsync(b, ".SearchResultContainer header", title);
+        }
+
         // The access control a profile is published with decides who finds it: without "public" no one else does.
         [Fact]
         public async Task ProfileWithoutPublicReadIsNotFound()
