@@ -30,7 +30,7 @@ namespace DORLERIA.Shell
 
         static bool IsContacts(string path) => (path ?? "").TrimStart('/').TrimEnd('/') == ContactsPath.TrimStart('/');
 
-        static string SignedUPN(Session s) => s.ActiveUPN ?? throw new ShellRefusal("E5106-01: no identity is signed in.");
+        static string SignedUPN(Session s) => s.ActiveUPN ?? throw new ShellRefusal("E5109-01: no identity is signed in.");
 
         /// <summary>
         /// The contact as the session sees it: the published profile where the signed-in identity
@@ -57,7 +57,7 @@ namespace DORLERIA.Shell
         }
 
         static ContactRecord VisibleContact(Session s, string upn) =>
-            SeenContact(s, upn) ?? throw new ShellRefusal($"E5106-02: no profile of \"{upn}\" is published to you.");
+            SeenContact(s, upn) ?? throw new ShellRefusal($"E5109-02: no profile of \"{upn}\" is published to you.");
 
         static ContactCollection ContactRecords(IEnumerable<ContactRecord> records, string path)
         {
@@ -120,7 +120,7 @@ namespace DORLERIA.Shell
 
         [Request("contact")]
         static object ContactRead(ChatReadCommand c, Session s) =>
-            VisibleContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5106-03: \"{c.LogicalPath}\" is not a contact."));
+            VisibleContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5109-03: \"{c.LogicalPath}\" is not a contact."));
 
         /// <summary>
         /// The contact with the manifests published for it that the signed-in identity reads, its
@@ -129,7 +129,7 @@ namespace DORLERIA.Shell
         [Request("manifest")]
         static object ManifestRead(ChatReadCommand c, Session s)
         {
-            var contact = LookupContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5106-03: \"{c.LogicalPath}\" is not a contact."));
+            var contact = LookupContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5109-03: \"{c.LogicalPath}\" is not a contact."));
             var manifests = new ManifestCollection { URI = contact.WorkspaceURI };
             if (contact.Kind == UserManifest)
                 manifests.Items.Add(new ManifestResult { URI = contact.WorkspaceURI, Kind = UserManifest, Title = contact.DisplayName, Content = CopyPublication(contact), RenderingTemplates = new List<string>() });
@@ -142,7 +142,7 @@ namespace DORLERIA.Shell
         static object ContactListing(ChatReadCommand c, Session s)
         {
             if (!IsContacts(c.LogicalPath) && ContactUPN(c.LogicalPath) == null)
-                throw new ShellRefusal($"E5106-04: \"{c.LogicalPath}\" lists no contacts.");
+                throw new ShellRefusal($"E5109-04: \"{c.LogicalPath}\" lists no contacts.");
             return ContactRecords(s.Store.ContactsOf(SignedUPN(s)).Select(upn => SeenContact(s, upn)), c.LogicalPath);
         }
 
@@ -208,9 +208,9 @@ namespace DORLERIA.Shell
             var upn = SignedUPN(s);
             var type = PublicationOptions(s, c.LogicalPath)[0].PublicationType;
             if (c.Template != type)
-                throw new ShellRefusal($"E5106-05: publication type \"{c.Template}\" is not offered for \"{c.LogicalPath}\".");
+                throw new ShellRefusal($"E5109-05: publication type \"{c.Template}\" is not offered for \"{c.LogicalPath}\".");
             if (!(c.Argument is PublicationProperties argument) || string.IsNullOrWhiteSpace(argument.DisplayName))
-                throw new ShellRefusal("E5106-06: a publication needs a display name.");
+                throw new ShellRefusal("E5109-06: a publication needs a display name.");
             var path = PublicationPath(s, c.LogicalPath);
             var p = CopyPublication(argument);
             p.Author = upn;
