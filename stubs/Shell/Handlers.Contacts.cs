@@ -30,7 +30,7 @@ namespace DORLERIA.Shell
 
         static bool IsContacts(string path) => (path ?? "").TrimStart('/').TrimEnd('/') == ContactsPath.TrimStart('/');
 
-        static string SignedUPN(Session s) => s.ActiveUPN ?? throw new ShellRefusal("E5106-01: no identity is signed in.");
+        static string SignedUPN(Session s) => s.ActiveUPN ?? throw new ShellRefusal("E5109-01: no identity is signed in.");
 
         /// <summary>
         /// The contact as the session sees it: the published profile where the signed-in identity
@@ -57,7 +57,7 @@ namespace DORLERIA.Shell
         }
 
         static ContactRecord VisibleContact(Session s, string upn) =>
-            SeenContact(s, upn) ?? throw new ShellRefusal($"E5106-02: no profile of \"{upn}\" is published to you.");
+            SeenContact(s, upn) ?? throw new ShellRefusal($"E5109-02: no profile of \"{upn}\" is published to you.");
 
         static ContactCollection ContactRecords(IEnumerable<ContactRecord> records, string path)
         {
@@ -69,6 +69,7 @@ namespace DORLERIA.Shell
         /// The page of the contact list or of a contact, with the actions it offers the signed-in
         /// identity; null for any other path.
         /// </summary>
+        [Page]
         static ChatReadResult ContactPage(ChatReadCommand c, Session s)
         {
             var path = c.LogicalPath;
@@ -119,7 +120,7 @@ namespace DORLERIA.Shell
 
         [Request("contact")]
         static object ContactRead(ChatReadCommand c, Session s) =>
-            VisibleContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5106-03: \"{c.LogicalPath}\" is not a contact."));
+            VisibleContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5109-03: \"{c.LogicalPath}\" is not a contact."));
 
         /// <summary>
         /// The contact with the manifests published for it that the signed-in identity reads, its
@@ -128,7 +129,7 @@ namespace DORLERIA.Shell
         [Request("manifest")]
         static object ManifestRead(ChatReadCommand c, Session s)
         {
-            var contact = LookupContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5106-03: \"{c.LogicalPath}\" is not a contact."));
+            var contact = LookupContact(s, ContactUPN(c.LogicalPath) ?? throw new ShellRefusal($"E5109-03: \"{c.LogicalPath}\" is not a contact."));
             var manifests = new ManifestCollection { URI = contact.WorkspaceURI };
             if (contact.Kind == UserManifest)
                 manifests.Items.Add(new ManifestResult { URI = contact.WorkspaceURI, Kind = UserManifest, Title = contact.DisplayName, Content = CopyPublication(contact), RenderingTemplates = new List<string>() });
@@ -141,7 +142,7 @@ namespace DORLERIA.Shell
         static object ContactListing(ChatReadCommand c, Session s)
         {
             if (!IsContacts(c.LogicalPath) && ContactUPN(c.LogicalPath) == null)
-                throw new ShellRefusal($"E5106-04: \"{c.LogicalPath}\" lists no contacts.");
+                throw new ShellRefusal($"E5109-04: \"{c.LogicalPath}\" lists no contacts.");
             return ContactRecords(s.Store.ContactsOf(SignedUPN(s)).Select(upn => SeenContact(s, upn)), c.LogicalPath);
         }
 
@@ -172,7 +173,7 @@ namespace DORLERIA.Shell
             return new List<PublicationTemplate> { new PublicationTemplate { PublicationType = type, Header = header, DefaultAccessControl = reader == null ? acl : acl.WithReader(reader) } };
         }
 
-        static string PublicationPath(Session s, string path) => path == null ? ContactURI(SignedUPN(s)) : path.StartsWith("/") ? path : "/" + path;
+        static string PublicationPath(Session s, string path) => path == null ? ContactURI(SignedUPN(s)) : Store.Normalize(path);
 
         static PublicationProperties CopyPublication(PublicationProperties p) => new PublicationProperties
         {
@@ -181,12 +182,14 @@ namespace DORLERIA.Shell
         };
 
         /// <summary>
-        /// The publication options of the path and what the signed-in identity published there
-        /// before.
+        /// The settings of the collection mounted at the path; else the publication options of the
+        /// path and what the signed-in identity published there before.
         /// </summary>
         [Request("manifest-inquiry")]
         static object ManifestInquiry(ChatManifestCommand c, Session s)
         {
+            if (c.LogicalPath != null && MountedAt(s, c.LogicalPath) != null)
+                return CollectionManifest(c, s);
             var options = PublicationOptions(s, c.LogicalPath);
             var path = PublicationPath(s, c.LogicalPath);
             PublicationProperties existing = options[0].PublicationType == UserManifest
@@ -205,9 +208,9 @@ namespace DORLERIA.Shell
             var upn = SignedUPN(s);
             var type = PublicationOptions(s, c.LogicalPath)[0].PublicationType;
             if (c.Template != type)
-                throw new ShellRefusal($"E5106-05: publication type \"{c.Template}\" is not offered for \"{c.LogicalPath}\".");
+                throw new ShellRefusal($"E5109-05: publication type \"{c.Template}\" is not offered for \"{c.LogicalPath}\".");
             if (!(c.Argument is PublicationProperties argument) || string.IsNullOrWhiteSpace(argument.DisplayName))
-                throw new ShellRefusal("E5106-06: a publication needs a display name.");
+                throw new ShellRefusal("E5109-06: a publication needs a display name.");
             var path = PublicationPath(s, c.LogicalPath);
             var p = CopyPublication(argument);
             p.Author = upn;
