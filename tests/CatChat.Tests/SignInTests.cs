@@ -30,9 +30,7 @@ namespace CatChat.Tests
             await OkAsync(b);
             await WaitTextAsync(b, ".LoginControl", "E5104-01");
             await OkAsync(b);
-            await b.ShownAsync(".LoginControl input.TextInputControl");
-            await b.Page.TypeAsync(".LoginControl input.TextInputControl", name);
-            await b.Page.TypeAsync(".LoginControl input.PasswordInputControl", "pw1");
+            await FillContainerFormAsync(b, ".WelcomeControl", name, "pw1");
             await OkAsync(b, true);
 
             await WaitTextAsync(b, ".WelcomeControl header", "Workspace");
@@ -233,9 +231,7 @@ namespace CatChat.Tests
             var second = Unique();
             await ClickAsync(b, ".WorkspaceItemControl .ActionCommandButton", "Open identity");
             await ClickAsync(b, ".DialogContainer .LoginControl button", "Create new PFX File");
-            await WaitTextAsync(b, ".DialogContainer .LoginControl .SelectionControlHeader", "Repository");
-            await b.Page.TypeAsync(".DialogContainer .LoginControl input.TextInputControl", second);
-            await b.Page.TypeAsync(".DialogContainer .LoginControl input.PasswordInputControl", "pw");
+            await FillContainerFormAsync(b, ".DialogContainer", second, "pw");
             await OkAsync(b, true, ".DialogContainer");
             await b.Page.WaitForSelectorAsync(".DialogContainer .LoginControl", new WaitForSelectorOptions { Hidden = true });
 

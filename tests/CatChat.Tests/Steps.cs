@@ -43,11 +43,22 @@ namespace CatChat.Tests
             await StartKeyFileAsync(b);
             if (await b.Page.QuerySelectorAsync(".LoginControl .PropertyListingTable") != null)
                 await PickAsync(b, ".LoginControl", "Create new");
-            await b.ShownAsync(".LoginControl input.TextInputControl");
-            await WaitTextAsync(b, ".LoginControl .SelectionControlHeader", "Repository");
-            await b.Page.TypeAsync(".LoginControl input.TextInputControl", name);
-            await b.Page.TypeAsync(".LoginControl input.PasswordInputControl", password);
+            await FillContainerFormAsync(b, ".WelcomeControl", name, password);
             await OkAsync(b, true);
+        }
+
+        /// <summary>
+        /// Fills in the key container create form inside scope once its repository is chosen. The form moves the
+        /// focus to the name field whenever it changes, so the password goes first.
+        /// </summary>
+        public static async Task FillContainerFormAsync(BrowserPage b, string scope, string name, string password)
+        {
+            var input = scope + " .LoginControl input.TextInputControl";
+            await b.ShownAsync(input);
+            await WaitTextAsync(b, scope + " .LoginControl .SelectionControlHeader", "Repository");
+            await b.Page.WaitForFunctionAsync("s => document.activeElement === document.querySelector(s)", input);
+            await b.Page.TypeAsync(scope + " .LoginControl input.PasswordInputControl", password);
+            await b.Page.TypeAsync(input, name);
         }
 
         /// <summary>
