@@ -47,10 +47,13 @@ namespace DORLERIA.Shell
             try { known = FindCollection(s, c.CollectionURI, c.LogicalPath); }
             catch (ShellRefusal) when (c.CreateIf && string.IsNullOrEmpty(c.CollectionURI)) { known = null; }
             var p = c.Properties ?? new PublicationProperties();
+            // Opened by its URI, the collection keeps the settings not sent; edited (by its path)
+            // or new, it has those sent.
+            var keep = string.IsNullOrEmpty(c.CollectionURI) ? null : known;
             var template = c.CollectionTemplate ?? known?.Kind;
             if (!s.Store.CollectionTemplates.Contains(template))
                 throw new ShellRefusal($"E5111-03: collection template \"{template}\" is not known.");
-            var name = p.DisplayName ?? known?.DisplayName;
+            var name = p.DisplayName ?? keep?.DisplayName;
             if (string.IsNullOrWhiteSpace(name))
                 throw new ShellRefusal("E5111-04: a collection needs a display name.");
             CollectionRecord record = null;
@@ -70,13 +73,13 @@ namespace DORLERIA.Shell
                 Author = record?.Owner ?? s.ActiveUPN,
                 CollectionTemplate = template,
                 CollectionURI = known?.CollectionURI,
-                Description = p.Description ?? known?.Description,
+                Description = p.Description ?? keep?.Description,
                 DisplayName = name,
                 Disposition = CollectionDisposition.ParametersValidated,
                 LogicalName = path.Substring(path.LastIndexOf('/') + 1),
                 PresentationPath = path,
                 RepositoryLocation = repository.Location,
-                AccessControl = p.AccessControl?.Entries?.Count > 0 ? p.AccessControl : known?.ACL
+                AccessControl = p.AccessControl?.Entries?.Count > 0 ? p.AccessControl : keep?.ACL
                     ?? new AccessControlCollection { Entries = new List<AccessControlEntry> { new AccessControlEntry(s.ActiveUPN, "write") } },
             };
         }
@@ -105,7 +108,7 @@ namespace DORLERIA.Shell
             status.IsMounted = true;
             status.State = CollectionMountState.mounted;
             record.Repository = r.RepositoryLocation;
-            record.Keywords = c.Properties?.Keywords ?? record.Keywords;
+            record.Keywords = c.Properties?.Keywords ?? (string.IsNullOrEmpty(c.CollectionURI) ? null : record.Keywords);
             r.Disposition = CollectionDisposition.Mounted;
             if (moved != null)
                 s.Store.Change(moved);
