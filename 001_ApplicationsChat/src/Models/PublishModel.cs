@@ -263,6 +263,15 @@ namespace Applications.Chat.Models
 			return success;
 		} // RemovePermission
 
+		public bool GrantWritePermission( AccessControlEntry entry )
+		{
+			// The actions are rebuilt for the new permission, which offers no grant-write.
+			entry.Permission = "write";
+			entry.Actions = null;
+			this.InvalidatePermissions();
+			return true;
+		} // GrantWritePermission
+
 		protected override void EnterState(StateBase snew)
 		{
 			base.EnterState( snew );
@@ -638,6 +647,8 @@ namespace Applications.Chat.Models
 			// Publishing is allowed only with a non-empty display name.
 			var canedit = ! JavaScript.Utility.IsEmptyString( this.DisplayName );
 			this.CanEffectuate = canedit;
+			// The dialog's OK button follows CanEffectuate when the state changes.
+			this.TriggerStateChanged();
 		} // ValidateInput
 
 	} // PublishModel
