@@ -137,12 +137,14 @@ namespace DORLERIA.Shell
             FindCollection(s, null, c.LogicalPath ?? "") ?? throw new ShellRefusal("E5111-07: no collection was named.");
 
         /// <summary>
-        /// The settings of the collection mounted at the path, for editing.
+        /// The settings of the collection mounted at the path, for editing (manifest-inquiry);
+        /// null when none is mounted there.
         /// </summary>
-        [Request("manifest-inquiry")]
-        static object CollectionManifest(ChatManifestCommand c, Session s)
+        static ManifestResult CollectionManifest(Session s, string path)
         {
-            var status = FindCollection(s, null, c.LogicalPath) ?? throw new ShellRefusal("E5111-07: no collection was named.");
+            var status = MountedAt(s, path);
+            if (status == null)
+                return null;
             s.Store.CollectionRecords.TryGetValue(status.CollectionURI, out var record);
             return new ManifestResult
             {

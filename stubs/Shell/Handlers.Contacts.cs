@@ -187,6 +187,8 @@ namespace DORLERIA.Shell
         [Request("manifest-inquiry")]
         static object ManifestInquiry(ChatManifestCommand c, Session s)
         {
+            if (CollectionManifest(s, c.LogicalPath) is ManifestResult collection)
+                return collection;
             var options = PublicationOptions(s, c.LogicalPath);
             var path = PublicationPath(s, c.LogicalPath);
             PublicationProperties existing = options[0].PublicationType == UserManifest

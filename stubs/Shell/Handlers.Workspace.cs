@@ -106,7 +106,8 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
-            var baseitem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete");
+            var baseitem = ItemData(s.Store, path, path == "/" ? "CollectionCreate;RepositoryListing;RepositoryConnect"
+                : s.Store.CollectionAt(path) != null ? "EditCollection;CollectionUnMount" : "ItemDelete");
             baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {

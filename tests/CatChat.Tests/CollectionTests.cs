@@ -73,6 +73,7 @@ namespace CatChat.Tests
         {
             await ActionAsync(b, "Unmount");
             await Steps.WaitTextAsync(b, Dialog, "Unmount this collection?");
+            await Steps.WaitTextAsync(b, Dialog, "/collections/");
             var uri = Regex.Match(await b.TextAsync(Dialog), @"http\S+/collections/\w+").Value;
             await ButtonAsync(b, "OK");
             await b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer').innerText.trim()");
