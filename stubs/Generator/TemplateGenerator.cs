@@ -109,7 +109,7 @@ namespace CatChat.Generator
                     else if (k == "isvisible" && b != null) L($"{BF}SetElementVisibilityBinding({e}, {b});");
                     else if (k == "isenabled" && b != null) L($"{BF}SetElementEnabledBinding({e}, {b});");
                     else if (b != null) L($"{BF}SetElementAttributeBinding({e}, {Lit(a.Key)}, {b});");
-                    else L($"{e}.setAttribute({Lit(a.Key)}, {Lit(k == "class" && a.Value == "." ? t.Name : a.Value)});");
+                    else L($"{e}.setAttribute({Lit(a.Key)}, {Lit(k == "class" ? string.Join(" ", a.Value.Split(' ').Select(c => c == "." ? t.Name : c)) : a.Value)});");
                 }
                 foreach (var c in x.Kids) Out(c, d + 1, svg);
                 L("}");
