@@ -137,14 +137,11 @@ namespace DORLERIA.Shell
             FindCollection(s, null, c.LogicalPath ?? "") ?? throw new ShellRefusal("E5111-07: no collection was named.");
 
         /// <summary>
-        /// The settings of the collection mounted at the path, for editing (manifest-inquiry);
-        /// null when none is mounted there.
+        /// The settings of the collection mounted at the path, for editing.
         /// </summary>
-        static ManifestResult CollectionManifest(Session s, string path)
+        static object CollectionManifest(ChatManifestCommand c, Session s)
         {
-            var status = MountedAt(s, path);
-            if (status == null)
-                return null;
+            var status = FindCollection(s, null, c.LogicalPath) ?? throw new ShellRefusal("E5111-07: no collection was named.");
             s.Store.CollectionRecords.TryGetValue(status.CollectionURI, out var record);
             return new ManifestResult
             {
