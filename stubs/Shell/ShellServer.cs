@@ -148,8 +148,8 @@ namespace DORLERIA.Shell
         }
 
         /// <summary>
-        /// Files of a FormData post go under /@/uploads/&lt;new id&gt;/, or into the item posted
-        /// to; X-UploadMode "auto" asks for inline embedding.
+        /// Files of a FormData post go under /@/uploads/&lt;new id&gt;/, or into the folder posted
+        /// to (beside the file posted to); X-UploadMode "auto" asks for inline embedding.
         /// </summary>
         async Task Upload(HttpContext ctx, Session session)
         {
@@ -161,6 +161,9 @@ namespace DORLERIA.Shell
             var form = await ctx.Request.ReadFormAsync();
             var auto = ctx.Request.Headers["X-UploadMode"] == "auto";
             var path = ctx.Request.Path.Value;
+            lock (_store)
+                if (_store.Items.ContainsKey(Store.Normalize(path)))
+                    path = Store.Parent(Store.Normalize(path));
             var folder = path == "/@/uploads" ? $"/@/uploads/{Guid.NewGuid():N}/" : path.TrimEnd('/') + "/";
             var files = new List<FileUploadResult>();
             foreach (var file in form.Files)
