@@ -88,7 +88,7 @@ namespace DORLERIA.Shell
             return new ChatItemData
             {
                 Name = Name(path),
-                DisplayName = Meta(item).Title,
+                DisplayName = Meta(item).Title ?? store.CollectionAt(path)?.DisplayName,
                 Author = item?.Owner,
                 FileSize = item?.Content?.Length ?? 0,
                 FileSizeRID = item == null ? null : $"{item.Content?.Length ?? 0} bytes",
@@ -106,7 +106,8 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
-            var baseitem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete");
+            var actions = path == "/" ? Store.RootActions : s.Store.CollectionAt(path) != null ? Store.CollectionActions : Store.ItemActions;
+            var baseitem = ItemData(s.Store, path, actions == "" ? null : actions);
             baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {

@@ -3,11 +3,27 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 using Applications.Chat.Data;
 
 namespace DORLERIA.Shell
 {
+    /// <summary>
+    /// Marks a const string of Store, ";"-separated action ids offered by the workspace "root",
+    /// by a mounted "collection", or by every other "item" (before its delete action).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class WorkspaceActionsAttribute : Attribute
+    {
+        public string Kind { get; }
+
+        public WorkspaceActionsAttribute(string kind)
+        {
+            Kind = kind;
+        }
+    }
+
     public partial class Item
     {
         public DateTime CreationTime = DateTime.UtcNow;
@@ -17,6 +33,13 @@ namespace DORLERIA.Shell
 
     public partial class Store
     {
+        /// <summary>The actions of the root, a collection and an item, from the [WorkspaceActions] lists of the areas.</summary>
+        public static readonly string RootActions = WorkspaceActions("root"), CollectionActions = WorkspaceActions("collection"),
+            ItemActions = string.Join(";-;", WorkspaceActions("item"), "ItemDelete").TrimStart(';', '-');
+
+        static string WorkspaceActions(string kind) => string.Join(";", typeof(Store).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+            .Where(f => f.GetCustomAttribute<WorkspaceActionsAttribute>()?.Kind == kind).Select(f => (string)f.GetValue(null)));
+
         /// <summary>
         /// "/a//b/", "a/b" and "/a/%62" are the item "/a/b"; the workspace root is "/".
         /// </summary>
@@ -38,9 +61,16 @@ namespace DORLERIA.Shell
 
         public bool Exists(string path) => Items.ContainsKey(path) || IsFolder(path) || CollectionAt(path) != null;
 
+        /// <summary>When a change was last reported at each path (Change).</summary>
+        readonly Dictionary<string, DateTime> Touched = new Dictionary<string, DateTime>();
+
+        /// <summary>The latest change of the item or of anything under it.</summary>
+        public DateTime ChangeTime(string path) => Items.Select(i => (i.Key, i.Value.ChangeTime)).Concat(Touched.Select(t => (t.Key, t.Value)))
+            .Where(t => t.Key == path || t.Key.StartsWith(path + "/")).Select(t => t.Item2).DefaultIfEmpty().Max();
+
         /// <summary>
-        /// The paths of the items and folders right under the folder, by name; names starting
-        /// with "@" belong to the shell and are not listed.
+        /// The paths of the items and folders right under the folder, the latest changed first;
+        /// names starting with "@" belong to the shell and are not listed.
         /// </summary>
         public List<string> Children(string path)
         {
@@ -48,7 +78,7 @@ namespace DORLERIA.Shell
             return Paths.Where(p => p.StartsWith(prefix) && p.Length > prefix.Length)
                 .Select(p => prefix + p.Substring(prefix.Length).Split('/')[0])
                 .Where(p => !p.Substring(prefix.Length).StartsWith("@"))
-                .Distinct().OrderBy(p => p, StringComparer.OrdinalIgnoreCase).ToList();
+                .Distinct().OrderByDescending(ChangeTime).ThenBy(p => p, StringComparer.OrdinalIgnoreCase).ToList();
         }
 
         /// <summary>Removes the item and everything under it; false when there was nothing.</summary>

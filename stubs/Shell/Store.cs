@@ -113,7 +113,11 @@ namespace DORLERIA.Shell
             ClientStatusReported?.Invoke(this, new ClientStatusEventArgs { SessionState = state });
         }
 
-        public void Change(string uri) => Changed?.Invoke(uri);
+        public void Change(string uri)
+        {
+            Touched[Normalize(uri)] = DateTime.UtcNow;
+            Changed?.Invoke(uri);
+        }
 
         public RepositoryConnectionStatus Advertise(string location, string name)
         {
