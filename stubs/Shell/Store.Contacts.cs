@@ -10,6 +10,9 @@ namespace DORLERIA.Shell
 {
     public partial class Store
     {
+        [WorkspaceActions("file")]
+        public const string PublishActions = "ContentPublish";
+
         /// <summary>The UPNs each identity added to its contacts, by the identity's UPN.</summary>
         public readonly Dictionary<string, List<string>> ContactLists = new Dictionary<string, List<string>>();
         /// <summary>The manifests published for an item or a contact, by its path.</summary>

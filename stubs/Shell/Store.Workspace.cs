@@ -11,7 +11,7 @@ namespace DORLERIA.Shell
 {
     /// <summary>
     /// Marks a const string of Store, ";"-separated action ids offered by the workspace "root",
-    /// by a mounted "collection", or by every other "item" (before its delete action).
+    /// by a mounted "collection", or by every "file" (before its delete action).
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class WorkspaceActionsAttribute : Attribute
@@ -33,9 +33,9 @@ namespace DORLERIA.Shell
 
     public partial class Store
     {
-        /// <summary>The actions of the root, a collection and an item, from the [WorkspaceActions] lists of the areas.</summary>
+        /// <summary>The actions of the root, a collection and a file, from the [WorkspaceActions] lists of the areas.</summary>
         public static readonly string RootActions = WorkspaceActions("root"), CollectionActions = WorkspaceActions("collection"),
-            ItemActions = string.Join(";-;", WorkspaceActions("item"), "ItemDelete").TrimStart(';', '-');
+            FileActions = string.Join(";", WorkspaceActions("file"), "ItemDelete").TrimStart(';');
 
         static string WorkspaceActions(string kind) => string.Join(";", typeof(Store).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
             .Where(f => f.GetCustomAttribute<WorkspaceActionsAttribute>()?.Kind == kind).Select(f => (string)f.GetValue(null)));
