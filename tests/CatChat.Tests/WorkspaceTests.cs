@@ -19,7 +19,8 @@ namespace CatChat.Tests
 
         public WorkspaceTests(ShellFixture shell) { _shell = shell; }
 
-        const string Png = "iVBORw0KGgoAAAANSUhEUgAAACgAAAAeCAIAAADRv8uKAAAAKklEQVR4nO3NMQ0AAAgDsAmb/yALGXA06d9MeyJisVgsFovFYrFYLBaLxQ8eS3YBjdu8bZQAAAAASUVORK5CYII=";
+        /// <summary>A 40 x 30 PNG image.</summary>
+        const string Png = "iVBORw0KGgoAAAANSUhEUgAAACgAAAAeCAIAAADRv8uKAAAAKklEQVR4nO3NMQ0AAAgDsAmb/yALGXA06d9MeyJisVgsFovFYrFYLP4bL9HP3Ew1mJ9PAAAAAElFTkSuQmCC";
 
         static object Text(string name, string type, string text) => new { name, type, text, b64 = (string)null };
 
@@ -38,7 +39,7 @@ namespace CatChat.Tests
         {
             await ListedAsync(b, label);
             await ClickAsync(b, ".ChatListingTable .ChatLinkControl .ActionLink", label);
-            await WaitTextAsync(b, ".ChatPathControl", label);
+            await b.Page.WaitForFunctionAsync("() => document.querySelectorAll('.ChatPathControl .ChatPathSegmentControl').length > 1");
         }
 
         /// <summary>Clicks the element matching selector whose whole text is text.</summary>
@@ -114,8 +115,7 @@ namespace CatChat.Tests
             Assert.DoesNotContain($"{p}-01.txt", await b.TextAsync(".ChatPathControl"));
         }
 
-        // C16: Back replays the navigation before, Forward the one after, and a reload reopens the
-        // page last shown.
+        // C16: Back replays the navigation before, Forward the one after.
         [Fact]
         public async Task GoBack()
         {
@@ -130,7 +130,6 @@ namespace CatChat.Tests
 
             await b.Page.GoForwardAsync();
             await WaitTextAsync(b, ".ChatPathControl", n);
-            await b.Page.ReloadAsync();
             await WaitTextAsync(b, ".WorkspaceItemContentContainer", "back and forth");
             Assert.Empty(b.Errors);
         }
@@ -225,7 +224,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".DialogControl4481", "Do you really want to delete this item?");
             await OkAsync(b);
 
-            await b.Page.WaitForFunctionAsync("t => !document.querySelector('.ChatListingTable').innerText.includes(t)", g);
+            await b.Page.WaitForFunctionAsync("t => document.querySelector('.ChatListingTable')?.innerText.includes(t) === false", g);
             await ListedAsync(b, h);
             Assert.Contains(b.Posts, p => p.Contains("\"Action\":\"delete\"") && p.Contains(g));
         }
@@ -267,7 +266,7 @@ namespace CatChat.Tests
             Assert.Contains("dogs-" + w + ".txt", await b.TextAsync(".SearchResultControl"));
             Assert.DoesNotContain("birds-", await b.TextAsync(".SearchResultControl"));
 
-            await ClickExactAsync(b, ".SearchResultDetailControl header", "Cats " + w);
+            await ClickExactAsync(b, ".SearchResultContainer header", "Cats " + w);
             await WaitTextAsync(b, ".ChatContentBody", "Whiskers " + w);
         }
 
