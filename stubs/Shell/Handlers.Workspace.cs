@@ -191,7 +191,8 @@ namespace DORLERIA.Shell
         {
             var collection = s.Store.CollectionAt(Find(s, c.LogicalPath))
                 ?? throw new ShellRefusal($"E5106-05: no collection is mounted at \"{Store.Normalize(c.LogicalPath)}\".");
-            return new CollectionProperties { FileName = collection.DisplayName, ConnectionString = collection.CollectionURI, LocalCacheDirectory = collection.MountPath };
+            s.Store.CollectionRecords.TryGetValue(collection.CollectionURI, out var record);
+            return new CollectionProperties { FileName = collection.DisplayName, ConnectionString = collection.CollectionURI, ContainerFile = record?.Repository, LocalCacheDirectory = collection.MountPath };
         }
 
         /// <summary>The write without Action: the content of a document, created when new.</summary>

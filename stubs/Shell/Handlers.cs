@@ -257,21 +257,23 @@ namespace DORLERIA.Shell
             .Where(x => x.Item2 != null);
 
         /// <summary>
-        /// Columns from the members' [ColumnDescriptor] in declaration order; a key column is shown
-        /// by default like one marked show, a Hidden one is not.
+        /// Columns from the members' [ColumnDescriptor] in declaration order (the public fields of a
+        /// type that marks none); a key column is shown by default like one marked show, a Hidden
+        /// one is not.
         /// </summary>
         [Request("descriptor")]
         static object Descriptor(ChatStatusCommand c, Session s)
         {
             var type = RecordType(c.RecordType) ?? throw new ShellRefusal($"E5105-01: record type \"{c.RecordType}\" is not known.");
             var set = type.GetCustomAttribute<DataSetDescriptorAttribute>();
+            var columns = Columns(type).Any() ? Columns(type) : type.GetFields().Select(f => (Member: (MemberInfo)f, Column: new ColumnDescriptorAttribute()));
             return new RecordSetDescriptor
             {
                 Header = type.Name,
                 DataSetName = set?.DataSetName,
                 ViewMode = set?.ViewMode,
                 EnableAutoGrid = set?.EnableAutoGrid ?? false,
-                Columns = Columns(type).OrderBy(x => x.Member.MetadataToken).Select(x => new QUASADEX.Commands.Database.ColumnDescriptor
+                Columns = columns.OrderBy(x => x.Member.MetadataToken).Select(x => new QUASADEX.Commands.Database.ColumnDescriptor
                 {
                     Name = x.Member.Name,
                     MemberPath = x.Member.Name,

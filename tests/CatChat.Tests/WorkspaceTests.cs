@@ -172,6 +172,32 @@ namespace CatChat.Tests
             Assert.Contains("Title " + u, await b.TextAsync(".DetailControl"));
         }
 
+        // C17: a mounted collection opens as its listing, where files dropped go, and its properties.
+        [Fact]
+        public async Task ViewACollection()
+        {
+            var b = await WorkspaceAsync(_shell);
+            var name = Unique("col");
+            await ClickAsync(b, ".WorkspaceItemControl .ActionCommandButton", "New collection");
+            await ClickAsync(b, ".DialogContainer .ActionLink", "Create a New Collection");
+            await b.Page.WaitForFunctionAsync("() => [...document.querySelectorAll('.DialogContainer .DropDownRow')].some(r => r.textContent.includes('Notes'))");
+            await PickAsync(b, ".DialogContainer", "Notes");
+            var input = (IElementHandle)await b.Page.WaitForFunctionAsync("() => [...document.querySelectorAll('.DialogContainer tr')].find(r => r.cells[0]?.innerText.trim().endsWith('Display Name'))?.querySelector('input')");
+            await input.TypeAsync(name);
+            await b.Page.Keyboard.PressAsync("Tab");
+            await ClickAsync(b, ".DialogContainer .ButtonBar .ActionCommandButton", "OK");
+            await WaitTextAsync(b, ".DialogContainer", "Ready to create.");
+            await ClickAsync(b, ".DialogContainer .ButtonBar .ActionCommandButton", "OK");
+            await WaitTextAsync(b, ".ChatPathControl", name);
+
+            await b.ShownAsync(".WorkspaceItemControl .ListingControl .PaginationHeaderControl");
+            await DropAsync(b, Text("inside.txt", "text/plain", "in " + name));
+            await ListedAsync(b, "inside.txt");
+            await ClickExactAsync(b, ".TabItemControl", "Collection");
+            await WaitTextAsync(b, ".DetailControl", "/" + name);
+            Assert.Contains("/collections/", await b.TextAsync(".DetailControl"));
+        }
+
         // C18: the text editor saves an edit; the document read again shows it, in the editor and
         // in its content view.
         [Fact]
