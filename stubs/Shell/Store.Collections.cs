@@ -16,6 +16,11 @@ namespace DORLERIA.Shell
 
     public partial class Store
     {
+        [WorkspaceActions("root")]
+        public const string CollectionRootActions = "CollectionCreate;RepositoryListing;RepositoryConnect";
+        [WorkspaceActions("collection")]
+        public const string CollectionPageActions = "EditCollection;CollectionUnMount";
+
         public readonly List<string> CollectionTemplates = new List<string> { "ChatConversation", "Notes", "SharedFolder" };
         /// <summary>Collection settings by collection URI.</summary>
         public readonly Dictionary<string, CollectionRecord> CollectionRecords = new Dictionary<string, CollectionRecord>();

@@ -12,6 +12,7 @@ namespace DORLERIA.Shell
     public partial class Store
     {
         /// <summary>The actions of the signed-in user's identities, offered on the workspace root.</summary>
+        [WorkspaceActions("root")]
         public const string IdentityActions = "PrincipalList;PrincipalOpen;CredentialExport";
 
         /// <summary>DigiD credentials (key containers named by the user name) by service URI and user name.</summary>
