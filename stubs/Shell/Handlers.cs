@@ -30,10 +30,14 @@ namespace DORLERIA.Shell
 
     public static partial class Handlers
     {
-        static readonly Dictionary<string, MethodInfo> _handlers = typeof(Handlers)
+        /// <summary>
+        /// Several areas may answer one kind: each handler returns null (or refuses) for what is not
+        /// its own, and the first answer counts.
+        /// </summary>
+        static readonly ILookup<string, MethodInfo> _handlers = typeof(Handlers)
             .GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(m => m.IsDefined(typeof(RequestAttribute)))
-            .ToDictionary(m => m.GetParameters()[0].ParameterType.Name + "/" + m.GetCustomAttribute<RequestAttribute>().Kind);
+            .ToLookup(m => m.GetParameters()[0].ParameterType.Name + "/" + m.GetCustomAttribute<RequestAttribute>().Kind);
 
         /// <summary>
         /// "ChatStatusCommand/session-status": the class name and the command's Action (or
@@ -53,9 +57,17 @@ namespace DORLERIA.Shell
         {
             try
             {
-                if (command == null || !_handlers.TryGetValue(KindOf(command), out var handler))
-                    throw new ShellRefusal($"E5101-01: request {(command == null ? "(none)" : KindOf(command))} is not supported.");
-                var result = handler.Invoke(null, new[] { command, session });
+                object result = null;
+                Exception refusal = null;
+                foreach (var handler in command == null ? Enumerable.Empty<MethodInfo>() : _handlers[KindOf(command)])
+                {
+                    try { result = handler.Invoke(null, new[] { command, session }); }
+                    catch (TargetInvocationException x) when (x.InnerException is ShellRefusal) { refusal ??= x; }
+                    if (result != null)
+                        break;
+                }
+                if (result == null)
+                    throw refusal ?? new ShellRefusal($"E5101-01: request {(command == null ? "(none)" : KindOf(command))} is not supported.");
                 return result is object[] items ? items.ToList() : new List<object> { result };
             }
             catch (Exception x)
@@ -275,7 +287,7 @@ namespace DORLERIA.Shell
                     Name = x.Member.Name,
                     MemberPath = x.Member.Name,
                     Label = x.Column.Label,
-                    CellTemplate = x.Column.CellTemplate,
+                    CellTemplate = x.Column.CellTemplate ?? x.Column.Css,
                     CellStyle = x.Column.Css,
                     CellClassName = x.Column.Classes,
                     GridSection = x.Column.GridSection,

@@ -233,7 +233,7 @@ namespace Applications.Chat.Models
                 // run.
                 if (this.MountResult != null)
                 {
-                    this.SetState(new Final());
+                    this.SetState(new Completed());
                 }
                 else if (this.ValidateResult != null)
                 {

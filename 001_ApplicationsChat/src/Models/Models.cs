@@ -967,8 +967,8 @@ namespace Applications.Chat.Models
 
             command.DisplayName = this.DisplayName;
 
-            // The References, AccessControl and Attachments lists are created only when there is
-            // at least one item, so any of them stays null when its source is empty.
+            // The References and AccessControl lists are created only when there is at least one
+            // item, so either of them stays null when its source is empty.
             foreach (PublicationReference reference in this.References)
             {
                 if (command.References == null)
@@ -991,18 +991,6 @@ namespace Applications.Chat.Models
                 command.AccessControl.WithParticipant(contact.UPN, "recipient");
 
             }
-
-            foreach (Object attachment in this.Attachments)
-            {
-                if (command.Attachments == null)
-                {
-                    command.Attachments = new List<Object>();
-                }
-
-                command.Attachments.Add(attachment);
-
-            }
-
 
             return command;
 

@@ -35,7 +35,7 @@ namespace CS2JS.JavaScript
             if (o is IExpando x) return x[n];
             if (o is JObject j) return j[n] is JValue v ? v.Value : j[n];
             var t = o.GetType();
-            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            var p = t.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
             if (p != null) return p.GetValue(o);
             var f = t.GetField(n);
             if (f != null) return f.GetValue(o);
@@ -49,7 +49,7 @@ namespace CS2JS.JavaScript
             if (o is IExpando x) { x[n] = value; return; }
             if (o is JObject j) { j[n] = value == null ? JValue.CreateNull() : JToken.FromObject(value); return; }
             var t = o.GetType();
-            var p = t.GetProperties().FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
+            var p = t.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).FirstOrDefault(m => m.Name == n && m.GetIndexParameters().Length == 0);
             var f = t.GetField(n);
             if (p != null && p.CanWrite) p.SetValue(o, ToType(value, p.PropertyType));
             else if (f != null) f.SetValue(o, ToType(value, f.FieldType));
