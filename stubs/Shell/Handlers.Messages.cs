@@ -47,7 +47,7 @@ namespace DORLERIA.Shell
 
         static ChatPathSegmentList PathOf(string path)
         {
-            var segments = new List<ChatPathSegment> { new ChatPathSegment { Name = "/", URI = "/" } };
+            var segments = new List<ChatPathSegment> { new ChatPathSegment { Name = "workspace", URI = "/" } };
             var uri = "";
             foreach (var name in path.Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries))
                 segments.Add(new ChatPathSegment { Name = name, URI = uri += "/" + name });
@@ -174,8 +174,7 @@ namespace DORLERIA.Shell
         /// participants are the message's sender and recipients; it exists once asked for, and is
         /// mounted for those who mounted it.
         /// </summary>
-        [Request("collection-status")]
-        static object CollectionStatus(ChatReadCommand c, Session s)
+        static object ConversationStatus(ChatReadCommand c, Session s)
         {
             var upn = SignedIn(s);
             var conversation = ConversationAt(s, c.LogicalPath);
@@ -235,12 +234,6 @@ namespace DORLERIA.Shell
             };
         }
 
-        [Request("validate")]
-        static object ValidateConversation(ChatCreateCommand c, Session s) => CreateConversation(c, s, false);
-
-        [Request("mount")]
-        static object MountConversation(ChatCreateCommand c, Session s) => CreateConversation(c, s, true);
-
         [Request("chat-item")]
         static object ChatItem(ChatWriteCommand c, Session s)
         {
@@ -251,7 +244,7 @@ namespace DORLERIA.Shell
             if (!Participates(conversation, upn))
                 throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{conversation.Status.CollectionURI}\".");
             if (string.IsNullOrWhiteSpace(c.Content))
-                throw new ShellRefusal("E5111-01: a chat item needs content.");
+                throw new ShellRefusal("E5110-06: a chat item needs content.");
             var name = "item-" + Convert.ToHexString(RandomNumberGenerator.GetBytes(4)).ToLowerInvariant();
             var path = conversation.Status.MountPath + "/" + name;
             Post(s, c, path, path + "/", upn);
@@ -269,9 +262,11 @@ namespace DORLERIA.Shell
         /// before a tick, one page), or a message's or chat item's text as HTML, or its header
         /// and attachments.
         /// </summary>
-        [Request(null)]
+        [Page]
         static object ReadPosting(ChatReadCommand c, Session s)
         {
+            if (c.ResultRequested != null)
+                return null;
             var path = c.LogicalPath?.TrimEnd('/');
             var conversation = ConversationAt(s, path);
             if (conversation != null)
@@ -325,9 +320,11 @@ namespace DORLERIA.Shell
         /// The item view of a message (viewer "message": reply, forward, open its conversation)
         /// and of a conversation (viewer "conversation": post a chat item).
         /// </summary>
-        [Request("item-only")]
+        [Page]
         static object MessageItem(ChatReadCommand c, Session s)
         {
+            if (c.ResultRequested != "item-only")
+                return null;
             var path = c.LogicalPath?.TrimEnd('/');
             var conversation = ConversationAt(s, path);
             if (conversation != null)
@@ -351,17 +348,6 @@ namespace DORLERIA.Shell
                 References = References(m),
             };
         }
-
-        /// <summary>
-        /// TEMPORARY (until the workspace requests of issue 8 land in main): the workspace root with
-        /// the message actions.
-        /// </summary>
-        [Request("item-only")]
-        static object RootForMessages(ChatReadCommand c, Session s) => c.LogicalPath != "/" ? null : new ChatReadResult
-        {
-            BaseItem = new ChatItemData { DisplayName = SignedIn(s), Actions = Actions("MessageSend,MessageListing") },
-            BaseURI = "/", Path = PathOf("/"),
-        };
 
         #endregion
     }

@@ -30,14 +30,10 @@ namespace DORLERIA.Shell
 
     public static partial class Handlers
     {
-        /// <summary>
-        /// Several areas may answer one kind: each handler returns null (or refuses) for what is not
-        /// its own, and the first answer counts.
-        /// </summary>
-        static readonly ILookup<string, MethodInfo> _handlers = typeof(Handlers)
+        static readonly Dictionary<string, MethodInfo> _handlers = typeof(Handlers)
             .GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(m => m.IsDefined(typeof(RequestAttribute)))
-            .ToLookup(m => m.GetParameters()[0].ParameterType.Name + "/" + m.GetCustomAttribute<RequestAttribute>().Kind);
+            .ToDictionary(m => m.GetParameters()[0].ParameterType.Name + "/" + m.GetCustomAttribute<RequestAttribute>().Kind);
 
         /// <summary>
         /// "ChatStatusCommand/session-status": the class name and the command's Action (or
@@ -57,17 +53,9 @@ namespace DORLERIA.Shell
         {
             try
             {
-                object result = null;
-                Exception refusal = null;
-                foreach (var handler in command == null ? Enumerable.Empty<MethodInfo>() : _handlers[KindOf(command)])
-                {
-                    try { result = handler.Invoke(null, new[] { command, session }); }
-                    catch (TargetInvocationException x) when (x.InnerException is ShellRefusal) { refusal ??= x; }
-                    if (result != null)
-                        break;
-                }
-                if (result == null)
-                    throw refusal ?? new ShellRefusal($"E5101-01: request {(command == null ? "(none)" : KindOf(command))} is not supported.");
+                if (command == null || !_handlers.TryGetValue(KindOf(command), out var handler))
+                    throw new ShellRefusal($"E5101-01: request {(command == null ? "(none)" : KindOf(command))} is not supported.");
+                var result = handler.Invoke(null, new[] { command, session });
                 return result is object[] items ? items.ToList() : new List<object> { result };
             }
             catch (Exception x)
@@ -223,7 +211,8 @@ namespace DORLERIA.Shell
         [Request("repository-listing")]
         static object RepositoryListing(ChatStatusCommand c, Session s) => new RepositoryCollection
         {
-            Status = s.Store.Repositories.Values.Where(r => r.IsConnected || c.EnableAdvertisement).ToList()
+            Status = s.Store.Repositories.Values.Where(r => r.IsConnected || c.EnableAdvertisement).ToList(),
+            Actions = new List<object> { new QUASADEX.Commands.Workspace.ActionCommandDescriptor { Identifier = "RepositoryConnect" } },
         };
 
         static RepositoryConnectionStatus Known(Session s, string location) =>

@@ -44,7 +44,7 @@ namespace DORLERIA.Shell
     /// <summary>
     /// A workspace item: content addressed by its path.
     /// </summary>
-    public class Item
+    public partial class Item
     {
         public string ContentType;
         public byte[] Content;
