@@ -45,6 +45,9 @@ namespace DORLERIA.Shell
         static Conversation ConversationAt(Session s, string path) =>
             path != null && s.Store.Conversations.TryGetValue(path.TrimEnd('/'), out var c) ? c : null;
 
+        static Conversation Joined(Session s, Conversation c) => c == null || Participates(c, SignedIn(s)) ? c
+            : throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{c.Status.CollectionURI}\".");
+
         static ChatPathSegmentList PathOf(string path)
         {
             var segments = new List<ChatPathSegment> { new ChatPathSegment { Name = "workspace", URI = "/" } };
@@ -71,7 +74,7 @@ namespace DORLERIA.Shell
             {
                 var (name, item) = a switch
                 {
-                    FileUploadResult f => (f.DisplayName, s.Store.Items.GetValueOrDefault(Uri.UnescapeDataString(f.WorkspaceURI ?? ""))),
+                    FileUploadResult f => (f.DisplayName, s.Store.Items.GetValueOrDefault(Store.Normalize(new Uri(new Uri("http://shell/"), f.WorkspaceURI ?? "").AbsolutePath))),
                     MessageAttachment m => (m.FileName, new Item { ContentType = "text/plain", Content = Encoding.UTF8.GetBytes(m.Content ?? ""), Owner = author }),
                     _ => (null, null),
                 };
@@ -92,8 +95,8 @@ namespace DORLERIA.Shell
             var recipients = c.AccessControl?.Entries?.Where(e => e.Permission == "recipient").Select(e => e.UserName).Distinct().ToList() ?? new List<string>();
             if (string.IsNullOrWhiteSpace(c.DisplayName) || recipients.Count == 0)
                 throw new ShellRefusal("E5110-02: a message needs a subject and at least one recipient.");
-            foreach (var r in recipients.Where(r => !s.Store.Identities.ContainsKey(r)))
-                throw new ShellRefusal($"E5110-03: recipient \"{r}\" is not known.");
+            if (recipients.FirstOrDefault(r => !s.Store.Identities.ContainsKey(r)) is string unknown)
+                throw new ShellRefusal($"E5110-03: recipient \"{unknown}\" is not known.");
             var id = Convert.ToHexString(RandomNumberGenerator.GetBytes(6)).ToLowerInvariant();
             var path = MessagesPath + id;
             string Reference(string relation) => c.References?.FirstOrDefault(r => r.Relation == relation)?.PublicationIdentifier;
@@ -199,8 +202,7 @@ namespace DORLERIA.Shell
                         },
                     };
             }
-            if (!Participates(conversation, upn))
-                throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{conversation.Status.CollectionURI}\".");
+            Joined(s, conversation);
             conversation.Status.IsMounted = conversation.MountedBy.Contains(upn);
             conversation.Status.State = conversation.Status.IsMounted ? CollectionMountState.mounted : CollectionMountState.available;
             return conversation.Status;
@@ -208,18 +210,15 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// Validate and mount of a "ChatConversation": the conversation asked for by collection-status,
-        /// at its mount path; mounting makes it show in the participant's workspace.
+        /// at its mount path (null for any other collection); mounting opens it for the participant.
         /// </summary>
         static object CreateConversation(ChatCreateCommand c, Session s, bool mount)
         {
-            if (c.CollectionTemplate != "ChatConversation")
+            var conversation = ConversationAt(s, c.LogicalPath);
+            if (c.CollectionTemplate != "ChatConversation" || conversation?.Status.CollectionURI != c.CollectionURI)
                 return null;
             var upn = SignedIn(s);
-            var conversation = ConversationAt(s, c.LogicalPath);
-            if (conversation == null || conversation.Status.CollectionURI != c.CollectionURI)
-                throw new ShellRefusal($"E5112-02: conversation \"{c.CollectionURI}\" is not at \"{c.LogicalPath}\".");
-            if (!Participates(conversation, upn))
-                throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{c.CollectionURI}\".");
+            Joined(s, conversation);
             if (mount)
             {
                 conversation.MountedBy.Add(upn);
@@ -237,12 +236,10 @@ namespace DORLERIA.Shell
         [Request("chat-item")]
         static object ChatItem(ChatWriteCommand c, Session s)
         {
-            var conversation = ConversationAt(s, c.LogicalPath);
+            var conversation = Joined(s, ConversationAt(s, c.LogicalPath));
             if (conversation == null)
                 return null;
             var upn = SignedIn(s);
-            if (!Participates(conversation, upn))
-                throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{conversation.Status.CollectionURI}\".");
             if (string.IsNullOrWhiteSpace(c.Content))
                 throw new ShellRefusal("E5110-06: a chat item needs content.");
             var name = "item-" + Convert.ToHexString(RandomNumberGenerator.GetBytes(4)).ToLowerInvariant();
@@ -268,11 +265,9 @@ namespace DORLERIA.Shell
             if (c.ResultRequested != null)
                 return null;
             var path = c.LogicalPath?.TrimEnd('/');
-            var conversation = ConversationAt(s, path);
+            var conversation = Joined(s, ConversationAt(s, path));
             if (conversation != null)
             {
-                if (!Participates(conversation, SignedIn(s)))
-                    throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{conversation.Status.CollectionURI}\".");
                 var items = s.Store.Postings.Where(x => x.Key.StartsWith(path + "/") && x.Key.IndexOf('/', path.Length + 1) < 0)
                     .Select(x => new ChatItemData { Name = x.Key.Substring(path.Length + 1), Template = "directory", Author = x.Value.Author, ChangeTimeTick = Tick(x.Value), ChangeTimeRT = Time(x.Value.Time) });
                 foreach (var f in c.Filtering?.Filters ?? new())
@@ -326,11 +321,9 @@ namespace DORLERIA.Shell
             if (c.ResultRequested != "item-only")
                 return null;
             var path = c.LogicalPath?.TrimEnd('/');
-            var conversation = ConversationAt(s, path);
+            var conversation = Joined(s, ConversationAt(s, path));
             if (conversation != null)
             {
-                if (!Participates(conversation, SignedIn(s)))
-                    throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{conversation.Status.CollectionURI}\".");
                 return new ChatReadResult
                 {
                     BaseItem = new ChatItemData { DisplayName = conversation.Status.DisplayName, RenderingTemplates = new List<string> { "conversation" }, Actions = Actions("PostingCreate") },
@@ -338,7 +331,7 @@ namespace DORLERIA.Shell
                     CollectionURI = conversation.Status.CollectionURI, CollectionTemplate = "ChatConversation",
                 };
             }
-            if (path == null || !path.StartsWith(MessagesPath))
+            if (path == null || !s.Store.Messages.Values.Any(x => x.WorkspaceURI == path))
                 return null;
             var m = Message(s, null, path);
             return new ChatReadResult

@@ -149,7 +149,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// Files of a FormData post go under /@/uploads/&lt;new id&gt;/, or into the item posted
-        /// to; X-UploadMode "auto" asks for inline embedding.
+        /// to; X-UploadMode "auto" asks for inline embedding. Their addresses are absolute, so that
+        /// content embedding them shows them wherever it is rendered.
         /// </summary>
         async Task Upload(HttpContext ctx, Session session)
         {
@@ -171,7 +172,7 @@ namespace DORLERIA.Shell
                     _store.Items[folder + file.FileName] = new Item { ContentType = file.ContentType, Content = content.ToArray(), Owner = session.ActiveUPN };
                 files.Add(new FileUploadResult
                 {
-                    WorkspaceURI = folder + Uri.EscapeDataString(file.FileName),
+                    WorkspaceURI = $"{ctx.Request.Scheme}://{ctx.Request.Host}{folder}{Uri.EscapeDataString(file.FileName)}",
                     DisplayName = file.FileName,
                     Description = $"{file.Length} bytes, {file.ContentType}",
                     EmbeddingTemplate = !auto ? null : file.ContentType.StartsWith("image/") ? "image-embedding" : "uri-embedding",

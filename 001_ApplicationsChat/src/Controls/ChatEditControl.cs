@@ -61,6 +61,7 @@ namespace Applications.Chat.Controls
                        multiple='1' />
 
                 <span class='ActionCommandButton ActionButtonIcon ActionButtonEnabled'
+                      onmousedown='OnUploadImageMouseDown'
                       onclick='OnUploadImageTrigger'>
                     {CHAT.R.Command.ImageUpload.Icon}
                 </span>
@@ -162,6 +163,12 @@ namespace Applications.Chat.Controls
 		protected void OnUploadImageTrigger ()
 		{
 			OnUploadTrigger ("upload-image");
+		}
+
+		// The press keeps the selection in the editor, where the picked image is inserted.
+		protected void OnUploadImageMouseDown (MouseEvent e)
+		{
+			e.preventDefault ();
 		}
 
 		// Hidden file inputs cannot be styled, so the visible icon forwards the click to them. If
@@ -283,6 +290,8 @@ namespace Applications.Chat.Controls
 				// Collapsing to the end moves the caret after the inserted content, so further
 				// typing does not land inside it.
 				selection.collapseToEnd ();
+				// The editor passes its text on after key presses only, so it is told of the insert.
+				(this.TryGetControl ("editor") as HtmlEditControl)?.UpdateBinding ();
 
 				done = true;
 
