@@ -85,7 +85,7 @@ namespace DORLERIA.Shell
         }
 
         [Request("validate")]
-        static object ValidateCollection(ChatCreateCommand c, Session s) => PrepareCollection(c, s);
+        static object ValidateCollection(ChatCreateCommand c, Session s) => CreateConversation(c, s, false) ?? PrepareCollection(c, s);
 
         /// <summary>
         /// Creates the collection when it is new, takes the settings and mounts it.
@@ -93,6 +93,8 @@ namespace DORLERIA.Shell
         [Request("mount")]
         static object MountCollection(ChatCreateCommand c, Session s)
         {
+            if (CreateConversation(c, s, true) is object conversation)
+                return conversation;
             var r = PrepareCollection(c, s);
             r.CollectionURI ??= r.RepositoryLocation.TrimEnd('/') + "/collections/" + Guid.NewGuid().ToString("N");
             if (!s.Store.Collections.TryGetValue(r.CollectionURI, out var status))
@@ -133,7 +135,7 @@ namespace DORLERIA.Shell
             FindCollection(s, c.CollectionURI ?? "", null) ?? throw new ShellRefusal("E5111-07: no collection was named.");
 
         [Request("collection-status")]
-        static object CollectionStatusAt(ChatReadCommand c, Session s) =>
+        static object CollectionStatusAt(ChatReadCommand c, Session s) => ConversationStatus(c, s) ??
             FindCollection(s, null, c.LogicalPath ?? "") ?? throw new ShellRefusal("E5111-07: no collection was named.");
 
         /// <summary>

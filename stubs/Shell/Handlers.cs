@@ -279,7 +279,7 @@ namespace DORLERIA.Shell
                     Name = x.Member.Name,
                     MemberPath = x.Member.Name,
                     Label = x.Column.Label,
-                    CellTemplate = x.Column.CellTemplate,
+                    CellTemplate = x.Column.CellTemplate ?? x.Column.Css,
                     CellStyle = x.Column.Css,
                     CellClassName = x.Column.Classes,
                     GridSection = x.Column.GridSection,
