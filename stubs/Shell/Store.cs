@@ -67,7 +67,7 @@ namespace DORLERIA.Shell
         public string ClientState;
     }
 
-    public class Store : ICollectionManagerClients
+    public partial class Store : ICollectionManagerClients
     {
         public string SecurityDirectory = "memory:/keys";
         public readonly List<AuthenticationProvider> Providers = new List<AuthenticationProvider>
