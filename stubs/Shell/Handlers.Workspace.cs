@@ -106,7 +106,7 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
-            var baseitem = ItemData(s.Store, path, path == "/" ? null : "ItemDelete");
+            var baseitem = ItemData(s.Store, path, path == "/" ? "AccountListing" : "ItemDelete");
             baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {

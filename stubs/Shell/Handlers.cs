@@ -257,8 +257,8 @@ namespace DORLERIA.Shell
             .Where(x => x.Item2 != null);
 
         /// <summary>
-        /// Columns from the members' [ColumnDescriptor] in declaration order; a key column is shown
-        /// by default like one marked show, a Hidden one is not.
+        /// Columns from the members' [ColumnDescriptor] in declaration order; a key column or a
+        /// row command is shown by default like one marked show, a Hidden one is not.
         /// </summary>
         [Request("descriptor")]
         static object Descriptor(ChatStatusCommand c, Session s)
@@ -276,14 +276,14 @@ namespace DORLERIA.Shell
                     Name = x.Member.Name,
                     MemberPath = x.Member.Name,
                     Label = x.Column.Label,
-                    CellTemplate = x.Column.CellTemplate,
+                    CellTemplate = x.Column.CellTemplate ?? x.Column.Css,
                     CellStyle = x.Column.Css,
                     CellClassName = x.Column.Classes,
                     GridSection = x.Column.GridSection,
                     IsComputed = x.Column.IsComputed,
                     IsSortable = x.Column.IsSortable,
                     IsDetailHidden = x.Column.Hidden,
-                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey) && !x.Column.Hidden,
+                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey || x.Column.IsRowCommand) && !x.Column.Hidden,
                     Width = x.Column.Width,
                     TextAlign = x.Column.TextAlign,
                     Position = x.Column.Position,
