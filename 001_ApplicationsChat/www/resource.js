@@ -88,6 +88,8 @@ DORSANIA.Application.Instance.LoadResource([
     ["MUI", "CHAT.R.Command.AccountReceive.Icon", "Receive"],
     ["MUI", "CHAT.R.Command.AccountTransfer.Icon", "Transfer"],
     ["MUI", "CHAT.R.Command.AccountTransferInquiry.Icon", "Check"],
+    ["MUI", "CHAT.R.Command.AccountTransferRedo.Header", "Check"],
+    ["MUI", "CHAT.R.Command.AccountTransferRevert.Header", "Revert"],
     ["MUI", "CHAT.R.Command.AccountTransferRevert.Icon", "Revert"],
     ["MUI", "CHAT.R.Command.CollectionCreate.Icon", "New collection"],
     ["MUI", "CHAT.R.Command.CollectionUnMount.Icon", "Unmount"],

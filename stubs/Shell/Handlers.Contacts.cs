@@ -137,12 +137,17 @@ namespace DORLERIA.Shell
             return new object[] { contact, manifests };
         }
 
+        /// <summary>
+        /// The signed-in identity's contacts, or the one a path names; a path naming the signed-in
+        /// identity names it too (the account owner picker looks it up).
+        /// </summary>
         [Request("contact-listing")]
         static object ContactListing(ChatReadCommand c, Session s)
         {
             if (!IsContacts(c.LogicalPath) && ContactUPN(c.LogicalPath) == null)
                 throw new ShellRefusal($"E5106-04: \"{c.LogicalPath}\" lists no contacts.");
-            return ContactRecords(s.Store.ContactsOf(SignedUPN(s)).Select(upn => SeenContact(s, upn)), c.LogicalPath);
+            var own = ContactUPN(c.LogicalPath) == s.ActiveUPN ? new[] { s.ActiveUPN } : new string[0];
+            return ContactRecords(s.Store.ContactsOf(SignedUPN(s)).Union(own).Select(upn => SeenContact(s, upn)), c.LogicalPath);
         }
 
         [Request("identity-listing")]
