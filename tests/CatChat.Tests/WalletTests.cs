@@ -162,7 +162,7 @@ namespace CatChat.Tests
 
             Assert.Contains(":7.5CAT:", text);
             Assert.Contains("Rent", await DialogTextAsync(b));
-            Assert.True(Sent(b, "voucher-transfer-validate", "\"AmountText\":\"7.5\"", "\"ReferenceText\":\"Rent\""));
+            Assert.True(Sent(b, "voucher-transfer-validate", "\"AmountText\":\"7.5\",\"Unit\":\"CAT\"", "\"ReferenceText\":\"Rent\""));
             Assert.True(Sent(b, "voucher-transfer-effectuate", "\"AmountText\":\"7.5\""));
             await DialogButtonAsync(b, "Cancel");
             await BalanceAsync(b, "92.5");

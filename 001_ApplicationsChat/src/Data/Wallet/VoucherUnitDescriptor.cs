@@ -9,6 +9,11 @@ namespace Applications.Chat.Data.Wallet
         /// </summary>
         public string Unit;
         public string HeaderRID;
+        /// <summary>
+        /// The unit under the key name of VoucherKindSelectionModel, which reads its selection by
+        /// that name.
+        /// </summary>
+        public string VoucherKind => Unit;
 
     }
 }
