@@ -104,12 +104,12 @@ namespace DORLERIA.Shell
         static AccountInfo AccountNamed(ChatWalletCommand c, Session s)
         {
             if (c.UserName != WalletOwner(s))
-                throw new ShellRefusal($"E5112-05: \"{c.UserName}\" cannot own an account of {s.ActiveUPN}.");
+                throw new ShellRefusal($"E5112-05: an account of {s.ActiveUPN} cannot be owned by \"{c.UserName}\".");
             if (string.IsNullOrWhiteSpace(c.AccountLabel))
                 throw new ShellRefusal("E5112-06: an account needs a label.");
             var units = SchemeUnits(s, c.SchemeURI);
             var uri = "/@/accounts/" + c.UserName + "/" + c.SchemeURI + "/" + Uri.EscapeDataString(c.AccountLabel.Trim());
-            return s.Store.Accounts.TryGetValue(uri, out var account) ? OwnAccount(s, uri) : new AccountInfo
+            return s.Store.Accounts.ContainsKey(uri) ? OwnAccount(s, uri) : new AccountInfo
             {
                 AccountURI = uri,
                 AccountLabel = c.AccountLabel.Trim(),
