@@ -259,8 +259,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// Columns from the members' [ColumnDescriptor] in declaration order (the public fields of a
-        /// type that marks none); a key column is shown by default like one marked show, a Hidden
-        /// one is not.
+        /// type that marks none); a key column or a row command is shown by default like one marked
+        /// show, a Hidden one is not.
         /// </summary>
         [Request("descriptor")]
         static object Descriptor(ChatStatusCommand c, Session s)
@@ -286,7 +286,7 @@ namespace DORLERIA.Shell
                     IsComputed = x.Column.IsComputed,
                     IsSortable = x.Column.IsSortable,
                     IsDetailHidden = x.Column.Hidden,
-                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey) && !x.Column.Hidden,
+                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey || x.Column.IsRowCommand) && !x.Column.Hidden,
                     Width = x.Column.Width,
                     TextAlign = x.Column.TextAlign,
                     Position = x.Column.Position,
