@@ -103,7 +103,7 @@ namespace DORLERIA.Shell
             var posting = Post(s, c, path + "/content", path + "/", sender);
             var m = s.Store.Messages["msg:" + id] = new MessageHeader
             {
-                Sender = sender, Author = sender, Kind = "Message", Actions = Actions("ItemView,MessageReply,MessageForward"), DisplayName = c.DisplayName, Keywords = c.Keywords,
+                Sender = sender, Author = sender, Kind = "Message", Actions = Actions("ItemView,MessageReply,MessageForward" + (c.MessageIntent == "CoinTransfer" ? ",AccountReceive" : "")), DisplayName = c.DisplayName, Keywords = c.Keywords,
                 PublicationIdentifier = "msg:" + id, WorkspaceURI = path, MainContentURI = "content",
                 PublicationTime = Time(posting.Time), MessageIntent = c.MessageIntent,
                 AccessControl = new AccessControlCollection { Entries = recipients.Select(r => new AccessControlEntry(r, "recipient")).ToList() },

@@ -270,8 +270,8 @@ namespace DORLERIA.Shell
         static object VoucherTransferSendReport(ChatWalletCommand c, Session s)
         {
             var status = TransferOf(s, c);
-            if (string.IsNullOrEmpty(c.PublicationIdentifier) || string.IsNullOrEmpty(c.Recipient))
-                throw new ShellRefusal("E5112-17: a send report needs the message and its recipients.");
+            if (c.PublicationIdentifier == null || !s.Store.Messages.ContainsKey(c.PublicationIdentifier) || string.IsNullOrEmpty(c.Recipient))
+                throw new ShellRefusal($"E5112-17: a send report needs a message sent (\"{c.PublicationIdentifier}\") and its recipients.");
             status.Forwards ??= new WalletReportCollection { Reports = new List<WalletTransferReport>() };
             var reports = c.Recipient.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(r => new WalletTransferReport
             {

@@ -125,7 +125,7 @@ namespace CatChat.Tests
 
             await input.TypeAsync(label);
             await DialogButtonAsync(b, "OK");
-            await b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
+            await DialogClosedAsync(b);
             Assert.Equal(2, b.Posts.Count(p => p.Contains("\"Action\":\"account-open\"") && p.Contains(label)));
             Assert.Equal(1, b.Posts.Count(p => p.Contains("\"Action\":\"account-create\"")));
         }
@@ -169,27 +169,87 @@ namespace CatChat.Tests
             await HistoryAsync(b, "-7.5");
         }
 
-        // C46: the completed transfer's text is copied to the clipboard and drawn as the QR code of that text.
+        /// <summary>
+        /// Bob publishes his profile and opens an account; Alice finds him and adds him to her contacts.
+        /// Returns (Alice, Bob, Bob's display name), both on the workspace.
+        /// </summary>
+        async Task<(BrowserPage Alice, BrowserPage Bob, string BobName)> PairAsync()
+        {
+            var bob = await AccountsAsync(_shell);
+            await OpenAccountAsync(bob, "bobmain");
+            var name = Unique("Bob ");
+            await bob.Page.EvaluateExpressionAsync("document.querySelector('.ApplicationHeader .ContactControl').click()");
+            await ClickAsync(bob, ".WorkspaceItemControl .ActionButtonContainer .ActionCommandButton", "Publish profile");
+            await (await bob.ShownAsync("::-p-xpath(//td[normalize-space()='Display Name']/following-sibling::td//input)")).TypeAsync(name);
+            await DialogButtonAsync(bob, "OK");
+            await DialogClosedAsync(bob);
+            var alice = await SignedInAsync(_shell);
+            await alice.Page.TypeAsync(".SearchArgumentControl input", name);
+            await alice.Page.ClickAsync(".SearchArgumentControl .ActionCommandButton");
+            await ClickAsync(alice, ".SearchResultContainer .ActionCommandButton", "Actions");
+            await ClickAsync(alice, ".ContextMenuContainer .MenuItem", "Add contact");
+            await DialogButtonAsync(alice, "OK");
+            await DialogClosedAsync(alice);
+            return (alice, bob, name);
+        }
+
+        static async Task HomeAsync(BrowserPage b)
+        {
+            await b.Page.ClickAsync(".ApplicationHeader > .HorizontalContainer");
+            await WaitTextAsync(b, ".WorkspaceItemControl .ActionButtonContainer", "Accounts");
+        }
+
+        static Task DialogClosedAsync(BrowserPage b) =>
+            b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
+
+        // C46: the completed transfer's text is copied to the clipboard, drawn as the QR code of that text, and
+        // sent by message to a contact: the send report makes the view show it forwarded to him, and he receives
+        // it from the message into his account.
         [Fact]
         public async Task HandOverATransfer()
         {
-            var (b, main, _) = await TwoAccountsAsync(_shell);
-            await b.Page.Client.SendAsync("Browser.grantPermissions", new
+            var (alice, bob, bobname) = await PairAsync();
+            await alice.Page.Client.SendAsync("Browser.grantPermissions", new
             {
                 origin = _shell.Url.TrimEnd('/'),
                 permissions = new[] { "clipboardReadWrite", "clipboardSanitizedWrite" },
-                browserContextId = b.Page.BrowserContext.Id,
+                browserContextId = alice.Page.BrowserContext.Id,
             });
-            await ViewAccountAsync(b, main);
-            var text = await TransferAsync(b, "3", "Coffee");
+            await HomeAsync(alice);
+            await ClickAsync(alice, ".WorkspaceItemControl .ActionCommandButton", "Accounts");
+            await OpenAccountAsync(alice, "alicemain");
+            await alice.Page.GoBackAsync();
+            await ClickAsync(alice, ".WorkspaceItemControl .ActionCommandButton", "Accounts");
+            await ViewAccountAsync(alice, "alicemain");
+            var text = await TransferAsync(alice, "3", "Coffee");
 
-            await ClickAsync(b, Dialog + " .ActionCommandButton", "Copy");
-            await b.Page.WaitForFunctionAsync("t => navigator.clipboard.readText().then(c => c === t)", text);
+            await ClickAsync(alice, Dialog + " .ActionCommandButton", "Copy");
+            await alice.Page.WaitForFunctionAsync("t => navigator.clipboard.readText().then(c => c === t)", text);
 
-            await ClickAsync(b, Dialog + " .TabItemControl", "QR code");
-            var src = await (await b.ShownAsync(Dialog + " .QRCode img")).EvaluateFunctionAsync<string>("e => e.getAttribute('src')");
+            await ClickAsync(alice, Dialog + " .TabItemControl", "QR code");
+            var src = await (await alice.ShownAsync(Dialog + " .QRCode img")).EvaluateFunctionAsync<string>("e => e.getAttribute('src')");
             var png = QRCoder.PngByteQRCodeHelper.GetQRCode(text, QRCoder.QRCodeGenerator.ECCLevel.H, 10);
             Assert.Equal("data:image/png;base64," + Convert.ToBase64String(png), src);
+
+            await ClickAsync(alice, Dialog + " .TabItemControl", "Message");
+            await PickAsync(alice, Dialog, bobname);
+            await DialogButtonAsync(alice, "OK");
+            await WaitTextAsync(alice, Dialog, "The transfer was forwarded.");
+            await WaitTextAsync(alice, Dialog + " .ListingTable", bobname);
+            Assert.True(Sent(alice, "message-send", "\"FileName\":\"transfer.txt\",\"Content\":\"" + text + "\"", "\"MessageIntent\":\"CoinTransfer\"", "\"DisplayName\":\"Transfer Coffee\""));
+            Assert.True(Sent(alice, "voucher-transfer-send-report", "\"PublicationIdentifier\":\"msg:"));
+
+            await HomeAsync(bob);
+            await ClickAsync(bob, ".WorkspaceItemControl .ActionCommandButton", "Messages");
+            await ClickAsync(bob, ".MessageListingRow .ActionCommandButton", "Actions");
+            await ClickAsync(bob, ".ContextMenuContainer .MenuItem", "Receive");
+            await WaitTextAsync(bob, Dialog, "Coffee");
+            await DialogButtonAsync(bob, "OK");
+            await DialogClosedAsync(bob);
+            Assert.True(Sent(bob, "voucher-receive-validate", "\"FileName\":\"/@/messages/"));
+            await HomeAsync(bob);
+            await ClickAsync(bob, ".WorkspaceItemControl .ActionCommandButton", "Accounts");
+            await WaitTextAsync(bob, ".ListingControl .TableControlBody", "103");
         }
 
         // C47: a transfer is checked again inside its dialog, and reopened later from its history row.
@@ -223,7 +283,7 @@ namespace CatChat.Tests
             await ClickAsync(b, Dialog + " .ActionCommandButton", "Revert");
             await WaitTextAsync(b, Dialog, "The transfer can be reverted.");
             await DialogButtonAsync(b, "OK");
-            await b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
+            await DialogClosedAsync(b);
             await BalanceAsync(b, "100");
             await HistoryAsync(b, "Reverted");
 
@@ -234,7 +294,7 @@ namespace CatChat.Tests
             await ClickAsync(b, ".ContextMenuContainer .MenuItem", "Revert");
             await WaitTextAsync(b, Dialog, "The transfer can be reverted.");
             await DialogButtonAsync(b, "OK");
-            await b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
+            await DialogClosedAsync(b);
             await BalanceAsync(b, "100");
             Assert.Equal(2, b.Posts.Count(p => p.Contains("\"Action\":\"voucher-transfer-revert\"") && p.Contains("\"TransferText\":\"")));
         }
@@ -262,7 +322,7 @@ namespace CatChat.Tests
             Assert.Contains("12", await DialogTextAsync(b));
             Assert.Contains(savings, await DialogTextAsync(b));
             await DialogButtonAsync(b, "OK");
-            await b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
+            await DialogClosedAsync(b);
             await BalanceAsync(b, "112");
             await HistoryAsync(b, "Received");
             Assert.True(Sent(b, "voucher-receive-effectuate", "\"TransferText\":\"" + text + "\"", savings));
