@@ -46,7 +46,7 @@ namespace DORLERIA.Shell
             path != null && s.Store.Conversations.TryGetValue(path.TrimEnd('/'), out var c) ? c : null;
 
         static Conversation Joined(Session s, Conversation c) => c == null || Participates(c, SignedIn(s)) ? c
-            : throw new ShellRefusal($"E5112-01: you are not a participant of conversation \"{c.Status.CollectionURI}\".");
+            : throw new ShellRefusal($"E5110-07: you are not a participant of conversation \"{c.Status.CollectionURI}\".");
 
         static ChatPathSegmentList PathOf(string path)
         {

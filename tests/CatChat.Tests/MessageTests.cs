@@ -12,17 +12,25 @@ namespace CatChat.Tests
     /// opens the conversation about it; chat items posted there show, live, in the other's open view.
     /// </summary>
     [Collection("shell")]
-    public class MessageTests
+    public class MessageTests : IAsyncLifetime
     {
         readonly ShellFixture _shell;
+        readonly System.Collections.Generic.List<BrowserPage> _pages = new System.Collections.Generic.List<BrowserPage>();
 
         public MessageTests(ShellFixture shell) { _shell = shell; }
+
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        /// <summary>The test's browsers are closed, so that they do not keep running beside the next tests.</summary>
+        public async Task DisposeAsync()
+        {
+            foreach (var b in _pages)
+                await b.Page.BrowserContext.CloseAsync();
+        }
 
         const string Dialog = ".DialogContainer .DialogPresenterFrame";
 
         static bool Sent(BrowserPage b, params string[] parts) => b.Posts.Any(p => parts.All(p.Contains));
-
-        static Task ActionAsync(BrowserPage b, string text) => ClickAsync(b, ".WorkspaceItemControl .ActionButtonContainer .ActionCommandButton", text);
 
         /// <summary>Waits for a shown element matching selector whose text contains text, and clicks it in the page (rows re-render).</summary>
         static Task ClickInPageAsync(BrowserPage b, string selector, string text) =>
@@ -30,7 +38,9 @@ namespace CatChat.Tests
                 "(s, t) => { const e = [...document.querySelectorAll(s)].find(e => e.offsetParent !== null && e.innerText.includes(t)); if (e) e.click(); return !!e; }",
                 new WaitForFunctionOptions { Timeout = 30000 }, selector, text);
 
-        static Task DialogOkAsync(BrowserPage b) => ClickAsync(b, Dialog + " .ButtonBar .ActionCommandButton", "OK");
+        static Task ActionAsync(BrowserPage b, string text) => ClickInPageAsync(b, ".WorkspaceItemControl .ActionButtonContainer .ActionCommandButton", text);
+
+        static Task DialogOkAsync(BrowserPage b) => ClickInPageAsync(b, Dialog + " .ButtonBar .ActionCommandButton", "OK");
 
         static Task DialogClosedAsync(BrowserPage b) =>
             b.Page.WaitForFunctionAsync($"() => !document.querySelector('{Dialog}')", new WaitForFunctionOptions { Timeout = 30000 });
@@ -53,6 +63,7 @@ namespace CatChat.Tests
         async Task<(BrowserPage Alice, BrowserPage Bob, string BobName)> PairAsync()
         {
             var bob = await SignedInAsync(_shell);
+            _pages.Add(bob);
             var name = Unique("Bob ");
             await bob.Page.WaitForSelectorAsync(".ApplicationHeader .ContactControl [title]");
             await bob.Page.EvaluateExpressionAsync("document.querySelector('.ApplicationHeader .ContactControl').click()");
@@ -62,6 +73,7 @@ namespace CatChat.Tests
             await DialogOkAsync(bob);
             await DialogClosedAsync(bob);
             var alice = await SignedInAsync(_shell);
+            _pages.Add(alice);
             await alice.Page.TypeAsync(".SearchArgumentControl input", name);
             await alice.Page.ClickAsync(".SearchArgumentControl .ActionCommandButton");
             await WaitTextAsync(alice, ".SearchResultControl", "records while searching for");
