@@ -88,7 +88,7 @@ namespace DORLERIA.Shell
             return new ChatItemData
             {
                 Name = Name(path),
-                DisplayName = Meta(item).Title,
+                DisplayName = Meta(item).Title ?? store.CollectionAt(path)?.DisplayName,
                 Author = item?.Owner,
                 FileSize = item?.Content?.Length ?? 0,
                 FileSizeRID = item == null ? null : $"{item.Content?.Length ?? 0} bytes",
@@ -106,8 +106,8 @@ namespace DORLERIA.Shell
             for (var p = path; p != "/"; p = Store.Parent(p))
                 segments.Insert(1, new ChatPathSegment { Name = Name(p), URI = p });
             s.Store.Items.TryGetValue(path, out var item);
-            var baseitem = ItemData(s.Store, path, path == "/" ? "MessageSend;MessageListing;CollectionCreate;RepositoryListing;RepositoryConnect;" + Store.IdentityActions
-                : s.Store.CollectionAt(path) != null ? "EditCollection;CollectionUnMount" : item != null ? "ContentPublish;ItemDelete" : "ItemDelete");
+            var actions = path == "/" ? Store.RootActions : s.Store.CollectionAt(path) != null ? Store.CollectionActions : item != null ? Store.FileActions : "ItemDelete";
+            var baseitem = ItemData(s.Store, path, actions == "" ? null : actions);
             baseitem.RenderingTemplates = Viewers(s.Store, path);
             var result = new ChatReadResult
             {
@@ -191,7 +191,8 @@ namespace DORLERIA.Shell
         {
             var collection = s.Store.CollectionAt(Find(s, c.LogicalPath))
                 ?? throw new ShellRefusal($"E5106-05: no collection is mounted at \"{Store.Normalize(c.LogicalPath)}\".");
-            return new CollectionProperties { FileName = collection.DisplayName, ConnectionString = collection.CollectionURI, LocalCacheDirectory = collection.MountPath };
+            s.Store.CollectionRecords.TryGetValue(collection.CollectionURI, out var record);
+            return new CollectionProperties { FileName = collection.DisplayName, ConnectionString = collection.CollectionURI, ContainerFile = record?.Repository, LocalCacheDirectory = collection.MountPath };
         }
 
         /// <summary>The write without Action: the content of a document, created when new.</summary>

@@ -36,6 +36,9 @@ namespace DORLERIA.Shell
 
     public partial class Store
     {
+        [WorkspaceActions("root")]
+        public const string MessageRootActions = "MessageSend;MessageListing";
+
         /// <summary>Message texts and chat items by path, conversations by mount path.</summary>
         public readonly Dictionary<string, Posting> Postings = new Dictionary<string, Posting>();
         public readonly Dictionary<string, Conversation> Conversations = new Dictionary<string, Conversation>();
