@@ -176,6 +176,7 @@ namespace DORLERIA.Shell
                         RepositoryURI = repository,
                     };
                 s.Opened.Add(upn);
+                s.Store.OpenedKeys[(s.ID, upn)] = certificate.Export(X509ContentType.Pkcs12);
                 return identity;
             }
         }
@@ -258,8 +259,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// Columns from the members' [ColumnDescriptor] in declaration order (the public fields of a
-        /// type that marks none); a key column is shown by default like one marked show, a Hidden
-        /// one is not.
+        /// type that marks none); a key column or a row command is shown by default like one marked
+        /// show, a Hidden one is not.
         /// </summary>
         [Request("descriptor")]
         static object Descriptor(ChatStatusCommand c, Session s)
@@ -278,14 +279,14 @@ namespace DORLERIA.Shell
                     Name = x.Member.Name,
                     MemberPath = x.Member.Name,
                     Label = x.Column.Label,
-                    CellTemplate = x.Column.CellTemplate,
+                    CellTemplate = x.Column.CellTemplate ?? x.Column.Css,
                     CellStyle = x.Column.Css,
                     CellClassName = x.Column.Classes,
                     GridSection = x.Column.GridSection,
                     IsComputed = x.Column.IsComputed,
                     IsSortable = x.Column.IsSortable,
                     IsDetailHidden = x.Column.Hidden,
-                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey) && !x.Column.Hidden,
+                    IsVisibleByDefault = (x.Column.IsVisibleByDefault || x.Column.IsKey || x.Column.IsRowCommand) && !x.Column.Hidden,
                     Width = x.Column.Width,
                     TextAlign = x.Column.TextAlign,
                     Position = x.Column.Position,

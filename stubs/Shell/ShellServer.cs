@@ -88,6 +88,8 @@ namespace DORLERIA.Shell
                 .Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/') + "/";
             lock (_store)
                 _store.Advertise(Location + "@/repository", "local repository of " + Location);
+            lock (_store)
+                _store.AddSignInProviders(Location);
             _log.LogInformation("M5100-02: shell serving chat at {location}", Location);
         }
 
@@ -149,7 +151,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// Files of a FormData post go under /@/uploads/&lt;new id&gt;/, or into the folder posted
-        /// to (beside the file posted to); X-UploadMode "auto" asks for inline embedding.
+        /// to (beside the file posted to); X-UploadMode "auto" asks for inline embedding. Their addresses
+        /// are absolute, so that content embedding them shows them wherever it is rendered.
         /// </summary>
         async Task Upload(HttpContext ctx, Session session)
         {
@@ -174,7 +177,7 @@ namespace DORLERIA.Shell
                     _store.Items[folder + file.FileName] = new Item { ContentType = file.ContentType, Content = content.ToArray(), Owner = session.ActiveUPN };
                 files.Add(new FileUploadResult
                 {
-                    WorkspaceURI = folder + Uri.EscapeDataString(file.FileName),
+                    WorkspaceURI = $"{ctx.Request.Scheme}://{ctx.Request.Host}{folder}{Uri.EscapeDataString(file.FileName)}",
                     DisplayName = file.FileName,
                     Description = $"{file.Length} bytes, {file.ContentType}",
                     EmbeddingTemplate = !auto ? null : file.ContentType.StartsWith("image/") ? "image-embedding" : "uri-embedding",
