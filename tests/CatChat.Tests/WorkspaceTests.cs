@@ -59,8 +59,6 @@ namespace CatChat.Tests
             await ClickAsync(b, ".ContextMenuContainer .MenuItem", action);
         }
 
-        static Task<string> ContentAsync(BrowserPage b) => b.TextAsync(".WorkspaceItemContentContainer");
-
         static async Task<BrowserPage> WorkspaceAsync(ShellFixture shell)
         {
             var b = await SignedInAsync(shell);
@@ -109,7 +107,7 @@ namespace CatChat.Tests
             Assert.DoesNotContain($"{p}-12.txt", await b.TextAsync(".ChatListingTable"));
 
             await OpenAsync(b, $"{p}-01.txt");
-            Assert.Contains("file 1", await ContentAsync(b));
+            await WaitTextAsync(b, ".ChatContentBody", "file 1");
             await ClickExactAsync(b, ".ChatPathSegmentControl", "workspace");
             await ListedAsync(b, $"{p}-12.txt");
             Assert.DoesNotContain($"{p}-01.txt", await b.TextAsync(".ChatPathControl"));
