@@ -18,6 +18,7 @@ namespace CatChat.Tests
     {
         Process _shell;
         IBrowser _browser;
+        readonly System.Collections.Generic.Queue<IBrowserContext> _contexts = new System.Collections.Generic.Queue<IBrowserContext>();
 
         public string Url { get; private set; }
 
@@ -63,7 +64,11 @@ namespace CatChat.Tests
         /// <summary>A new browser (own cookies) on the start page; console errors and page exceptions are collected.</summary>
         public async Task<BrowserPage> OpenAsync(string path = "")
         {
+            // Pages of earlier tests are closed, so that they do not keep running beside the next tests.
+            if (_contexts.Count >= 6)
+                try { await _contexts.Dequeue().CloseAsync(); } catch (PuppeteerException) { }
             var context = await _browser.CreateBrowserContextAsync();
+            _contexts.Enqueue(context);
             var page = await context.NewPageAsync();
             var bp = new BrowserPage(page);
             await page.SetViewportAsync(new ViewPortOptions { Width = 1280, Height = 900 });
