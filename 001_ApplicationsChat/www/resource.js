@@ -104,6 +104,7 @@ DORSANIA.Application.Instance.LoadResource([
     ["MUI", "CHAT.R.Command.AccountTransferRevert.Header", "Revert"],
     ["MUI", "CHAT.R.Command.AccountTransferRevert.Icon", "Revert"],
     ["MUI", "CHAT.R.Command.CollectionCreate.Icon", "New collection"],
+    ["MUI", "CHAT.R.Command.CollectionMount.Icon", "Mount"],
     ["MUI", "CHAT.R.Command.CollectionUnMount.Icon", "Unmount"],
     ["MUI", "CHAT.R.Command.ContactAdd.Dialog.Header", "Add contact"],
     ["MUI", "CHAT.R.Command.ContactAdd.Header", "Add contact"],

@@ -131,7 +131,7 @@ namespace DORLERIA.Shell
         }
 
         [Request("collection-status")]
-        static object CollectionStatusByURI(ChatManifestCommand c, Session s) =>
+        static object CollectionStatusByURI(ChatManifestCommand c, Session s) => StatusOf(s, ConversationOf(s, c.CollectionURI)) ??
             FindCollection(s, c.CollectionURI ?? "", null) ?? throw new ShellRefusal("E5111-07: no collection was named.");
 
         [Request("collection-status")]

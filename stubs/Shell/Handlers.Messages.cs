@@ -202,11 +202,20 @@ namespace DORLERIA.Shell
                         },
                     };
             }
-            Joined(s, conversation);
-            conversation.Status.IsMounted = conversation.MountedBy.Contains(upn);
+            return StatusOf(s, conversation);
+        }
+
+        /// <summary>The conversation's status as the signed-in participant has it (null for no conversation).</summary>
+        static CollectionStatus StatusOf(Session s, Conversation conversation)
+        {
+            if (Joined(s, conversation) == null)
+                return null;
+            conversation.Status.IsMounted = conversation.MountedBy.Contains(SignedIn(s));
             conversation.Status.State = conversation.Status.IsMounted ? CollectionMountState.mounted : CollectionMountState.available;
             return conversation.Status;
         }
+
+        static Conversation ConversationOf(Session s, string uri) => s.Store.Conversations.Values.FirstOrDefault(x => x.Status.CollectionURI == uri);
 
         /// <summary>
         /// Validate and mount of a "ChatConversation": the conversation asked for by collection-status,
@@ -214,7 +223,7 @@ namespace DORLERIA.Shell
         /// </summary>
         static object CreateConversation(ChatCreateCommand c, Session s, bool mount)
         {
-            var conversation = ConversationAt(s, c.LogicalPath);
+            var conversation = ConversationAt(s, c.LogicalPath) ?? ConversationOf(s, c.CollectionURI);
             if (c.CollectionTemplate != "ChatConversation" || conversation?.Status.CollectionURI != c.CollectionURI)
                 return null;
             var upn = SignedIn(s);
@@ -312,7 +321,7 @@ namespace DORLERIA.Shell
         #region items
 
         /// <summary>
-        /// The item view of a message (viewer "message": reply, forward, open its conversation)
+        /// The item view of a message (viewer "message": reply, forward, open or mount its conversation)
         /// and of a conversation (viewer "conversation": post a chat item).
         /// </summary>
         [Page]
@@ -334,10 +343,12 @@ namespace DORLERIA.Shell
             if (path == null || !s.Store.Messages.Values.Any(x => x.WorkspaceURI == path))
                 return null;
             var m = Message(s, null, path);
+            var about = (CollectionStatus)ConversationStatus(new ChatReadCommand { LogicalPath = path }, s);
             return new ChatReadResult
             {
-                BaseItem = new ChatItemData { DisplayName = m.DisplayName, RenderingTemplates = new List<string> { "message" }, Actions = Actions("MessageReply,MessageForward,ConversationOpen,MessageListing"), Author = m.Sender, MainContentURI = m.MainContentURI },
+                BaseItem = new ChatItemData { DisplayName = m.DisplayName, RenderingTemplates = new List<string> { "message" }, Actions = Actions("MessageReply,MessageForward,ConversationOpen,CollectionMount,MessageListing"), Author = m.Sender, MainContentURI = m.MainContentURI },
                 BaseURI = m.WorkspaceURI, Path = PathOf(path), ManifestKind = "Message", PublicationIdentifier = m.PublicationIdentifier, PublicationAuthor = m.Sender,
+                CollectionURI = about.CollectionURI, CollectionTemplate = about.Kind,
                 References = References(m),
             };
         }

@@ -230,6 +230,19 @@ namespace CatChat.Tests
             Assert.DoesNotContain(name, await b.TextAsync(".WorkspaceItemControl"));
         }
 
+        [Fact]
+        public async Task C39ACollectionUnmountedAlreadyIsNotUnmountedTwice()
+        {
+            var b = await Steps.SignedInAsync(_shell);
+            var name = Steps.Unique("twice");
+            await CreateAsync(b, name);
+            await UnMountAsync(b);
+
+            await ActionAsync(b, "Unmount");
+
+            await Steps.WaitTextAsync(b, Dialog, "E5111-02: no collection is mounted at \"/" + name + "\"");
+        }
+
         /// <summary>Connects the repository from the workspace's action; ends with the dialog closed.</summary>
         static async Task ConnectAsync(BrowserPage b, string uri)
         {

@@ -306,6 +306,25 @@ namespace CatChat.Tests
             Assert.Single(bob.Posts.Where(p => p.Contains("\"Action\":\"mount\"")));
         }
 
+        // C37: the Mount action of a message opens the conversation about it by its collection URI.
+        [Fact]
+        public async Task MountTheConversationOfAMessageByItsCollectionUri()
+        {
+            var (alice, bob, bobname) = await PairAsync();
+            var subject = Unique("Subject ");
+            await SendAsync(alice, bobname, subject, "Mount this");
+            await OpenMessageAsync(bob, subject);
+
+            await ActionAsync(bob, "Mount");
+            await bob.Page.WaitForFunctionAsync($"() => document.querySelector('{Dialog} input')?.value.startsWith('chat:conversation/')", new WaitForFunctionOptions { Timeout = 30000 });
+            await DialogOkAsync(bob);
+            await WaitTextAsync(bob, Dialog, "Ready to create.");
+            await DialogOkAsync(bob);
+
+            await WaitTextAsync(bob, ".WorkspaceItemControl .ConversationControl h1", subject + " (conversation)");
+            Assert.True(Sent(bob, "\"Action\":\"collection-status\"", "\"CollectionURI\":\"chat:conversation/"));
+        }
+
         // C34: the newest chat items first; the older ones are read when the page is scrolled to its end.
         [Fact]
         public async Task ReadAConversationWithOlderItemsOnScroll()
