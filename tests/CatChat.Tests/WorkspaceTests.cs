@@ -221,7 +221,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ChatContentBody", "Cats are great. Dogs too.");
         }
 
-        // C19: a row's Properties action shows the item's properties in a dialog.
+        // C19: a row's Properties action shows the item's properties, its name among them, in a dialog.
         [Fact]
         public async Task ShowItemProperties()
         {
@@ -233,6 +233,8 @@ namespace CatChat.Tests
 
             await WaitTextAsync(b, ".DialogControl4481 .DetailControl", "Props " + f);
             Assert.Contains(f.Length + 21 + " bytes", await b.TextAsync(".DialogControl4481 .DetailControl"));
+            Assert.Equal("Props " + f, await b.Page.EvaluateExpressionAsync<string>(
+                "[...document.querySelectorAll('.DialogControl4481 tr')].find(r => r.querySelector('.PropertyLabel')?.innerText === 'Name').cells[1].innerText"));
         }
 
         // C20: a row's Delete action asks first, then deletes; the listing no longer shows the item.

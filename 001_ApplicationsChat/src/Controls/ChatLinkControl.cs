@@ -12,6 +12,7 @@ using DORSANIA.Extensions;
 using Applications.Chat.Models;
 using QUASADEX.UI.Controls.Buttons;
 using DORSANIA.Commands;
+using QUASADEX.UI.Models.Abstract;
 
 namespace Applications.Chat.Controls
 {
@@ -56,7 +57,8 @@ namespace Applications.Chat.Controls
             base.OnPropertyChanged(name);
             if (name == "DataContext")
             {
-                var data = DataContext as ChatItemData;
+                // In a properties view the data context is the property row; its record is the item.
+                var data = DataContext as ChatItemData ?? (DataContext as DetailPropertyModel)?.Record as ChatItemData;
                 if( data != null ) {
                     // A display name gets the ChatDisplayName style; otherwise the plain Name is
                     // shown with no extra class.
