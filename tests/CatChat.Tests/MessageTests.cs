@@ -178,6 +178,29 @@ namespace CatChat.Tests
             Assert.True(Sent(alice, "\"Action\":\"message-send\"", "\"Permission\":\"recipient\""));
         }
 
+        // C28 with the subject typed last: it enables OK; erased, it greys OK again and nothing is sent.
+        [Fact]
+        public async Task SubjectTypedLastEnablesOk()
+        {
+            var (alice, _, bobname) = await PairAsync();
+            var subject = Unique("Ferry times ");
+            await ActionAsync(alice, "Write");
+            await PickAsync(alice, Dialog, bobname);
+            await WriteAsync(alice, "at nine");
+            await TypeAsync(alice, "Subject", "x");
+            await alice.ShownAsync(Dialog + " .ButtonBar .ActionButtonEnabled");
+            await alice.Page.Keyboard.PressAsync("Backspace");
+            await alice.ShownAsync(Dialog + " .ButtonBar .ActionButtonDisabled");
+            await DialogOkAsync(alice);
+            await Task.Delay(1000);
+            Assert.False(Sent(alice, "\"Action\":\"message-send\""));
+
+            await TypeAsync(alice, "Subject", subject);
+            await DialogOkAsync(alice);
+            await DialogClosedAsync(alice);
+            Assert.True(Sent(alice, "\"Action\":\"message-send\"", subject, "at nine"));
+        }
+
         // C29: a file picked with Attach and one pasted into the text go with the message, once each.
         [Fact]
         public async Task AttachFilesWhileComposingAndByPasting()

@@ -1020,6 +1020,10 @@ namespace Applications.Chat.Models
                 this.Validate();
 
             }
+            else if (name == nameof(this.DisplayName))
+            {
+                this.Validate();
+            }
             else if (name == nameof(this.Content))
             {
                 this.Trace(nameof(this.Content) + " := " +
