@@ -99,7 +99,7 @@ namespace DORLERIA.Shell
             };
         }
 
-        /// <summary>The item with its breadcrumb; a listing read (Pagination set) adds a page of its children.</summary>
+        /// <summary>The item with its breadcrumb, a file's content named relative to its folder (BaseURI); a listing read (Pagination set) adds a page of its children.</summary>
         static ChatReadResult ReadResult(Session s, string path, ChatReadCommand c)
         {
             var segments = new List<ChatPathSegment> { new ChatPathSegment { Name = "workspace", URI = "/" } };
@@ -109,10 +109,11 @@ namespace DORLERIA.Shell
             var actions = path == "/" ? Store.RootActions : s.Store.CollectionAt(path) != null ? Store.CollectionActions : item != null ? Store.FileActions : "ItemDelete";
             var baseitem = ItemData(s.Store, path, actions == "" ? null : actions);
             baseitem.RenderingTemplates = Viewers(s.Store, path);
+            baseitem.MainContentURI = item == null ? null : Name(path);
             var result = new ChatReadResult
             {
                 BaseItem = baseitem,
-                BaseURI = path,
+                BaseURI = (item == null ? path : Store.Parent(path)).TrimEnd('/') + "/",
                 Path = new ChatPathSegmentList { Segments = segments },
                 PublicationAuthor = item?.Owner,
                 CollectionURI = s.Store.CollectionAt(path)?.CollectionURI,

@@ -133,7 +133,7 @@ namespace CatChat.Tests
         }
 
         // C17: each kind of file opens in the viewers the server names for it: image, PDF, XML,
-        // static HTML, and the file and publication properties.
+        // static HTML with its relative image, and the file and publication properties.
         [Fact]
         public async Task ViewItemsWithTheirViewers()
         {
@@ -143,7 +143,7 @@ namespace CatChat.Tests
                 Text(u + ".pdf", "application/pdf", "%PDF-1.1\ntrailer << >>\n%%EOF"),
                 Text(u + ".xml", "text/xml", "<cats><cat name='Tom'/></cats>"),
                 Text(u + ".txt", "text/plain", "plain <words>"),
-                Text(u + ".html", "text/html", "<title>Title " + u + "</title><meta name='description' content='About " + u + "'><p>Body text</p>"));
+                Text(u + ".html", "text/html", "<title>Title " + u + "</title><meta name='description' content='About " + u + "'><p>Body text</p><img src='" + u + ".png'>"));
 
             await OpenAsync(b, u + ".png");
             await b.Page.WaitForFunctionAsync("() => document.querySelector('.ImageViewerControl img')?.naturalWidth === 40");
@@ -165,12 +165,14 @@ namespace CatChat.Tests
             await b.Page.GoBackAsync();
             await OpenAsync(b, "Title " + u);
             await WaitTextAsync(b, ".ChatContentBody", "Body text");
+            await b.Page.WaitForFunctionAsync("() => document.querySelector('.ChatContentBody img')?.naturalWidth === 40");
             await ClickExactAsync(b, ".TabItemControl", "Publication");
             await WaitTextAsync(b, ".DetailControl", "About " + u);
             Assert.Contains("Title " + u, await b.TextAsync(".DetailControl"));
         }
 
-        // C17: a mounted collection opens as its listing, where files dropped go, and its properties.
+        // C17: a mounted collection opens as its listing, where files dropped go (a document there
+        // shows its relative image), and its properties.
         [Fact]
         public async Task ViewACollection()
         {
@@ -189,8 +191,12 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ChatPathControl", name);
 
             await b.ShownAsync(".WorkspaceItemControl .ListingControl .PaginationHeaderControl");
-            await DropAsync(b, Text("inside.txt", "text/plain", "in " + name));
+            await DropAsync(b, Text("inside.txt", "text/plain", "in " + name), new { name = "inside.png", type = "image/png", text = (string)null, b64 = Png },
+                Text("inside.html", "text/html", "<img src='inside.png'>"));
             await ListedAsync(b, "inside.txt");
+            await OpenAsync(b, "inside.html");
+            await b.Page.WaitForFunctionAsync("() => document.querySelector('.ChatContentBody img')?.naturalWidth === 40");
+            await b.Page.GoBackAsync();
             await ClickExactAsync(b, ".TabItemControl", "Collection");
             await WaitTextAsync(b, ".DetailControl", "/" + name);
             Assert.Contains("/collections/", await b.TextAsync(".DetailControl"));
