@@ -39,7 +39,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// What validate and mount make of the command: the collection it names (or a new one,
-        /// when it names none or with CreateIf) with the settings sent over those it has.
+        /// when it names none or with CreateIf) with the settings sent over those it has; only a
+        /// new one is placed in the repository sent, a known one stays in its own.
         /// </summary>
         static ChatCreateResult PrepareCollection(ChatCreateCommand c, Session s)
         {
@@ -59,7 +60,7 @@ namespace DORLERIA.Shell
             CollectionRecord record = null;
             if (known != null)
                 s.Store.CollectionRecords.TryGetValue(known.CollectionURI, out record);
-            var repository = Known(s, c.RepositoryLocation ?? record?.Repository ?? s.Repository);
+            var repository = Known(s, (known == null ? c.RepositoryLocation : record?.Repository) ?? s.Repository);
             if (!repository.IsConnected)
                 throw new ShellRefusal($"E5111-05: repository \"{repository.Location}\" is not connected.");
             var path = known?.MountPath != null && c.LogicalName == null && c.PresentationDirectory == null ? known.MountPath

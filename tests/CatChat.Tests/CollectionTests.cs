@@ -44,11 +44,13 @@ namespace CatChat.Tests
             await Steps.PickAsync(b, Dialog, "Notes");
         }
 
-        /// <summary>Creates and mounts a "Notes" collection; ends on its page.</summary>
-        static async Task CreateAsync(BrowserPage b, string name)
+        /// <summary>Creates and mounts a "Notes" collection (in the repository picked by its name, if given); ends on its page.</summary>
+        static async Task CreateAsync(BrowserPage b, string name, string repository = null)
         {
             await StartCreateAsync(b);
             await TypeRowAsync(b, "Display Name", name);
+            if (repository != null)
+                await Steps.PickAsync(b, Dialog + " tbody:nth-of-type(4)", repository);
             await ButtonAsync(b, "OK");
             await Steps.WaitTextAsync(b, Dialog, "Ready to create.");
             await ButtonAsync(b, "OK");
@@ -182,7 +184,9 @@ namespace CatChat.Tests
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("edit");
-            await CreateAsync(b, name);
+            var repository = Steps.Unique("repo");
+            await ConnectAsync(b, "http://127.0.0.1/@/" + repository);
+            await CreateAsync(b, name, repository);
 
             await ActionAsync(b, "Settings");
             await b.Page.WaitForFunctionAsync("n => [...document.querySelectorAll('.DialogContainer input')].some(i => i.value === n)", new WaitForFunctionOptions { Timeout = 30000 }, name);
@@ -192,6 +196,9 @@ namespace CatChat.Tests
             await Steps.WaitTextAsync(b, Dialog, "Ready to create.");
             await ButtonAsync(b, "OK");
             await CollectionPageAsync(b, name);
+            await Steps.ClickAsync(b, ".TabItemControl", "Collection");
+            await Steps.WaitTextAsync(b, ".DetailControl", name + " renamed");
+            Assert.Contains("Container\thttp://127.0.0.1/@/" + repository, await b.TextAsync(".DetailControl"));
             await ActionAsync(b, "Settings");
 
             await b.Page.WaitForFunctionAsync("() => [...document.querySelectorAll('.DialogContainer input')].some(i => i.value === 'alpha beta')", new WaitForFunctionOptions { Timeout = 30000 });
