@@ -1,5 +1,7 @@
 using CS2JS.Attributes;
+using CS2JS.JavaScript;
 using CS2JS.JavaScript.HTML;
+using Newtonsoft.Json;
 
 namespace DORSANIA.Libraries
 {
@@ -12,27 +14,21 @@ namespace DORSANIA.Libraries
 		[JavaScript("function() { return null != window[\"CodeMirror\"]; }")]
 		public static bool IsAvailable()
 		{
-			// The C# body is never run in the browser; the JavaScript attribute replaces it, so
-			// this return value does not matter.
-			return false;
+			return null != RTE.window.ReadObjectProperty("CodeMirror");
 		}
 
 		[JavaScript("function(e, options) { return CodeMirror(e, options); }")]
 		public static ICodeMirrorEditor Create(Element e, CodeMirrorOptions options = null)
 		{
-			// On .NET the editor is a text area across e, one row per line of options.value.
-			var area = (HTMLTextAreaElement)e.ownerDocument.createElement("textarea");
-			area.value = options?.value;
-			area.setAttribute("rows", ((options?.value ?? "").Split('\n').Length).ToString());
-			area.setAttribute("style", "width: 100%");
-			e.appendChild(area);
-			return area as ICodeMirrorEditor;
+			// On .NET the options reach the page as the object of their JSON; CodeMirror called
+			// without new makes itself with new.
+			return (ICodeMirrorEditor)RTE.Host.Create("CodeMirror", e, RTE.JSON.parse(JsonConvert.SerializeObject(options)));
 		}
 
 		[JavaScript("function(e, options) { return CodeMirror.fromTextArea(e, options); }")]
 		public static ICodeMirrorEditor fromTextArea(Element e, CodeMirrorOptions options = null)
 		{
-			return null;
+			return ((ICodeMirror)RTE.window.ReadObjectProperty("CodeMirror")).fromTextArea(e, RTE.JSON.parse(JsonConvert.SerializeObject(options)));
 		}
 	}
 }

@@ -21,7 +21,8 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     DataTransfer, DataTransferItem, DataTransferItemList, XMLHttpRequest, WebSocket, MouseEvent,
     KeyboardEvent, DragEvent, ClipboardEvent, MessageEvent, PopStateEvent, CloseEvent, PointerEvent,
     UnloadEvent, ResizeObserver, ResizeObserverEntry, ResizeObserverSize, SVGMatrix, SVGPoint,
-    CanvasRenderingContext2D, DORSANIA.Libraries.IQRCode, DORSANIA.Libraries.ICodeMirrorEditor
+    CanvasRenderingContext2D, DORSANIA.Libraries.IQRCode, DORSANIA.Libraries.ICodeMirrorEditor,
+    DORSANIA.Libraries.ICodeMirror
 {
     [JSImport("get", "browser")] [return: JSMarshalAs<JSType.Any>] private static partial object Get(JSObject o, string n);
     [JSImport("set", "browser")] private static partial void Set(JSObject o, string n, [JSMarshalAs<JSType.Any>] object v);
@@ -73,7 +74,7 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
         try { a(); } catch (Exception x) { System.Console.Error.WriteLine(x); throw; }
     }
 
-    object G(string n) => FromJs(Get(O, n));
+    object G(string n) => O.GetTypeOfProperty(n) == "function" ? Wrap(O.GetPropertyAsJSObject(n)) : FromJs(Get(O, n)); // a function as a page object: Any marshals none
     string S(string n) => Str(Get(O, n));
     double D(string n) => Get(O, n) is double d ? d : double.NaN;
     int I(string n) => Get(O, n) is double d && !double.IsNaN(d) ? (int)d : 0;
@@ -149,7 +150,6 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     public Window contentWindow => J("contentWindow");
     public string type { get => S("type"); set => P("type", value); }
     public string value { get => S("value"); set => P("value", value); }
-    public string getValue() => S("value");
     public bool @checked { get => B("checked"); set => P("checked", value); }
     public bool disabled { get => B("disabled"); set => P("disabled", value); }
     public void setSelectionRange(int start, int limit) => C("setSelectionRange", start, limit);
@@ -346,4 +346,8 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     public void moveTo(double x, double y) => C("moveTo", x, y);
     public void lineTo(double x, double y) => C("lineTo", x, y);
     public void strokeRect(double x, double y, double w, double h) => C("strokeRect", x, y, w, h);
+
+    // CodeMirror and its editor
+    public DORSANIA.Libraries.ICodeMirrorEditor fromTextArea(Element e, object options) => (DORSANIA.Libraries.ICodeMirrorEditor)C("fromTextArea", e, options);
+    public string getValue() => Str(C("getValue"));
 }

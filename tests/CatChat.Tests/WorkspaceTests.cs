@@ -33,6 +33,9 @@ namespace CatChat.Tests
             for (const t of ['dragover', 'drop']) e.dispatchEvent(new DragEvent(t, { bubbles: true, cancelable: true, dataTransfer: dt, clientX: x, clientY: y }));
         }", new object[] { files });
 
+        /// <summary>Waits for the XML viewer's CodeMirror editor to show line numbers and the text.</summary>
+        static Task CodeMirrorShowsAsync(BrowserPage b, string text) => b.Page.WaitForFunctionAsync("t => document.querySelector('.WorkspaceItemContentContainer .CodeMirror .CodeMirror-linenumber') && [...document.querySelectorAll('.WorkspaceItemContentContainer .CodeMirror-line')].map(l => l.textContent).join('\\n') === t", text);
+
         static Task ListedAsync(BrowserPage b, string label) => WaitTextAsync(b, ".ChatListingTable .ChatLinkControl", label);
 
         static async Task OpenAsync(BrowserPage b, string label)
@@ -142,6 +145,7 @@ namespace CatChat.Tests
             await DropAsync(b, new { name = u + ".png", type = "image/png", text = (string)null, b64 = Png },
                 Text(u + ".pdf", "application/pdf", "%PDF-1.1\ntrailer << >>\n%%EOF"),
                 Text(u + ".xml", "text/xml", "<cats><cat name='Tom'/></cats>"),
+                Text(u + "-2.xml", "text/xml", "<dogs>\n<dog name='Rex'/>\n</dogs>"),
                 Text(u + ".txt", "text/plain", "plain <words>"),
                 Text(u + ".html", "text/html", "<title>Title " + u + "</title><meta name='description' content='About " + u + "'><p>Body text</p>"));
 
@@ -156,7 +160,10 @@ namespace CatChat.Tests
 
             await b.Page.GoBackAsync();
             await OpenAsync(b, u + ".xml");
-            await b.Page.WaitForFunctionAsync("() => document.querySelector('.WorkspaceItemContentContainer textarea')?.value.includes(\"<cat name='Tom'/>\")");
+            await CodeMirrorShowsAsync(b, "<cats><cat name='Tom'/></cats>");
+            await b.Page.GoBackAsync();
+            await OpenAsync(b, u + "-2.xml");
+            await CodeMirrorShowsAsync(b, "<dogs>\n<dog name='Rex'/>\n</dogs>");
 
             await b.Page.GoBackAsync();
             await OpenAsync(b, u + ".txt");
