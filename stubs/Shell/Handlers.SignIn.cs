@@ -134,7 +134,8 @@ namespace DORLERIA.Shell
             var identity = Identity(s, c.LogicalPath);
             if (string.IsNullOrEmpty(c.Password))
                 throw new ShellRefusal("E5108-02: a transfer code is needed to export a credential.");
-            using var key = X509CertificateLoader.LoadPkcs12(s.Store.OpenedKeys[(s.ID, identity.UserName)], null, X509KeyStorageFlags.Exportable);
+            using var key = X509CertificateLoader.LoadPkcs12(s.Store.OpenedKeys.GetValueOrDefault((s.ID, identity.UserName))
+                ?? throw new ShellRefusal($"E5108-05: the key of \"{identity.UserName}\" was not opened in this session."), null, X509KeyStorageFlags.Exportable);
             var repository = s.Repository ?? identity.RepositoryURI;
             s.Store.CredentialTransfers[identity.UserName] = (key.Export(X509ContentType.Pkcs12, c.Password), repository);
             return new CredentialExportResult { TransferCode = c.Password, RepositoryLocation = repository };

@@ -108,7 +108,10 @@ namespace DORLERIA.Shell
         {
             var saved = s.Store.SavedLogin;
             if (s.ActiveUPN == null && saved != null)
+            {
                 Login(s, saved.KeyContainer, saved.RepositoryURI);
+                s.Store.OpenedKeys[(s.ID, saved.KeyContainer)] = s.Store.OpenedKeys.FirstOrDefault(k => k.Key.UPN == saved.KeyContainer).Value;
+            }
             return Status(s);
         }
 

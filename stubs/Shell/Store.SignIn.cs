@@ -18,7 +18,7 @@ namespace DORLERIA.Shell
         /// <summary>DigiD credentials (key containers named by the user name) by service URI and user name.</summary>
         public readonly Dictionary<string, KeyContainer> DigidCredentials = new Dictionary<string, KeyContainer>();
 
-        /// <summary>The keys (PKCS#12 without password) of the identities a session opened, by session and UPN.</summary>
+        /// <summary>The keys (PKCS#12 without password) of the identities a session opened or resumed, by session and UPN.</summary>
         public readonly Dictionary<(string Session, string UPN), byte[]> OpenedKeys = new Dictionary<(string, string), byte[]>();
 
         /// <summary>Exported credentials by UPN: the key protected by the transfer code, and the repository exported to.</summary>

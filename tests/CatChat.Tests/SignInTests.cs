@@ -243,12 +243,14 @@ namespace CatChat.Tests
         }
 
         // C14 and C07, once with OK before a transfer code and once with a wrong one: the credential exported with a
-        // chosen transfer code is imported in another browser, whose session then starts on a picked repository (C08).
+        // chosen transfer code in a resumed login (C02) is imported in another browser, whose session then starts on a
+        // picked repository (C08).
         [Fact]
         public async Task ExportAndImportCredential()
         {
             var name = Unique();
-            var b = await SignedInAsync(_shell, name);
+            await SignedInAsync(_shell, name);
+            var b = await _shell.OpenAsync();
             await ClickAsync(b, ".WorkspaceItemControl .ActionCommandButton", "Export");
             await WaitTextAsync(b, ".DialogContainer", "local repository of");
             await OkAsync(b, scope: ".DialogContainer");
@@ -260,6 +262,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".DialogContainer .TransferCode", "code-" + name);
             Assert.True(Sent(b, "user-export", $"\"LogicalPath\":\"@/contacts/{name}\""));
             await LogOutAsync(b);
+            b = await _shell.OpenAsync();
 
             await ClickAsync(b, ".WelcomeControl .SelectionPanel", "Import a credential");
             await b.ShownAsync(".UserCredentialImportControl input[type=password]");
