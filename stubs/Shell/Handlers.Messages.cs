@@ -110,6 +110,8 @@ namespace DORLERIA.Shell
                 ConversationRoot = Reference("ConversationRoot") ?? "msg:" + id,
                 InResponseTo = Reference("InResponseTo"), ForwardedFrom = Reference("ForwardedFrom"),
             };
+            foreach (var x in s.Store.Conversations.Values.Where(x => x.Status.CollectionURI.StartsWith("chat:conversation/" + m.ConversationRoot + "/")))
+                x.Status.ACL.WithParticipants("participant", recipients.Prepend(sender).Where(r => !Participates(x, r)));
             s.Store.Change(path);
             return new ChatWriteResult { PublicationIdentifier = m.PublicationIdentifier, Destination = path };
         }
@@ -174,8 +176,8 @@ namespace DORLERIA.Shell
 
         /// <summary>
         /// The conversation about a message (its conversation root, with the discriminator): its
-        /// participants are the message's sender and recipients; it exists once asked for, and is
-        /// mounted for those who mounted it.
+        /// participants are the senders and recipients of the messages of that root, those sent
+        /// later included; it exists once asked for, and is mounted for those who mounted it.
         /// </summary>
         static object ConversationStatus(ChatReadCommand c, Session s)
         {
@@ -198,7 +200,8 @@ namespace DORLERIA.Shell
                         {
                             CollectionURI = uri, MountPath = path, Discriminator = c.Discriminator ?? ".", DisplayName = m.DisplayName,
                             Kind = "ChatConversation", ManifestKind = "ChatConversation",
-                            ACL = new AccessControlCollection().WithParticipants("participant", m.AccessControl.Entries.Select(e => e.UserName).Prepend(m.Sender).Distinct()),
+                            ACL = new AccessControlCollection().WithParticipants("participant", s.Store.Messages.Values.Where(x => x.ConversationRoot == m.ConversationRoot)
+                                .SelectMany(x => x.AccessControl.Entries.Select(e => e.UserName).Prepend(x.Sender)).Distinct()),
                         },
                     };
             }

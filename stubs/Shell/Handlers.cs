@@ -60,7 +60,9 @@ namespace DORLERIA.Shell
             }
             catch (Exception x)
             {
-                var error = (x as TargetInvocationException)?.InnerException ?? x;
+                var error = x;
+                while (error is TargetInvocationException { InnerException: { } inner })
+                    error = inner;
                 return new List<object> { Error(error) };
             }
         }

@@ -57,10 +57,10 @@ namespace CatChat.Tests
         }
 
         /// <summary>
-        /// Bob publishes his profile, Alice finds it and adds Bob to her contacts: the recipient her
+        /// Bob publishes his profile, Alice (a new one unless given) finds it and adds Bob to her contacts: the recipient her
         /// compose dialog offers. Returns (Alice, Bob, Bob's display name).
         /// </summary>
-        async Task<(BrowserPage Alice, BrowserPage Bob, string BobName)> PairAsync()
+        async Task<(BrowserPage Alice, BrowserPage Bob, string BobName)> PairAsync(BrowserPage alice = null)
         {
             var bob = await SignedInAsync(_shell);
             _pages.Add(bob);
@@ -72,13 +72,14 @@ namespace CatChat.Tests
             await TypeAsync(bob, "Display Name", name);
             await DialogOkAsync(bob);
             await DialogClosedAsync(bob);
-            var alice = await SignedInAsync(_shell);
-            _pages.Add(alice);
+            if (alice == null)
+                _pages.Add(alice = await SignedInAsync(_shell));
             await alice.Page.TypeAsync(".SearchArgumentControl input", name);
             await alice.Page.ClickAsync(".SearchArgumentControl .ActionCommandButton");
             await WaitTextAsync(alice, ".SearchResultControl", "records while searching for");
             await ClickAsync(alice, ".SearchResultContainer .ActionCommandButton", "Actions");
             await ClickAsync(alice, ".ContextMenuContainer .MenuItem", "Add contact");
+            await WaitTextAsync(alice, Dialog, "Key Identifier");
             await DialogOkAsync(alice);
             await DialogClosedAsync(alice);
             await HomeAsync(alice);
@@ -240,11 +241,13 @@ namespace CatChat.Tests
             Assert.Empty(bob.Errors);
         }
 
-        // C31: the recipient reads the message: participants, body, and the messages of its conversation.
+        // C31: the recipient reads the message: participants, body, and the messages of its conversation; a recipient
+        // the forward adds reads the forward and opens its conversation.
         [Fact]
         public async Task ReadAMessage()
         {
             var (alice, bob, bobname) = await PairAsync();
+            var (_, carol, carolname) = await PairAsync(bob);
             var subject = Unique("Subject ");
             await SendAsync(alice, bobname, subject, "The body text");
 
@@ -265,6 +268,20 @@ namespace CatChat.Tests
             await bob.Page.WaitForFunctionAsync("() => document.querySelectorAll('.MessageViewControl .MessageListingRow').length == 2");
             Assert.Equal(1, await bob.Page.EvaluateExpressionAsync<int>("document.querySelectorAll('.MessageViewControl .MessageListingRow.HighlightRow').length"));
             Assert.Empty(bob.Errors);
+
+            await ActionAsync(bob, "Forward");
+            await PickAsync(bob, Dialog, carolname);
+            await WriteAsync(bob, "For Carol");
+            await DialogOkAsync(bob);
+            await DialogClosedAsync(bob);
+            await OpenMessageAsync(carol, subject);
+            await WaitTextAsync(carol, ".MessageViewControl header", subject);
+            await WaitTextAsync(carol, ".MessageViewControl .ChatContentBody", "For Carol");
+            await WaitTextAsync(carol, ".MessageViewControl .ListingTable", bobname);
+            await WaitTextAsync(carol, ".MessageViewControl .ListingTable", "Recipients");
+            await OpenConversationAsync(carol);
+            await WaitTextAsync(carol, ".ConversationControl h1", subject + " (conversation)");
+            Assert.Empty(carol.Errors);
         }
 
         // C32: the two messages Alice sent are listed for Bob, newest first.
