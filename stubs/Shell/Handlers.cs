@@ -60,7 +60,9 @@ namespace DORLERIA.Shell
             }
             catch (Exception x)
             {
-                var error = (x as TargetInvocationException)?.InnerException ?? x;
+                var error = x;
+                while (error is TargetInvocationException { InnerException: { } inner })
+                    error = inner;
                 return new List<object> { Error(error) };
             }
         }
@@ -108,7 +110,10 @@ namespace DORLERIA.Shell
         {
             var saved = s.Store.SavedLogin;
             if (s.ActiveUPN == null && saved != null)
+            {
                 Login(s, saved.KeyContainer, saved.RepositoryURI);
+                s.Store.OpenedKeys[(s.ID, saved.KeyContainer)] = s.Store.OpenedKeys.FirstOrDefault(k => k.Key.UPN == saved.KeyContainer).Value;
+            }
             return Status(s);
         }
 
