@@ -14,7 +14,7 @@ namespace Applications.Chat.Controls
    /// </summary>
 
    [ControlTemplate(@"
-      <div name='container' class='ActionCommandButton' title='{Description}' onclick='OnClick'>
+      <div name='container' class='ActionCommandButton' title='{binding element=this,path=Description}' onclick='OnClick'>
          <HtmlContentControl Content='{binding element=this,path=Header}' />
       </div>
    ")]   
@@ -26,6 +26,8 @@ namespace Applications.Chat.Controls
       public partial bool   IsIcon          { get; set; }
       [NotifyProperty]
       public partial string ActionTypeName  { get; set; }
+      [NotifyProperty]
+      public partial string Description     { get; set; }
       
       public ActionCommandButton()
       {
@@ -85,6 +87,10 @@ namespace Applications.Chat.Controls
          this.Trace("@OnDataContextChanged [" + this.DataContext + "] ...");
 
          var descriptor = this.DataContext as ActionCommandDescriptor;
+
+         // The tooltip shows the text of a resource key such as "{CHAT.R.Command.Send.Description}",
+         // which an attribute would show as it stands.
+         this.Description = descriptor != null ? ResourceManager.ConvertToHtmlString(descriptor.Description as string) : null;
 
          if ( descriptor != null )
          {
@@ -154,8 +160,8 @@ namespace Applications.Chat.Controls
                typename = typename.Substring(7);
             }
 
-            // Type.GetType returns null for a name it cannot resolve, which leads to the "type not
-            // found" warning rather than an exception.
+            // Utility.FindType returns null for a name it cannot resolve, which leads to the "type
+            // not found" warning rather than an exception.
             type = Utility.FindType( typename );
 
             if ( null != type )
