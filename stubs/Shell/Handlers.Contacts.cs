@@ -1,5 +1,5 @@
-// Stands in for the contact and publishing requests of the shell's app "chat" (shared/jobs.md
-// §4.3, C23 to C27): a contact's page is "/@/contacts/<UPN>", the signed-in identity's contact
+// Stands in for the contact and publishing requests of the shell's app "chat" (contacts, profiles
+// and publishing items): a contact's page is "/@/contacts/<UPN>", the signed-in identity's contact
 // list is "/@/contacts"; a user profile published by one identity is what another looks up, adds
 // and lists.
 using System;

@@ -1,4 +1,4 @@
-// Stands in for the app's message and conversation requests (shared/jobs.md §4.3: message-send,
+// Stands in for the app's message and conversation requests (message-send,
 // message-view, message-listing, chat-item, collection-status, validate and mount of a
 // conversation, and the reads of messages, conversations and chat items). A message is read and
 // listed by its sender and its recipients; a conversation mounted from a message by its

@@ -1,4 +1,4 @@
-// Stands in for the wallet requests of the shell's app "chat" (shared/jobs.md C42-C49): the signed-in
+// Stands in for the wallet requests of the shell's app "chat": the signed-in
 // user's voucher accounts, their balances and history, transfers out of them (a transfer text that
 // another account receives once, or that a revert gives back) and their reports.
 using System;

@@ -1,4 +1,4 @@
-// Stands in for the shell's workspace requests of the app "chat" (shared/jobs.md §4.3): item and
+// Stands in for the shell's workspace requests of the app "chat": item and
 // listing reads, HTML content, the properties reads, the write of a document, delete, search and
 // uri-info, all over the items the store holds (Store.Workspace.cs).
 using System;
