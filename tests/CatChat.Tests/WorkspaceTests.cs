@@ -212,6 +212,9 @@ namespace CatChat.Tests
             await b.Page.ClickAsync(".TextEditorControl .HtmlEditControl p");
             await b.Page.Keyboard.PressAsync("End");
             await b.Page.Keyboard.TypeAsync(" Dogs too.");
+            // The editor hands its text to the model 100 ms after a key; as a person pauses before Save, the test
+            // waits for a longer timer set after the last key, which runs after the editor's, before it clicks Save.
+            await b.Page.EvaluateExpressionAsync("new Promise(r => setTimeout(r, 200))");
             await ClickAsync(b, ".TextEditorControl .ActionButtonEnabled", "Save");
 
             await b.Page.WaitForFunctionAsync("() => document.querySelector('.TextEditorControl .ActionButtonDisabled') && document.querySelector('.TextEditorControl .HtmlEditControl').innerText.includes('Dogs too.')");
