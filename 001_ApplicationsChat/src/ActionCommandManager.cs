@@ -55,7 +55,8 @@ namespace Applications.Chat
             // as a type name.
             rv.Header = argument.Header ?? "{CHAT.R.Command." + cmdid + ".Header}";
             rv.Icon = argument.Icon ?? "{CHAT.R.Command." + cmdid + ".Icon}";
-            rv.Description = rv.Description ?? "{CHAT.R.Command." + cmdid + ".Description}";
+            // The description is a tooltip: an attribute shows a resource key as it stands, so it gets its text here.
+            rv.Description = rv.Description ?? ResourceManager.ConvertToHtmlString("{CHAT.R.Command." + cmdid + ".Description}");
             rv.Type = argument.Type ?? "action-command";
             rv.Text = argument.Text ?? "action:Chat" + cmdid + "UICommand";
 

@@ -14,7 +14,7 @@ namespace Applications.Chat.Controls
    /// </summary>
 
    [ControlTemplate(@"
-      <div name='container' class='ActionCommandButton' title='{binding element=this,path=Description}' onclick='OnClick'>
+      <div name='container' class='ActionCommandButton' title='{Description}' onclick='OnClick'>
          <HtmlContentControl Content='{binding element=this,path=Header}' />
       </div>
    ")]   
@@ -26,8 +26,6 @@ namespace Applications.Chat.Controls
       public partial bool   IsIcon          { get; set; }
       [NotifyProperty]
       public partial string ActionTypeName  { get; set; }
-      [NotifyProperty]
-      public partial string Description     { get; set; }
       
       public ActionCommandButton()
       {
@@ -87,10 +85,6 @@ namespace Applications.Chat.Controls
          this.Trace("@OnDataContextChanged [" + this.DataContext + "] ...");
 
          var descriptor = this.DataContext as ActionCommandDescriptor;
-
-         // The tooltip shows the text of a resource key such as "{CHAT.R.Command.Send.Description}",
-         // which an attribute would show as it stands.
-         this.Description = descriptor != null ? ResourceManager.ConvertToHtmlString(descriptor.Description as string) : null;
 
          if ( descriptor != null )
          {
