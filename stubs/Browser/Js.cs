@@ -40,9 +40,22 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     static readonly ConditionalWeakTable<JSObject, Js> Wrappers = new ConditionalWeakTable<JSObject, Js>();
 
     readonly JSObject O;
-    Js(JSObject o) { O = o; }
+    readonly WeakReference Live; // cleared by the collection that finds O unreachable
+    Js(JSObject o) { O = o; Live = new WeakReference(o); }
 
-    public static Js Wrap(JSObject o) => o == null ? null : Wrappers.GetValue(o, k => new Js(k));
+    /// <summary>
+    /// The wrapper of a page object. A proxy found unreachable is disposed by its finalizer, which runs
+    /// later; until then the runtime hands the same proxy out again. Such a proxy is disposed at once and
+    /// its page object wrapped under a new one, so the client never holds a proxy about to be disposed.
+    /// </summary>
+    public static Js Wrap(JSObject o)
+    {
+        var w = o == null ? null : Wrappers.GetValue(o, k => new Js(k));
+        if (w == null || w.Live.IsAlive) return w;
+        var a = Create("Array", new object[] { o }); // holds the page object while its proxy goes
+        o.Dispose();
+        return Wrap(a.GetPropertyAsJSObject("0"));
+    }
     public static Js New(string name, object[] args) => Wrap(Create(name, args.Select(ToJs).ToArray()));
 
     static object FromJs(object v) => v is JSObject o ? Wrap(o) : v;
