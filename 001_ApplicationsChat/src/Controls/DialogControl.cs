@@ -183,6 +183,8 @@ namespace Applications.Chat.Controls
         /// </summary>
         protected void OnMouseUp(MouseEvent e)
         {
+            RTE.document.removeEventListener<MouseEvent>("mousemove", OnMouseMove);
+            RTE.document.removeEventListener<MouseEvent>("mouseup", OnMouseUp);
             if (_ismoving != null)
             {
                 Trace("@OnMouseUp ...");
