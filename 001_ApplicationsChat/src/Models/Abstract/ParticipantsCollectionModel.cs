@@ -62,7 +62,7 @@ namespace Applications.Chat.Models.Abstract
         public void AddContact(string upn)
         {
             // Profile pointers are resolved on the server; the contact is added when the
-            // ContactRecord comes back, and that path does not check for duplicates.
+            // ContactRecord comes back, and that path also skips duplicates.
             if (upn.StartsWith("dorleria:"))
             {
                 // It's a pointer to a profile; we must read it in first
@@ -125,7 +125,7 @@ namespace Applications.Chat.Models.Abstract
             var cr = result as ContactRecord;
             if (cr != null)
             {
-                Contacts.Add(ContactManager.Instance.Lookup(cr.UPN));
+                if (!ContainsUserName(cr.UPN)) Contacts.Add(ContactManager.Instance.Lookup(cr.UPN));
             }
             else
             {
