@@ -679,6 +679,14 @@ namespace Applications.Chat.Models
                         // Status is expected to hold a transfer with a block key at this point.
                         // The key is kept once, so later inquiries and reverts target this
                         // transfer.
+                        if (Status?.Transfer == null)
+                        {
+                            Error = new UIErrorInfo(@"E4599-13: transfer status was not received.");
+
+                            SetState(new Models.Abstract.ChatDialogContentModel.Failed());
+                            return;
+                        }
+
                         if (BlockKey == null)
                         {
                             this.BlockKey = Status.Transfer.BlockKey;
