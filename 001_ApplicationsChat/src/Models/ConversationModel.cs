@@ -226,11 +226,21 @@ namespace Applications.Chat.Models
 
             this.Trace($"applied {count} item(s).");
 
-            // The placeholder is added when nothing is shown and stays in the list even after real
-            // items arrive later.
+            // The placeholder is added when nothing is shown and removed once real items arrive
+            // later.
             if (this.Items.Count == 0)
             {
                 this.Items.Add(new TextResourceModel("{CHAT.R.Conversation.NoItems}"));
+            }
+            else if (count > 0)
+            {
+                for (var i = this.Items.Count - 1; i >= 0; --i)
+                {
+                    if (this.Items[i] is TextResourceModel)
+                    {
+                        this.Items.RemoveAt(i);
+                    }
+                }
             }
 
 
