@@ -127,7 +127,10 @@ namespace Applications.Chat.Models
                         SetState(new Anonymous());
                 }
                 else
+                {
                     Error = new ChatErrorInfo("M4426-02: session status was not received.");
+                    SetState(new Failed());
+                }
             }
 
             base.OnResultComplete();
