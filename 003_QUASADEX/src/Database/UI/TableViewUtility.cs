@@ -26,8 +26,8 @@ namespace QUASADEX.Database.UI
             {
                 table.DataSetName = descriptor.DataSetName;
 
-                // ViewMode is only overwritten when the table already has one set.
-                if (table.ViewMode != null)
+                // ViewMode is only overwritten when the descriptor specifies one.
+                if (descriptor.ViewMode != null)
                 {
                     table.ViewMode = descriptor.ViewMode;
                 }
