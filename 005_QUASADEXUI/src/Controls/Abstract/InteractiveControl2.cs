@@ -49,8 +49,9 @@ namespace QUASADEX.UI.Controls.Abstract
 
             if (DataContext is InteractiveModel im)
             {
-                // The model is subscribed and initialized on every render, so each render adds
-                // another subscription to the same model.
+                // The model is subscribed and initialized on every render; the handler is removed
+                // first so the same model holds a single subscription.
+                im.RenderingRequested -= OnRenderingRequested;
                 im.RenderingRequested += OnRenderingRequested;
                 im.Initialize();
             }
