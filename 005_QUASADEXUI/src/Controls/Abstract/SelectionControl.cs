@@ -220,7 +220,7 @@ namespace QUASADEX.UI.Controls.Abstract
         /// </summary>
         protected virtual void OnDropDownClick(MouseEvent e)
         {
-            Element el = RTE.document.elementFromPoint(e.pageX, e.pageY);
+            Element el = RTE.document.elementFromPoint(e.clientX, e.clientY);
 
             Trace("M4813-05: @OnDropDownClick:\n" + Utility.GetDOMPath(el));
 
