@@ -234,9 +234,10 @@ namespace QUASADEX.UI.Models.Abstract
                             var a = result as ActionMenuCommandList;
                             if (a != null)
                             {
-                                // Actions are stored but the cached menu button is not rebuilt
-                                // here.
+                                // Actions are stored and the cached menu button is invalidated
+                                // so that it is rebuilt from them.
                                 Actions = a.Items;
+                                InvalidateMenuButton();
                                 handled = true;
                             }
                         }
