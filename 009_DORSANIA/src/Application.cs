@@ -81,7 +81,7 @@ namespace DORSANIA
                 // The meta tag holds a type name. That type must derive from DecorationManager, or
                 // the default manager is used and a warning is logged.
                 Type type = Utility.FindType(name);
-                decorator = Activator.CreateInstance(type) as DecorationManager;
+                decorator = type == null ? null : Activator.CreateInstance(type) as DecorationManager;
 
                 if (decorator == null)
                 {
