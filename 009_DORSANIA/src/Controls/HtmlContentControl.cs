@@ -189,12 +189,21 @@ namespace DORSANIA.Controls
 
 			_content = null;
 			_pcc = 0;
+			_componentnames.Clear();
+			_publicationidentifier = null;
+			_datacontexturi = null;
+			_originalgenerator = null;
+			if (_decortypename != null)
+			{
+				_decortypename = null;
+				this.Decor = null;
+			}
 			template.innerHTML = s;
 
 			_content = (HTMLTemplateElement)template;
 
 			ProcessMetaHeaders();
-			SearchComponentBindings(template, 2);
+			SearchComponentBindings(_content.content, 2);
 
 			foreach (var cn in _componentnames)
 			{
@@ -240,7 +249,7 @@ namespace DORSANIA.Controls
 		private void ProcessMetaHeaders()
 		{
 			HTMLElement e;
-			for (Node n = _content.firstChild; n != null; n = n.nextSibling)
+			for (Node n = _content.content.firstChild; n != null; n = n.nextSibling)
 			{
 				if (n.nodeType == NodeType.Element)
 				{
@@ -289,7 +298,7 @@ namespace DORSANIA.Controls
 
 
 
-		private void SearchComponentBindings(Element e, int maxdepth)
+		private void SearchComponentBindings(Node e, int maxdepth)
 		{
 			HTMLElement he;
 
