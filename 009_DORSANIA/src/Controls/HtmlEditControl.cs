@@ -302,10 +302,7 @@ namespace DORSANIA.Controls
 
         private void InsertPlainText(string text)
         {
-            Selection selection = document.getSelection();
-            var range = selection.getRangeAt(0);
-
-            range.insertNode(document.createTextNode(text));
+            InsertNode(document.createTextNode(text));
         }
 
         public void InsertHtmlText(string htmltext)
@@ -314,12 +311,41 @@ namespace DORSANIA.Controls
 
             template.innerHTML = htmltext;
 
+            RemoveEventHandlers(template.content);
+
             InsertNode(template.content);
+        }
+
+        private static void RemoveEventHandlers(Node node)
+        {
+            for (Node n = node.firstChild; n != null; n = n.nextSibling)
+            {
+                if (n.nodeType == NodeType.Element)
+                {
+                    Element element = (Element)n;
+
+                    for (int j = element.attributes.length - 1; j >= 0; j--)
+                    {
+                        string name = element.attributes.item(j).nodeName;
+
+                        if (name.StartsWith("on"))
+                            element.removeAttribute(name);
+                    }
+
+                    RemoveEventHandlers(n);
+                }
+            }
         }
 
         public void InsertNode(Node node)
         {
             Selection selection = document.getSelection();
+
+            if (selection == null || selection.rangeCount == 0 || !GetElement("edit").contains(selection.anchorNode))
+            {
+                GetElement("edit").appendChild(node);
+                return;
+            }
 
             Trace("@InsertNode:\n- anchor-node:" + Utility.GetDOMPath(selection.anchorNode) + "\n- focus-node: " + Utility.GetDOMPath(selection.focusNode));
 
