@@ -72,9 +72,21 @@ namespace DORSANIA.Controls
                     frame.setAttribute("src", SourceLocation);
                 }
 
-                Trace("cw = " + frame.contentWindow.document.body.scrollHeight);
+                try
+                {
+                    Trace("cw = " + frame.contentWindow.document.body.scrollHeight);
+                }
+                catch
+                {
+                }
 
-                frame.contentWindow.addEventListener("resize", () => OnResizeContent());
+                try
+                {
+                    frame.contentWindow.addEventListener("resize", () => OnResizeContent());
+                }
+                catch
+                {
+                }
             }
         }
 
