@@ -322,6 +322,7 @@ sealed partial class Js : IExpando, Console, JSON, Window, Document, HTMLInputEl
     public void stopPropagation() => C("stopPropagation");
     public bool altKey => B("altKey");
     public bool ctrlKey => B("ctrlKey");
+    public bool metaKey => B("metaKey");
     public double clientX => D("clientX");
     public double clientY => D("clientY");
     public double pageX => D("pageX");

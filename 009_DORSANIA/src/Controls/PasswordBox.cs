@@ -50,7 +50,7 @@ namespace DORSANIA.Controls
                     changed = true;
                 }
             }
-            else if (e.key.Length == 1)
+            else if (e.key.Length == 1 && (!e.ctrlKey || e.altKey) && !e.metaKey)
             {
                 _stext += e.key;
                 changed = true;

@@ -26,6 +26,7 @@ namespace CS2JS.JavaScript.HTML
 
         bool altKey { get; }
         bool ctrlKey { get; }
+        bool metaKey { get; }
     }
 
     public interface MessageEvent : Event, JavaScriptObject
