@@ -74,6 +74,11 @@ namespace DORSANIA.Controls
 
         public void ClearPassword()
         {
+            if (Input != null)
+            {
+                Input.value = "";
+            }
+
             Text = "";
         }
 
