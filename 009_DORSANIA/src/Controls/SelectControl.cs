@@ -124,7 +124,7 @@ namespace DORSANIA.Controls
         {
             if (1 < this.Size && select != null)
             {
-                select.setAttribute("height", this.Size + "em");
+                select.setAttribute("size", this.Size.ToString());
             }
         }
 
