@@ -123,12 +123,18 @@ namespace DORSANIA.Controls
             Trace("@OnPaste [" + e.clipboardData?.ToString() + "] text [" + text + "] ...");
             if (text.IsEmptyString() == false && _box != null)
             {
+                RemovePlaceholder();
                 // Tries insertText first and falls back to the paste command; either way, only the
                 // plain text reaches the box.
                 if (RTE.document.execCommand("insertText", false, text) == false &&
                     RTE.document.execCommand("paste", false, text) == false)
                 {
                     Trace("@OnPaste was not.");
+                }
+                if (_validationrequested == false)
+                {
+                    _validationrequested = true;
+                    RTE.window.setTimeout(ValidateText, 0);
                 }
             }
 
@@ -416,8 +422,7 @@ namespace DORSANIA.Controls
         {
             if (_box == null) return;
 
-            // Validation runs on every sync; with a Regex present, a null Text passed to IsMatch
-            // throws ArgumentNullException.
+            // Validation runs on every sync; a null Text is validated as an empty string.
             var valid = DoValidation(Text);
 
             // sync content...
@@ -483,7 +488,7 @@ namespace DORSANIA.Controls
                 if (Validation is System.Text.RegularExpressions.Regex)
                 {
                     var regex = (System.Text.RegularExpressions.Regex)Validation;
-                    valid = regex.IsMatch(text);
+                    valid = regex.IsMatch(text ?? "");
                 }
                 else
                 {
