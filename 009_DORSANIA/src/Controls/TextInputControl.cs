@@ -158,6 +158,10 @@ namespace DORSANIA.Controls
         /// <returns>True if handled</returns>
         protected override bool OnFocusAssigned()
         {
+            if (DoNotFocus == true || Input == null)
+            {
+                return false;
+            }
             Input.focus();
             return true;
         }
