@@ -75,9 +75,18 @@ namespace DORSANIA.Controls
         // Helpers ...
         //
 
+        private INotifyCollectionChanged _boundsource;
+
         private void BindToSource()
         {
             var accessor = ItemsSource as INotifyCollectionChanged;
+
+            if (_boundsource != null)
+            {
+                _boundsource.CollectionChanged -= new NotifyCollectionChangedEventHandler(OnCollectionChanged);
+            }
+
+            _boundsource = accessor;
 
             if (accessor != null)
             {
