@@ -280,7 +280,7 @@ namespace DORSANIA.Decorators
             var id = window.location.hash;
             if (null != id)
             {
-                if (ExpandElementByID(id))
+                if (ExpandElementByID(id.StartsWith("#") ? id.Substring(1) : id))
                 {
                     Trace("redoing hash ...");
                     window.setTimeout(() =>
@@ -305,6 +305,8 @@ namespace DORSANIA.Decorators
                 return false;
             }
 
+            var target = e;
+
             // Walks up to the root so every enclosing expander opens, not just the nearest one.
             while (null != e)
             {
@@ -319,10 +321,10 @@ namespace DORSANIA.Decorators
                 e = (HTMLElement)e.parentElement;
             }
 
-            if (e != _highlight)
+            if (target != _highlight)
             {
-                _highlight = e;
-                e.SetClassName("FragmentHighlight");
+                _highlight = target;
+                target.SetClassName("FragmentHighlight");
             }
 
             return ret;
