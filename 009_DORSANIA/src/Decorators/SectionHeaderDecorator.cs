@@ -33,7 +33,7 @@ namespace DORSANIA.Decorators
             // Starts at 2em. Each enclosing section multiplies by factor; overlays and dialogs
             // give 0.8 and stop the walk, as does a section-header-start class.
             double scale = 2;
-            double factor = 0.0;
+            double factor = 0.8;
 
             Element ee = e;
             while (null != ee)
@@ -56,8 +56,8 @@ namespace DORSANIA.Decorators
                 ee = ee.parentElement;
             }
 
-            // With factor 0, any enclosing section drives the scale to 0, so headers inside
-            // sections end at 1em.
+            // Each enclosing section shrinks the scale by the factor, so deeply nested
+            // headers end at 1em.
             if (scale < 1) // don't fall below normal text size
             {
                 scale = 1;
