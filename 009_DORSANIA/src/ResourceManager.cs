@@ -242,8 +242,9 @@ namespace DORSANIA
                 throw new ArgumentException("E2368-11: resource argument required.");
 
             var c = from.firstChild;
-            for (; null != c; c = c.nextSibling)
+            for (Node next = null; null != c; c = next)
             {
+                next = c.nextSibling;
                 var down = false;
                 var uriattr = (string)null;
                 var childnomui = nomui;
