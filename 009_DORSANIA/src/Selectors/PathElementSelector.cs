@@ -26,8 +26,8 @@ namespace DORSANIA.Selectors
         public override bool IsMatch(Element e)
         {
         foreach(SimpleElementSelector s in _elements){
-          // No null check on parentElement: a chain longer than the element's ancestry calls
-          // IsMatch with null.
+          // A chain longer than the element's ancestry does not match.
+          if(e==null) return false;
           if(s.IsMatch(e)==false) return false;
           e = e.parentElement;
         }
