@@ -125,7 +125,7 @@ namespace DORSANIA.Styles
 
         private IEnumerable<IStyleElement> GetElements()
         {
-            return _styles.SelectMany(e => e.Elements);
+            return _styles.SelectMany(e => e.Elements ?? new IStyleElement[0]);
         }
     }
 }
