@@ -64,11 +64,15 @@ namespace DORSANIA.Styles
                 {
                     Trace("write "+_aname+": "+value+" => set.");
                     e.setAttribute(_aname, value + "");
+                    if (e.nodeName == "INPUT" && _aname == "value")
+                        ((HTMLInputElement)e).value = value + "";
                 }
                 else
                 {
                     Trace("write " + _aname + ": " + value + " => remove.");
                     e.removeAttribute(_aname);
+                    if (e.nodeName == "INPUT" && _aname == "value")
+                        ((HTMLInputElement)e).value = "";
                 }
             }
         }
