@@ -160,6 +160,29 @@ namespace CatChat.Tests
             Assert.Empty(alice.Errors.Concat(bob.Errors));
         }
 
+        // A message with a link pasted into its text: the link and the text after it go with the message.
+        [Fact]
+        public async Task PastedLinkAndTheTextAfterItAreSent()
+        {
+            var (alice, bob, bobname) = await PairAsync();
+            var subject = Unique("Subject ");
+            await ActionAsync(alice, "Write");
+            await PickAsync(alice, Dialog, bobname);
+            await TypeAsync(alice, "Subject", subject);
+            await WriteAsync(alice, "after the link");
+            await alice.Page.Keyboard.PressAsync("Home");
+            await alice.Page.EvaluateExpressionAsync($@"(() => {{ const t = new DataTransfer(); t.setData('text/uri-list', '{_shell.Url}tom.html');
+                document.querySelector('.ChatContentEditControl').dispatchEvent(new ClipboardEvent('paste', {{ clipboardData: t, bubbles: true }})); }})()");
+            await alice.ShownAsync(Dialog + " .ChatContentEditControl a");
+            await Task.Delay(400);
+            await DialogOkAsync(alice);
+            await DialogClosedAsync(alice);
+
+            await OpenMessageAsync(bob, subject);
+            await WaitTextAsync(bob, ".MessageViewControl .ChatContentBody", "after the link");
+            Assert.True(Sent(alice, "\"Action\":\"message-send\"", "tom.html", "after the link"));
+        }
+
         // C28 with no recipient: OK stays greyed and sends nothing; picking the recipient sends it.
         [Fact]
         public async Task MessageWithoutRecipientIsNotSent()
