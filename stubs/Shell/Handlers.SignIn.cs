@@ -1,4 +1,4 @@
-// Stands in for the shell's sign-in and identity requests of the app "chat" (jobs C01-C14): the
+// Stands in for the shell's sign-in and identity requests of the app "chat": the
 // contact lookup of an identity, the DigiD credential install and login, the identities opened in
 // a session, and the export and import of a credential by transfer code.
 using System;

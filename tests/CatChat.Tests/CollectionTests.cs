@@ -6,7 +6,7 @@ using Xunit;
 namespace CatChat.Tests
 {
     /// <summary>
-    /// C36 to C41: collections and repositories, from the actions of the workspace and of a collection's page.
+    /// Collections and repositories, from the actions of the workspace and of a collection's page.
     /// </summary>
     [Collection("shell")]
     public class CollectionTests
@@ -83,7 +83,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C36CreatesACollectionThatTheWorkspaceLists()
+        public async Task CreatesACollectionThatTheWorkspaceLists()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("notes");
@@ -96,7 +96,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C36ACollectionWithoutDisplayNameIsRefusedAndTheFormComesBack()
+        public async Task ACollectionWithoutDisplayNameIsRefusedAndTheFormComesBack()
         {
             var b = await Steps.SignedInAsync(_shell);
             await StartCreateAsync(b);
@@ -111,7 +111,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C36TheRepositoryPickedHoldsTheCollection()
+        public async Task TheRepositoryPickedHoldsTheCollection()
         {
             var b = await Steps.SignedInAsync(_shell);
             var repository = Steps.Unique("repo");
@@ -128,7 +128,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C36ASecondCollectionCannotTakeAPathInUse()
+        public async Task ASecondCollectionCannotTakeAPathInUse()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("twice");
@@ -154,7 +154,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C37OpensAnUnmountedCollectionByItsUrlAgain()
+        public async Task OpensAnUnmountedCollectionByItsUrlAgain()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("again");
@@ -170,7 +170,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C37AnUnknownUrlIsRefused()
+        public async Task AnUnknownUrlIsRefused()
         {
             var b = await Steps.SignedInAsync(_shell);
 
@@ -180,7 +180,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C38KeepsTheSettingsEdited()
+        public async Task KeepsTheSettingsEdited()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("edit");
@@ -206,7 +206,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C38AClearedDisplayNameIsRefused()
+        public async Task AClearedDisplayNameIsRefused()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("clear");
@@ -221,7 +221,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C39UnmountsACollectionSoTheWorkspaceNoLongerListsIt()
+        public async Task UnmountsACollectionSoTheWorkspaceNoLongerListsIt()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("gone");
@@ -238,7 +238,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C39ACollectionUnmountedAlreadyIsNotUnmountedTwice()
+        public async Task ACollectionUnmountedAlreadyIsNotUnmountedTwice()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("twice");
@@ -264,7 +264,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C40ConnectsARepositoryAfterAMistypedLocation()
+        public async Task ConnectsARepositoryAfterAMistypedLocation()
         {
             var b = await Steps.SignedInAsync(_shell);
             await ActionAsync(b, "Connect repository");
@@ -284,7 +284,7 @@ namespace CatChat.Tests
         }
 
         [Fact]
-        public async Task C41ListsTheRepositoriesConnected()
+        public async Task ListsTheRepositoriesConnected()
         {
             var b = await Steps.SignedInAsync(_shell);
             var name = Steps.Unique("repo");

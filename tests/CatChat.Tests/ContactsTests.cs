@@ -7,7 +7,7 @@ using static CatChat.Tests.Steps;
 namespace CatChat.Tests
 {
     /// <summary>
-    /// Jobs C23 to C27: a profile one identity publishes is what another finds, views, adds and lists.
+    /// A profile one identity publishes is what another finds, views, adds and lists.
     /// </summary>
     [Collection("shell")]
     public class ContactsTests
@@ -77,7 +77,7 @@ namespace CatChat.Tests
             await b.ShownAsync(".WorkspaceItemControl .TableControlBody .ContactControl");
         }
 
-        // C26: the profile shows on the identity's own page.
+        // The profile shows on the identity's own page.
         [Fact]
         public async Task PublishMyProfile()
         {
@@ -93,7 +93,7 @@ namespace CatChat.Tests
             Assert.Empty(b.Errors);
         }
 
-        // C26 with OK before a display name: OK is greyed, the refusal shows, OK returns to the form.
+        // With OK before a display name: OK is greyed, the refusal shows, OK returns to the form.
         [Fact]
         public async Task PublishWithoutDisplayName()
         {
@@ -113,7 +113,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ContactDetailControl header", name);
         }
 
-        // C23: another identity's profile, found by its keyword, its author clicked through to the contact's page.
+        // Another identity's profile, found by its keyword, its author clicked through to the contact's page.
         [Fact]
         public async Task ViewAContact()
         {
@@ -135,7 +135,7 @@ namespace CatChat.Tests
             Assert.Empty(alice.Errors);
         }
 
-        // C24: from the contact's page, confirmed on the contact card; the contact is then listed and offered no more.
+        // From the contact's page, confirmed on the contact card; the contact is then listed and offered no more.
         [Fact]
         public async Task AddAContact()
         {
@@ -161,7 +161,7 @@ namespace CatChat.Tests
             await alice.Page.WaitForFunctionAsync("() => getComputedStyle(document.querySelector('.SearchResultContainer .ActionCommandButton')).display == 'none'");
         }
 
-        // C25: two contacts listed; a row's contact leads to that contact's page.
+        // Two contacts listed; a row's contact leads to that contact's page.
         [Fact]
         public async Task ListMyContacts()
         {
@@ -182,7 +182,7 @@ namespace CatChat.Tests
             await WaitTextAsync(alice, ".ContactDetailControl header", names[1]);
         }
 
-        // C27: a contact published with participants picked from my contacts, one removed, one granted write;
+        // A contact published with participants picked from my contacts, one removed, one granted write;
         // the participant sees it on the contact's page.
         [Fact]
         public async Task PublishAContactWithAccessControl()
@@ -220,7 +220,7 @@ namespace CatChat.Tests
             Assert.Empty(alice.Errors);
         }
 
-        // C27: an item dropped on the workspace, published from its page; the search finds the publication.
+        // An item dropped on the workspace, published from its page; the search finds the publication.
         [Fact]
         public async Task PublishAnItem()
         {

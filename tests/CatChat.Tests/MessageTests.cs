@@ -8,7 +8,7 @@ using static CatChat.Tests.Steps;
 namespace CatChat.Tests
 {
     /// <summary>
-    /// Jobs C28 to C34 and C50: a message one identity writes is listed and read by its recipient, who
+    /// A message one identity writes is listed and read by its recipient, who
     /// opens the conversation about it; chat items posted there show, live, in the other's open view.
     /// </summary>
     [Collection("shell")]
@@ -133,7 +133,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ConversationItemsContainer", text);
         }
 
-        // C28: a new message, the recipient's reply and forward, each with its reference.
+        // A new message, the recipient's reply and forward, each with its reference.
         [Fact]
         public async Task WriteReplyAndForwardAMessage()
         {
@@ -183,7 +183,7 @@ namespace CatChat.Tests
             Assert.True(Sent(alice, "\"Action\":\"message-send\"", "tom.html", "after the link"));
         }
 
-        // C28 with no recipient: OK stays greyed and sends nothing; picking the recipient sends it.
+        // With no recipient: OK stays greyed and sends nothing; picking the recipient sends it.
         [Fact]
         public async Task MessageWithoutRecipientIsNotSent()
         {
@@ -202,7 +202,7 @@ namespace CatChat.Tests
             Assert.True(Sent(alice, "\"Action\":\"message-send\"", "\"Permission\":\"recipient\""));
         }
 
-        // C28 with the subject typed last: it enables OK; erased, it greys OK again and nothing is sent.
+        // With the subject typed last: it enables OK; erased, it greys OK again and nothing is sent.
         [Fact]
         public async Task SubjectTypedLastEnablesOk()
         {
@@ -225,7 +225,7 @@ namespace CatChat.Tests
             Assert.True(Sent(alice, "\"Action\":\"message-send\"", subject, "at nine"));
         }
 
-        // C29: a file picked with Attach and one pasted into the text go with the message, once each.
+        // A file picked with Attach and one pasted into the text go with the message, once each.
         [Fact]
         public async Task AttachFilesWhileComposingAndByPasting()
         {
@@ -254,7 +254,7 @@ namespace CatChat.Tests
             await WaitTextAsync(bob, ".WorkspaceItemControl", "pasted text");
         }
 
-        // C30: chat items posted into the conversation, one with an image inserted inline; an empty one is not sent.
+        // Chat items posted into the conversation, one with an image inserted inline; an empty one is not sent.
         [Fact]
         public async Task PostChatItemsIntoAConversation()
         {
@@ -287,7 +287,7 @@ namespace CatChat.Tests
             Assert.Empty(bob.Errors);
         }
 
-        // C31: the recipient reads the message: participants, body, and the messages of its conversation; a recipient
+        // The recipient reads the message: participants, body, and the messages of its conversation; a recipient
         // the forward adds reads the forward and opens its conversation.
         [Fact]
         public async Task ReadAMessage()
@@ -330,7 +330,7 @@ namespace CatChat.Tests
             Assert.Empty(carol.Errors);
         }
 
-        // C32: the two messages Alice sent are listed for Bob, newest first.
+        // The two messages Alice sent are listed for Bob, newest first.
         [Fact]
         public async Task ListMessages()
         {
@@ -349,7 +349,7 @@ namespace CatChat.Tests
             Assert.True(Sent(bob, "\"ResultRequested\":\"message-listing\""));
         }
 
-        // C33: validated, confirmed and mounted on first opening; opened at once the next time.
+        // Validated, confirmed and mounted on first opening; opened at once the next time.
         [Fact]
         public async Task OpenAConversation()
         {
@@ -369,7 +369,7 @@ namespace CatChat.Tests
             Assert.Single(bob.Posts.Where(p => p.Contains("\"Action\":\"mount\"")));
         }
 
-        // C37: the Mount action of a message opens the conversation about it by its collection URI.
+        // The Mount action of a message opens the conversation about it by its collection URI.
         [Fact]
         public async Task MountTheConversationOfAMessageByItsCollectionUri()
         {
@@ -388,7 +388,7 @@ namespace CatChat.Tests
             Assert.True(Sent(bob, "\"Action\":\"collection-status\"", "\"CollectionURI\":\"chat:conversation/"));
         }
 
-        // C34: the newest chat items first; the older ones are read when the page is scrolled to its end.
+        // The newest chat items first; the older ones are read when the page is scrolled to its end.
         [Fact]
         public async Task ReadAConversationWithOlderItemsOnScroll()
         {
@@ -409,7 +409,7 @@ namespace CatChat.Tests
             Assert.True(Sent(bob, "\"Property\":\"ChangeTimeBefore\""));
         }
 
-        // C50: Bob's chat item shows in Alice's open conversation; her console lines reach the server's log.
+        // Bob's chat item shows in Alice's open conversation; her console lines reach the server's log.
         [Fact]
         public async Task LiveUpdatesAndLogForwarding()
         {

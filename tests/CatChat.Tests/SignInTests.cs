@@ -17,7 +17,7 @@ namespace CatChat.Tests
         static bool Sent(BrowserPage b, string action, params string[] parts) =>
             b.Posts.Any(p => p.Contains($"\"Action\":\"{action}\"") && parts.All(p.Contains));
 
-        // C05, once with OK before a name is typed: the server's refusal shows, OK returns to the form.
+        // Once with OK before a name is typed: the server's refusal shows, OK returns to the form.
         [Fact]
         public async Task CreateKeyContainer()
         {
@@ -38,7 +38,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "pfx-create", $"\"UserName\":\"{name}\"", "\"Password\":\"pw1\"", "\"Repository\":\"http"));
         }
 
-        // C04, once with a wrong password: the refusal shows, OK returns to the form.
+        // Once with a wrong password: the refusal shows, OK returns to the form.
         [Fact]
         public async Task LogInWithKeyContainer()
         {
@@ -61,7 +61,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "pfx-open", $"\"UserName\":\"{name}\"", "\"Password\":\"right\""));
         }
 
-        // C08: the started session shows the user and its repository; OK mounts the inventory and shows the workspace.
+        // The started session shows the user and its repository; OK mounts the inventory and shows the workspace.
         [Fact]
         public async Task StartSessionAndMountWorkspace()
         {
@@ -79,7 +79,7 @@ namespace CatChat.Tests
             Assert.Null(await b.Page.QuerySelectorAsync(".WelcomeControl"));
         }
 
-        // C01: a signed-in, mounted session opens straight on the workspace, without the sign-in dialog.
+        // A signed-in, mounted session opens straight on the workspace, without the sign-in dialog.
         [Fact]
         public async Task FirstScreenOfAMountedSessionIsTheWorkspace()
         {
@@ -93,7 +93,7 @@ namespace CatChat.Tests
             Assert.False(Sent(b, "session-try-autologin"));
         }
 
-        // C02: another browser resumes the saved login of the last sign-in.
+        // Another browser resumes the saved login of the last sign-in.
         [Fact]
         public async Task ResumeLoginAutomatically()
         {
@@ -107,7 +107,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "inventory-mount"));
         }
 
-        // C03: the providers are listed; the key file's form cancelled returns to the list.
+        // The providers are listed; the key file's form cancelled returns to the list.
         [Fact]
         public async Task ChooseHowToSignIn()
         {
@@ -125,7 +125,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "auth-service-listing"));
         }
 
-        // C06: the DigiD provider leads to the stand-in's login page, which returns with the flow to the DigiD screen.
+        // The DigiD provider leads to the stand-in's login page, which returns with the flow to the DigiD screen.
         [Fact]
         public async Task SignInThroughExternalProvider()
         {
@@ -138,7 +138,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "digid-status", $"\"UserName\":\"{user}\"", "@/digid"));
         }
 
-        // C09: a new DigiD credential is installed and logged in; the next time its password opens it, once wrong.
+        // A new DigiD credential is installed and logged in; the next time its password opens it, once wrong.
         [Fact]
         public async Task InstallAndLogInDigidCredential()
         {
@@ -169,7 +169,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "digid-login", $"\"UserName\":\"{user}\"", "\"Repository\":\"http"));
         }
 
-        // C10: away from the sign-in dialog (the logo opens the workspace root), the header's login returns to it.
+        // Away from the sign-in dialog (the logo opens the workspace root), the header's login returns to it.
         [Fact]
         public async Task LogInFromTheHeader()
         {
@@ -184,7 +184,7 @@ namespace CatChat.Tests
             Assert.Null(await b.Page.QuerySelectorAsync(".WorkspaceItemControl"));
         }
 
-        // C11: logging out ends the session and the saved login: a new browser is asked to sign in.
+        // Logging out ends the session and the saved login: a new browser is asked to sign in.
         [Fact]
         public async Task LogOut()
         {
@@ -197,7 +197,7 @@ namespace CatChat.Tests
             Assert.Null(await other.Page.QuerySelectorAsync(".WorkspaceItemControl"));
         }
 
-        // C12, once with a wrong password: another identity's container is opened in a dialog; the session stays.
+        // Once with a wrong password: another identity's container is opened in a dialog; the session stays.
         [Fact]
         public async Task OpenAnotherIdentity()
         {
@@ -222,7 +222,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ApplicationHeader", name);
         }
 
-        // C13: the identities opened in the session are listed, the signed-in one and one opened beside it.
+        // The identities opened in the session are listed, the signed-in one and one opened beside it.
         [Fact]
         public async Task ListMyIdentities()
         {
@@ -242,9 +242,9 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "principal-listing"));
         }
 
-        // C14 and C07, once with OK before a transfer code and once with a wrong one: the credential exported with a
-        // chosen transfer code in a resumed login (C02) is imported in another browser, whose session then starts on a
-        // picked repository (C08).
+        // Once with OK before a transfer code and once with a wrong one: the credential exported with a
+        // chosen transfer code in a resumed login is imported in another browser, whose session then starts on a
+        // picked repository.
         [Fact]
         public async Task ExportAndImportCredential()
         {

@@ -89,7 +89,7 @@ namespace CatChat.Tests
         static Task HistoryAsync(BrowserPage b, string entry) =>
             WaitTextAsync(b, ".AccountDetailControl .TableControlBody tr", entry);
 
-        // C42: the listing installs the wallet first and then lists both accounts with their scheme, label and balance.
+        // The listing installs the wallet first and then lists both accounts with their scheme, label and balance.
         [Fact]
         public async Task ListMyAccounts()
         {
@@ -103,7 +103,7 @@ namespace CatChat.Tests
             Assert.InRange(install, 0, b.Posts.FindLastIndex(p => p.Contains("\"Action\":\"account-listing\"")));
         }
 
-        // C43: a new label is not existing, OK creates it (shown active); opening it again finds it and closes the
+        // A new label is not existing, OK creates it (shown active); opening it again finds it and closes the
         // dialog; an empty label is not sent.
         [Fact]
         public async Task OpenOrCreateAnAccount()
@@ -130,7 +130,7 @@ namespace CatChat.Tests
             Assert.Equal(1, b.Posts.Count(p => p.Contains("\"Action\":\"account-create\"")));
         }
 
-        // C44: the account view shows the account, its balance and the history, newest first.
+        // The account view shows the account, its balance and the history, newest first.
         [Fact]
         public async Task ViewAnAccountAndItsHistory()
         {
@@ -143,7 +143,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "account-history-listing", "\"SortingKey\":\"TransactionTime\"", "\"SortDescending\":true"));
         }
 
-        // C45, once with OK before an amount is typed: the server's refusal shows, OK returns to the form; then
+        // Once with OK before an amount is typed: the server's refusal shows, OK returns to the form; then
         // the transfer is validated, confirmed and effectuated, and the balance and the history show it.
         [Fact]
         public async Task TransferFromAnAccount()
@@ -202,7 +202,7 @@ namespace CatChat.Tests
         static Task DialogClosedAsync(BrowserPage b) =>
             b.Page.WaitForFunctionAsync("() => !document.querySelector('.DialogContainer .DialogPresenterFrame')");
 
-        // C46: the completed transfer's text is copied to the clipboard, drawn as the QR code of that text, and
+        // The completed transfer's text is copied to the clipboard, drawn as the QR code of that text, and
         // sent by message to a contact: the send report makes the view show it forwarded to him, and he receives
         // it from the message into his account.
         [Fact]
@@ -252,7 +252,7 @@ namespace CatChat.Tests
             await WaitTextAsync(bob, ".ListingControl .TableControlBody", "103");
         }
 
-        // C47: a transfer is checked again inside its dialog, and reopened later from its history row.
+        // A transfer is checked again inside its dialog, and reopened later from its history row.
         [Fact]
         public async Task RecheckATransfer()
         {
@@ -272,7 +272,7 @@ namespace CatChat.Tests
             Assert.True(Sent(b, "voucher-transfer-inquire", "\"BlockKey\":\""));
         }
 
-        // C48: a transfer is reverted from its completed view, and another from its history row; the balance is
+        // A transfer is reverted from its completed view, and another from its history row; the balance is
         // given back, each revert is a history line, and a reverted transfer no longer offers to revert.
         [Fact]
         public async Task RevertATransfer()
@@ -299,7 +299,7 @@ namespace CatChat.Tests
             Assert.Equal(2, b.Posts.Count(p => p.Contains("\"Action\":\"voucher-transfer-revert\"") && p.Contains("\"TransferText\":\"")));
         }
 
-        // C49, once with OK before a text is pasted (nothing is sent): the transfer text of one account is received
+        // Once with OK before a text is pasted (nothing is sent): the transfer text of one account is received
         // into the other, which shows the amount; a second receive of the same text is refused.
         [Fact]
         public async Task ReceiveATransfer()

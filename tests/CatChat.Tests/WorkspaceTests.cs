@@ -9,7 +9,7 @@ using static CatChat.Tests.Steps;
 namespace CatChat.Tests
 {
     /// <summary>
-    /// Jobs C15-C22 and C35: the workspace listing, going back, the viewers, editing, properties,
+    /// The workspace listing, going back, the viewers, editing, properties,
     /// delete, search, link previews and uploads by dropping files on the page.
     /// </summary>
     [Collection("shell")]
@@ -71,7 +71,7 @@ namespace CatChat.Tests
 
         static Task OkAsync(BrowserPage b) => ClickAsync(b, ".DialogControl4481 .ButtonBar .ActionButtonEnabled", "OK");
 
-        // C35, once with an empty drop, which sends nothing: the files dropped are uploaded into the
+        // Once with an empty drop, which sends nothing: the files dropped are uploaded into the
         // folder shown and the listing shows them.
         [Fact]
         public async Task UploadFilesByDroppingThem()
@@ -92,7 +92,7 @@ namespace CatChat.Tests
             Assert.Equal(new[] { _shell.Url }, uploads);
         }
 
-        // C15: the folder listing pages by ten, newest first; an item link opens the item with its
+        // The folder listing pages by ten, newest first; an item link opens the item with its
         // breadcrumb, whose first segment leads back to the listing.
         [Fact]
         public async Task BrowseTheWorkspace()
@@ -116,7 +116,7 @@ namespace CatChat.Tests
             Assert.DoesNotContain($"{p}-01.txt", await b.TextAsync(".ChatPathControl"));
         }
 
-        // C16: Back replays the navigation before, Forward the one after.
+        // Back replays the navigation before, Forward the one after.
         [Fact]
         public async Task GoBack()
         {
@@ -135,7 +135,7 @@ namespace CatChat.Tests
             Assert.Empty(b.Errors);
         }
 
-        // C17: each kind of file opens in the viewers the server names for it: image, PDF, XML,
+        // Each kind of file opens in the viewers the server names for it: image, PDF, XML,
         // static HTML with its relative image, and the file and publication properties.
         [Fact]
         public async Task ViewItemsWithTheirViewers()
@@ -178,7 +178,7 @@ namespace CatChat.Tests
             Assert.Contains("Title " + u, await b.TextAsync(".DetailControl"));
         }
 
-        // C17: a mounted collection opens as its listing, where files dropped go (a document there
+        // A mounted collection opens as its listing, where files dropped go (a document there
         // shows its relative image), and its properties.
         [Fact]
         public async Task ViewACollection()
@@ -209,7 +209,7 @@ namespace CatChat.Tests
             Assert.Contains("/collections/", await b.TextAsync(".DetailControl"));
         }
 
-        // C18: the text editor saves an edit; the document read again shows it, in the editor and
+        // The text editor saves an edit; the document read again shows it, in the editor and
         // in its content view.
         [Fact]
         public async Task EditAndSaveADocument()
@@ -237,7 +237,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ChatContentBody", "Cats are great. Dogs too.");
         }
 
-        // C19: a row's Properties action shows the item's properties, its name among them, in a dialog.
+        // A row's Properties action shows the item's properties, its name among them, in a dialog.
         [Fact]
         public async Task ShowItemProperties()
         {
@@ -253,7 +253,7 @@ namespace CatChat.Tests
                 "[...document.querySelectorAll('.DialogControl4481 tr')].find(r => r.querySelector('.PropertyLabel')?.innerText === 'Name').cells[1].innerText"));
         }
 
-        // C20: a row's Delete action asks first, then deletes; the listing no longer shows the item.
+        // A row's Delete action asks first, then deletes; the listing no longer shows the item.
         [Fact]
         public async Task DeleteAnItem()
         {
@@ -286,7 +286,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".WorkspaceItemControl", $"E5106-02: item \"/{k}\" was not found.");
         }
 
-        // C21, once with no text, which sends nothing: the search lists the items whose name or text
+        // Once with no text, which sends nothing: the search lists the items whose name or text
         // holds the words, and a hit opens its item.
         [Fact]
         public async Task Search()
@@ -312,7 +312,7 @@ namespace CatChat.Tests
             await WaitTextAsync(b, ".ChatContentBody", "Whiskers " + w);
         }
 
-        // C22: links in a document show a preview of the page they lead to, with its image from the
+        // Links in a document show a preview of the page they lead to, with its image from the
         // image cache; a link to a page that is not there shows the refusal.
         [Fact]
         public async Task SeeLinkPreviews()
