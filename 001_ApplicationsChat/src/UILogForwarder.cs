@@ -163,9 +163,9 @@ namespace Applications.Chat
                 }
                 else if (response is Data.ChangeNotificationCollection)
                 {
-                    var liste = response as Data.ChangeNotificationCollection;
+                    var notifications = response as Data.ChangeNotificationCollection;
 
-                    Controls.ApplicationControl.Model.DispatchNotifications(liste);
+                    Controls.ApplicationControl.Model.DispatchNotifications(notifications);
                 }
                 else
                 {
@@ -202,11 +202,11 @@ namespace Applications.Chat
 
         void FlushMessages()
         {
-            var liste = new Data.UILogMessageCollection();
+            var messages = new Data.UILogMessageCollection();
 
-            liste.Messages = this._messages;
+            messages.Messages = this._messages;
 
-            SendMessage(liste);
+            SendMessage(messages);
 
             this._messages = null;
         }

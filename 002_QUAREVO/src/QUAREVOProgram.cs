@@ -524,9 +524,9 @@ internal class QUAREVOProgram : StatefulObject, INotifyPropertyChanged {
 		var asm = Assembly.Load("quasadex.maui.core");
 
 		X509Certificate2 result;
-		using(Stream strios = asm.GetResourceStream(resname)) {
+		using(Stream stream = asm.GetResourceStream(resname)) {
 			using (var ms = new MemoryStream()) {
-				strios.CopyTo(ms);
+				stream.CopyTo(ms);
 				result = new X509Certificate2(ms.ToArray(), @"<certificate-password>");
 			}
 		}

@@ -42,13 +42,13 @@ namespace Applications.Chat.Controls
         {
             string authorId;
 
-            var chiHeaderMow = this.DataContext as ChatItemHeaderModel;
+            var headerModel = this.DataContext as ChatItemHeaderModel;
             // The object cast makes this a plain reference comparison, bypassing any equality
             // operator the model might overload.
-            if ( (object)chiHeaderMow != null )
+            if ( (object)headerModel != null )
             {
               // A header with no BaseItem yields a null id, which counts as "no author".
-              authorId = chiHeaderMow.Result.BaseItem?.Author;
+              authorId = headerModel.Result.BaseItem?.Author;
             }
             else if (this.DataContext is ChatItemData)
             {

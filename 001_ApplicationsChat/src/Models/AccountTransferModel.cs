@@ -221,40 +221,40 @@ namespace Applications.Chat.Models
         /// </summary>
         private void Validate()
         {
-            bool cane = false;
+            bool caneffectuate = false;
 
             if (this.State is Models.Abstract.ChatDialogContentModel.Editing)
             {
-                cane = !Utility.IsEmptyString(AmountText);
+                caneffectuate = !Utility.IsEmptyString(AmountText);
             }
             else if (this.State is Models.Abstract.ChatDialogContentModel.Confirmation)
             {
-                cane = true;
+                caneffectuate = true;
             }
             else if (this.State is RevertConfirm)
             {
-                cane = true;
+                caneffectuate = true;
             }
             else if (this.State is Models.Abstract.ChatDialogContentModel.Failed)
             {
-                cane = true;
+                caneffectuate = true;
             }
             else if (this.State is Models.Abstract.ChatDialogContentModel.Completed)
             {
                 switch (SelectedTag)
                 {
                     case "Message":
-                        cane = this.SendTo.CanEffectuate;
+                        caneffectuate = this.SendTo.CanEffectuate;
                         break;
                     default:
-                        cane = false;
+                        caneffectuate = false;
                         break;
                 }
             }
 
             // Assigns only on a real change, to avoid raising a change notification when nothing
             // changed.
-            if (cane != CanEffectuate) CanEffectuate = cane;
+            if (caneffectuate != CanEffectuate) CanEffectuate = caneffectuate;
         }
 
         protected override void EnterState(InteractiveStatefulModel.StateBase snew)

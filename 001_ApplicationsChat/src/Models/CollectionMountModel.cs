@@ -418,9 +418,9 @@ namespace Applications.Chat.Models
                 SetState(new FlowSelection());
                 rc = true;
             }
-            else if (State is Validated vtesult)
+            else if (State is Validated validated)
             {
-                SetState(vtesult.Previous);
+                SetState(validated.Previous);
                 rc = true;
             }
             else if (State is PublishModel.Failed)
@@ -460,9 +460,9 @@ namespace Applications.Chat.Models
                 rc = true;
             }
             else
-                if (State is Validated result1)
+                if (State is Validated validated)
             {
-                SetState(new PublishModel.Publishing(result1.Previous));
+                SetState(new PublishModel.Publishing(validated.Previous));
                 rc = true;
             }
             else
@@ -621,7 +621,7 @@ namespace Applications.Chat.Models
                 LogicalName = LogicalName
             };
             // The create flag is set only when the intermediate state came from Creating. This is
-            // why OnEffectuate passes result1.Previous on to Publishing.
+            // why OnEffectuate passes validated.Previous on to Publishing.
             if ((State as IntermediateStateBase)?.Previous is Creating)
             {
                 rc.CreateIf = true;

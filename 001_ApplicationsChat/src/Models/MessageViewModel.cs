@@ -239,15 +239,15 @@ namespace Applications.Chat.Models
 		protected override void OnResultReceived(object result)
 		{
 			Boolean handled = false;
-			ChatReadResult rrresult;
+			ChatReadResult readresult;
 
-			if ((this.State is Loading) && (rrresult = result as ChatReadResult) != null)
+			if ((this.State is Loading) && (readresult = result as ChatReadResult) != null)
 			{	
-				this.Result = rrresult;
+				this.Result = readresult;
 				// An explicitly set URI wins; the result's base URI only fills an empty one.
 				if (this.URI == null)
 				{
-					this.URI = rrresult.BaseURI;
+					this.URI = readresult.BaseURI;
 				}
 				// The properties lazy may already hold null from an earlier read, so it is
 				// replaced after the result changes.

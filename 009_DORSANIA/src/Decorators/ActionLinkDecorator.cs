@@ -22,12 +22,12 @@ namespace DORSANIA.Decorators
                 {
                     var commandname = e.getAttribute("command");
                     var commandtype = Utility.FindType(commandname);
-                    var commandparameterx = e.getAttribute("parameter");
+                    var commandparameter = e.getAttribute("parameter");
                     // One command instance is created per element and shared by every click on it.
                     var commandinstance = Activator.CreateInstance(commandtype);
                     e.addEventListener<MouseEvent>("click", (m) =>
                     {
-                        CommandManager.SendRoutedCommand(e, commandinstance, commandparameterx);
+                        CommandManager.SendRoutedCommand(e, commandinstance, commandparameter);
                     });
                     var style = ResourceManager.LookupControlStyle(e, typeof(Hyperlink));
                     if (style != null)
