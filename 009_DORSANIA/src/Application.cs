@@ -308,8 +308,8 @@ namespace DORSANIA
                 HTMLElement e = (HTMLElement)RTE.document.createElement("script");
                 e.setAttribute("src", address);
 
-                ((EventTarget)e).addEventListener("load", new Action(OnResourceScriptLoaded));
-                ((EventTarget)e).addEventListener("error", new Action(OnResourceScriptNotLoaded));
+                e.addEventListener("load", new Action(OnResourceScriptLoaded));
+                e.addEventListener("error", new Action(OnResourceScriptNotLoaded));
 
                 _pendingresources += 1; // next expected response
 
@@ -363,7 +363,7 @@ namespace DORSANIA
 
         private void Show()
         {
-            HTMLElement body = (HTMLElement)RTE.document.body;
+            HTMLElement body = RTE.document.body;
             AddEventListeners();
             // The body is made visible only after decoration and after the window listeners are
             // attached.

@@ -25,7 +25,7 @@ namespace DORSANIA
         }
         public static object GetAssociatedControl(this Element e)
         {
-            return (object)e.ReadObjectProperty("_c2086") ?? (object)e.ReadObjectProperty("_c2090");
+            return e.ReadObjectProperty("_c2086") ?? e.ReadObjectProperty("_c2090");
         }
         public static void AssociateWithCell(Element e, object cell)
         {

@@ -148,7 +148,7 @@ namespace DORSANIA
             DataTemplate found = null;
             // The exact type is searched in every dictionary before its base type is tried. The
             // loop ends after System.Object, when BaseType is null.
-            while (found == null && (Type)null != dt)
+            while (found == null && null != dt)
             {
                 var k = ResourceDictionary.MakeString(new resid { Kind = ResourceKind.DataTemplate, DataType = dt, Key = key });
                 found = LookupVisualTree(e, k) as DataTemplate;

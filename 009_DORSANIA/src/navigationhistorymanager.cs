@@ -121,7 +121,7 @@ namespace DORSANIA
       try
       {
         // A missing or unreadable stored entry is caught below and treated as nothing to restore.
-        var json = Settings.ReadString("LastNavigatedCommand") as string;
+        var json = Settings.ReadString("LastNavigatedCommand");
         var ls = JsonCommandSerializer.Deserialize(json) as NavigationEntry;
 
         if (ls != null)

@@ -78,7 +78,7 @@ namespace Applications.Chat.Controls
 
             // GetElement may return null when the active template has no 'coin' textarea, as in
             // the confirmation view; nothing is bound then.
-            if ((textarea = (HTMLTextAreaElement)(object)GetElement("coin")) != null)
+            if ((textarea = (HTMLTextAreaElement)GetElement("coin")) != null)
             {
                 // DataContext may be absent or of another type; then the box keeps its existing
                 // text, but the keyup listener is still attached below.
@@ -99,7 +99,7 @@ namespace Applications.Chat.Controls
             HTMLTextAreaElement textarea;
             object dataContext;
 
-            if ((textarea = (HTMLTextAreaElement)(object)GetElement("coin")) != null)
+            if ((textarea = (HTMLTextAreaElement)GetElement("coin")) != null)
             {
                 if ((dataContext = DataContext as AccountReceiveModel) != null)
                 {

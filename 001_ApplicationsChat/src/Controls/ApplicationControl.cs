@@ -1185,7 +1185,7 @@ namespace Applications.Chat.Controls
             {
                 var nr = target as DORSANIA.Interfaces.INotificationReceiver;
 
-                var p = target.Parent as Element;
+                var p = target.Parent;
                 if (p.IsInVisualTree())
                 {
                     nr.ReceiveNotification(new ChatScrollUINotification());

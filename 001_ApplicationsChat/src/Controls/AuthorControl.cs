@@ -43,9 +43,7 @@ namespace Applications.Chat.Controls
             string authorId;
 
             var headerModel = this.DataContext as ChatItemHeaderModel;
-            // The object cast makes this a plain reference comparison, bypassing any equality
-            // operator the model might overload.
-            if ( (object)headerModel != null )
+            if ( headerModel != null )
             {
               // A header with no BaseItem yields a null id, which counts as "no author".
               authorId = headerModel.Result.BaseItem?.Author;

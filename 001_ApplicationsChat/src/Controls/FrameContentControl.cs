@@ -19,7 +19,7 @@ namespace Applications.Chat.Controls
     {
         protected void OnFrameLoad()
         {
-            HTMLIFrameElement frame = (HTMLIFrameElement)(object)this.TryGetElement("frame");
+            HTMLIFrameElement frame = (HTMLIFrameElement)this.TryGetElement("frame");
         }
     }
 }

@@ -543,19 +543,19 @@ namespace Applications.Chat.Models
             {
                 case "AccountURI":
                 case "Template":
-                    Trace(name + @" := " + ((object)this[name])?.ToString());
+                    Trace(name + @" := " + this[name]?.ToString());
                     break;
                 case "AmountText":
                     validate = true;
                     break;
                 case "Status":
-                    Trace(name + @" := " + ((object)this[name])?.ToString());
+                    Trace(name + @" := " + this[name]?.ToString());
                     // Rebuilds the action list on every Status change. A null Status is passed on
                     // to Translate as null.
                     Actions = ActionCommandManager.Translate(Status?.Actions);
                     break;
                 case "SelectedTag":
-                    Trace(name + @" := " + ((object)this[name])?.ToString());
+                    Trace(name + @" := " + this[name]?.ToString());
                     OnSelectedTagChanged();
                     break;
             }

@@ -71,7 +71,7 @@ namespace DORSANIA.Styles
                     Utility.SetClassName(e, ss);
                 }
             }
-            var html = (HTMLElement)(Element)e;
+            var html = (HTMLElement)e;
             // Inline properties are set in insertion order, so a later style overrides an earlier
             // one on the same property.
             foreach (var s in GetElements())

@@ -33,7 +33,7 @@ namespace DORSANIA.Styles
         // Makes at most two passes: the first looks up the key for the control type, the second
         // with a null type, because t is cleared after each pass.
         while(
-          ((object)p)!=null && 
+          p!=null && 
           result==null && 
           ++i<3)
         {
@@ -46,7 +46,7 @@ namespace DORSANIA.Styles
           t=null;
         }
         // A warning is raised only when a source element exists and neither pass found the key.
-        if(((object)p)!=null && result==null){
+        if(p!=null && result==null){
           Warning("M2091-06: style '"+_dt.Name+":"+_key+"' was not found along:\n" +Utility.GetDOMPath(p));
         }
         return result;

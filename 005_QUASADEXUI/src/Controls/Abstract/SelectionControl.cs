@@ -234,7 +234,7 @@ namespace QUASADEX.UI.Controls.Abstract
 
                 // The parent is taken before the check below, so the element belonging to this
                 // control is still offered to OnTableItemClick before the loop ends.
-                el = (Element)el.parentElement;
+                el = el.parentElement;
 
                 if (control == this)
                     break;

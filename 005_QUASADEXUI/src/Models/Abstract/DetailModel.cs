@@ -81,7 +81,7 @@ namespace QUASADEX.UI.Models.Abstract
         protected virtual TableViewModel ValidateTable()
             {
             var result = Descriptor == null 
-                ? (TableViewModel)null
+                ? null
                 : new TableViewModel()
                     {
                     IsDynamicallyBound = true,

@@ -107,7 +107,7 @@ namespace CS2JS.JavaScript.HTML
         /// </summary>
         public static bool HasAncestorClassName(this Element e, string name)
         {
-            for (var n = (Element)e; n != null; n = n.parentElement)
+            for (var n = e; n != null; n = n.parentElement)
             {
                 if (n.HasClassName(name))
                 {
