@@ -1154,7 +1154,7 @@ namespace Applications.Chat.Controls
                 Transfer = e.dataTransfer
             };
 
-            var h = CommandManager.SendRoutedCommand(element, command);
+            CommandManager.SendRoutedCommand(element, command);
         }
 
         bool _isscrolling;
