@@ -153,20 +153,6 @@ namespace DORSANIA.Controls
         }
 
         /// <summary>
-        /// Run when focus is assigned to the element.
-        /// </summary>
-        /// <returns>True if handled</returns>
-        protected override bool OnFocusAssigned()
-        {
-            if (DoNotFocus == true || Input == null)
-            {
-                return false;
-            }
-            Input.focus();
-            return true;
-        }
-
-        /// <summary>
         /// Run when a key is released.
         /// </summary>
         /// <param name="e"></param>
