@@ -59,6 +59,11 @@ namespace Applications.Chat.Controls
         protected IContactCollectionContext CollectionContext { get { return _cc.Value; } }
 
         /// <summary>
+        /// The model whose RenderingRequested this control handles.
+        /// </summary>
+        private ContactModel _subscribed;
+
+        /// <summary>
         /// Null, not empty, when no action applies; HasActions tracks this.
         /// </summary>
         [NotifyProperty]
@@ -154,10 +159,15 @@ namespace Applications.Chat.Controls
             {
                 this.Trace("DataContext := " + this.DataContext + " ...");
                 var cm = this.DataContext as ContactModel;
+                // The handler moves from the model set before to the new one, so a model holds a
+                // single subscription and a dropped one no longer renders this control.
+                if (_subscribed != null)
+                {
+                    _subscribed.RenderingRequested -= this.OnRenderingRequested;
+                }
+                _subscribed = cm;
                 if (cm != null)
                 {
-                    // Subscribes on each assignment and never unsubscribes here, so setting the
-                    // same model twice adds a second handler.
                     cm.RenderingRequested += this.OnRenderingRequested;
                 }
             }
