@@ -20,8 +20,9 @@ namespace DORSANIA.Decorators
                 // later passes.
                 e.setAttribute("f2343-15", "");
                 var typename = e.getAttribute("data-decoratortypename");
-                // A missing or unknown type name can throw here before the warning is reached.
-                var manager = Activator.CreateInstance(Utility.FindType(typename)) as DecorationManager;
+                // A missing or unknown type name gives no manager, and the warning below.
+                var type = Utility.FindType(typename);
+                var manager = type == null ? null : Activator.CreateInstance(type) as DecorationManager;
                 if (manager == null)
                     this.Warning("W2104-14: unable to construct decoration manager [" + typename + "].");
                 else
