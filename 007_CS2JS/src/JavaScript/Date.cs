@@ -22,7 +22,7 @@ namespace CS2JS.JavaScript
             throw new NotSupportedException();
         }
 
-        public static string toUTCString() => throw new NotSupportedException();
+        public string toUTCString() => local.ToUniversalTime().ToString("r");
 
         public int getFullYear()
         {
